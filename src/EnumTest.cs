@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Logs the parameter it is given.
+/// </summary>
+public class EnumTest : MonoBehaviour {
+	public enum TESTE_ENUM
+	{
+		oi,
+		tchau
+	}
+ 
+	public void StartEnum2(TESTE_ENUM test, string piiiiiika)
+	{
+		Debug.Log (piiiiiika);
+	}
+
+
+	public void StartEnum(TESTE_ENUM test, float piiiiiika)
+	{
+		Debug.Log (piiiiiika);
+	}
+	public void StartEnum3(TESTE_ENUM test, float piiiiiika2)
+	{
+		Debug.Log (piiiiiika2);
+	}
+
+	public void Updarer()
+	{
+		Debug.Log ("Log");
+	}
+
+	public void Updarerer()
+	{
+		Debug.Log ("Log");
+	}
+
+}

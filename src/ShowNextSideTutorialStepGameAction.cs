@@ -1,0 +1,25 @@
+using UnityEngine;
+
+[RequireComponent(typeof(GameAction))]
+[AddComponentMenu("GameActions/CustomAction/ShowNextSideTutorialStep")]
+public class ShowNextSideTutorialStepGameAction : MonoBehaviour {
+
+
+	private	GameAction gameAction;
+
+	private	void Awake()
+	{
+		this.gameAction = this.GetComponent<GameAction>();
+	}
+	
+	private	void Start()
+	{
+		this.gameAction.OnActivate += new System.Action<GameAction>(this.ObjectOnActivated);
+	}
+	
+	private	void ObjectOnActivated(GameAction obj)
+	{
+		TutorialManager.Instance.OnSideTutorialNextButtonClick();
+		this.gameAction.Done();
+	}
+}
