@@ -33,15 +33,15 @@ public class UICustomButton : MonoBehaviour, IPointerUpHandler, IPointerDownHand
 	public void OnPointerDown(PointerEventData eventData)
 	{
 		pointerDown	= true;
+		pointerUp	= false;
 	}
 
 	public void OnPointerUp(PointerEventData eventData)
 	{
 		// Release fires on every pointer-up, including after a hold has already fired.
 		onButtonRelease.Invoke ();
+		// Update sees the release while pointerDown still holds, and tells a click from a hold.
 		pointerUp = true;
-		// Resets here, so pointerDown is already false on the next Update.
-		ResetButtonStatus();
 	}
 
 	void Update()

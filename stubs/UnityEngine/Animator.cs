@@ -1,0 +1,61 @@
+// Stand-in for the Unity engine API (UnityEngine), written for this project: not Unity's code.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    /// <summary>What the animator reports of its current state.</summary>
+    public struct AnimatorStateInfo
+    {
+        public int tagHash { get; internal set; }
+        public int shortNameHash { get; internal set; }
+        public float normalizedTime { get; internal set; }
+        public float length { get; internal set; }
+        public bool IsName(string name) { return Animator.StringToHash(name) == shortNameHash; }
+        public bool IsTag(string tag) { return Animator.StringToHash(tag) == tagHash; }
+    }
+
+    /// <summary>Animation parameters by name or hash, as plain state; nothing is animated.</summary>
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+        private AnimatorStateInfo state;
+
+        public float speed { get; set; } = 1f;
+
+        /// <summary>A fixed hash of the name (FNV-1a), the same on every run.</summary>
+        public static int StringToHash(string name)
+        {
+            unchecked
+            {
+                uint hash = 2166136261;
+                foreach (char c in name) hash = (hash ^ c) * 16777619;
+                return (int)hash;
+            }
+        }
+
+        public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
+        public void SetBool(int id, bool value) { parameters[id] = value; }
+        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+        public bool GetBool(int id) { object v; return parameters.TryGetValue(id, out v) && v is bool b && b; }
+
+        public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
+        public void SetFloat(int id, float value) { parameters[id] = value; }
+        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+        public float GetFloat(int id) { object v; return parameters.TryGetValue(id, out v) && v is float f ? f : 0f; }
+
+        public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
+        public void SetInteger(int id, int value) { parameters[id] = value; }
+        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
+        public int GetInteger(int id) { object v; return parameters.TryGetValue(id, out v) && v is int i ? i : 0; }
+
+        /// <summary>A trigger stays set until it is reset.</summary>
+        public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
+        public void SetTrigger(int id) { parameters[id] = true; }
+        public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
+        public void ResetTrigger(int id) { parameters[id] = false; }
+
+        public void Play(string stateName) { state.shortNameHash = StringToHash(stateName); state.normalizedTime = 0f; }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return state; }
+    }
+}
