@@ -27,15 +27,23 @@ namespace Host
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
                 return;
             }
-            roots.Clear();
             build();
-            foreach (GameObject root in roots.ToArray()) root.SetActive(true);
+            ActivateRoots();
             Console.WriteLine("[host] scene " + name + " loaded");
         }
 
-        // ---- building blocks ----
+        // ---- building blocks, for the scenes and the tests ----
 
-        private static GameObject Make(string name, Vector3 position, Transform parent = null)
+        /// <summary>Activates, in the order they were made, the roots made since the last call.</summary>
+        public static void ActivateRoots()
+        {
+            GameObject[] made = roots.ToArray();
+            roots.Clear();
+            foreach (GameObject root in made) root.SetActive(true);
+        }
+
+        /// <summary>Makes an object at a local position: a root stays inactive until ActivateRoots, a child joins its parent.</summary>
+        public static GameObject Make(string name, Vector3 position, Transform parent = null)
         {
             var go = new GameObject(name);
             if (parent == null)
@@ -47,21 +55,21 @@ namespace Host
             {
                 go.transform.SetParent(parent, false);
             }
-            go.transform.position = position;
+            go.transform.localPosition = position;
             return go;
         }
 
-        private static GameObject Make(string name) { return Make(name, Vector3.zero); }
+        public static GameObject Make(string name) { return Make(name, Vector3.zero); }
 
         /// <summary>Adds a component and fills its serialized fields: name, value, name, value...</summary>
-        private static T Add<T>(GameObject go, params object[] fields) where T : Component
+        public static T Add<T>(GameObject go, params object[] fields) where T : Component
         {
             var component = go.AddComponent<T>();
             for (int i = 0; i < fields.Length; i += 2) Engine.SetField(component, (string)fields[i], fields[i + 1]);
             return component;
         }
 
-        private static BoxCollider Box(GameObject go, Vector3 size, bool trigger)
+        public static BoxCollider Box(GameObject go, Vector3 size, bool trigger)
         {
             var box = go.AddComponent<BoxCollider>();
             box.size = size;
@@ -69,7 +77,7 @@ namespace Host
             return box;
         }
 
-        private static GameAction Step<T>(string name, params object[] fields) where T : Component
+        public static GameAction Step<T>(string name, params object[] fields) where T : Component
         {
             GameObject go = Make(name);
             Add<T>(go, fields);
@@ -110,7 +118,7 @@ namespace Host
             GameObject puzzle = Make("NightmarePuzzle", new Vector3(20f, 0f, 0f));
             GameObject rockFinal = Make("RockFinal", Vector3.zero, puzzle.transform);
             rockFinal.AddComponent<NavMeshObstacle>();
-            GameObject rock = Make("Rock", new Vector3(21f, 0f, 0f), puzzle.transform);
+            GameObject rock = Make("Rock", new Vector3(1f, 0f, 0f), puzzle.transform);
             Box(rock, Vector3.one, false);
             var rockData = new PuzzleNightmareController.Rock
             {
@@ -118,7 +126,7 @@ namespace Host
                 speed = 2f, movementDisplacement = 1f, maxDisplacement = 3f
             };
             Add<PuzzleNightmareController>(puzzle, "rocks", new[] { rockData });
-            GameObject plate = Make("PressurePlate", new Vector3(20f, 0f, -4f), puzzle.transform);
+            GameObject plate = Make("PressurePlate", new Vector3(0f, 0f, -4f), puzzle.transform);
             Box(plate, new Vector3(2f, 0.5f, 2f), true);
             Add<PuzzlePressurePlateComponent>(plate, "movementAxis", PuzzleNightmareController.MovementAxis.X, "playForward", false, "layerMask", (LayerMask)(1 << 8));
 

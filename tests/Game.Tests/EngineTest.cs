@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>Each test starts on a clean engine with its own save folder.</summary>
+    public abstract class EngineTest : IDisposable
+    {
+        protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+        protected EngineTest()
+        {
+            Engine.Reset();
+            Scenes.ActivateRoots();
+            Engine.SceneBuilder = null;
+            Directory.CreateDirectory(dataPath);
+            Application.persistentDataPath = dataPath;
+        }
+
+        /// <summary>Activates the objects made so far, as a scene load does, and runs the first frame.</summary>
+        protected static void Load()
+        {
+            Scenes.ActivateRoots();
+            Engine.RunFrame();
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            Directory.Delete(dataPath, true);
+        }
+    }
+}
