@@ -18,17 +18,23 @@ namespace Host
         {
             string dataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
             if (!string.IsNullOrEmpty(dataPath)) Application.persistentDataPath = dataPath;
-            return Run(args.Length > 0 ? args[0] : Scenes.StartScene, Console.In);
+            string obbFolder = Environment.GetEnvironmentVariable("GAME_OBB_FOLDER");
+            if (!string.IsNullOrEmpty(obbFolder)) GooglePlayObbDownloadManager.ExpansionFolder = obbFolder;
+            UniAndroidPermission.GrantOnRequest = Environment.GetEnvironmentVariable("GAME_GRANT_PERMISSIONS") == "1";
+            bool offline = Environment.GetEnvironmentVariable("GAME_OFFLINE") == "1";
+            return Run(args.Length > 0 ? args[0] : Scenes.StartScene, Console.In, offline);
         }
 
         /// <summary>
         /// Input lines: key names (KeyCode) pressed together for one frame; an empty line runs one frame;
         /// "wait SECONDS" runs frames; "axis NAME VALUE" holds an input axis; "tap NAME" and
-        /// "hold NAME SECONDS" press and release a pointer on the named object.
+        /// "hold NAME SECONDS" press and release a pointer on the named object; "click NAME" taps it
+        /// through the UI camera.
         /// </summary>
-        public static int Run(string scene, TextReader input)
+        public static int Run(string scene, TextReader input, bool offline = false)
         {
             Engine.Reset();
+            if (offline) Application.internetReachability = NetworkReachability.NotReachable;
             Engine.SceneBuilder = Scenes.Build;
             SceneManager.LoadScene(scene);
             Engine.RunFrame();
@@ -39,6 +45,7 @@ namespace Host
                 if (words.Length == 0) Engine.RunFrame();
                 else if (words[0] == "wait" && words.Length == 2) Engine.RunSeconds(Number(words[1]));
                 else if (words[0] == "axis" && words.Length == 3) Engine.SetAxis(words[1], Number(words[2]));
+                else if (words[0] == "click" && words.Length == 2) Click(words[1]);
                 else if (words[0] == "tap" && words.Length == 2) Pointer(words[1], 0f);
                 else if (words[0] == "hold" && words.Length == 3) Pointer(words[1], Number(words[2]));
                 else PressKeys(words);
@@ -58,6 +65,15 @@ namespace Host
             KeyCode key;
             foreach (string unknown in names.Where(n => !Enum.TryParse(n, true, out key))) Console.WriteLine("[host] unknown key " + unknown);
             Engine.PressKeys(names.Where(n => Enum.TryParse(n, true, out key)).Select(n => (KeyCode)Enum.Parse(typeof(KeyCode), n, true)).ToArray());
+            Engine.RunFrame();
+        }
+
+        /// <summary>A tap on the named object through the UI camera, then one frame.</summary>
+        private static void Click(string name)
+        {
+            GameObject target = GameObject.Find(name);
+            if (target == null) Console.WriteLine("[host] no object " + name);
+            else UICamera.Tap(target);
             Engine.RunFrame();
         }
 

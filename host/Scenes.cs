@@ -2,7 +2,10 @@
 // serialized fields filled, then the roots activated in order, so every Awake finds its fields in place.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using EventsSystem;
+using Ui;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -10,10 +13,12 @@ namespace Host
 {
     public static class Scenes
     {
-        public const string StartScene = "Level_A_AkoCastle";
+        public const string StartScene = "Boot";
 
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
+            { "Boot", BuildBoot },
+            { "Menu", BuildMenu },
             { "Level_A_AkoCastle", BuildLevel },
         };
 
@@ -77,11 +82,262 @@ namespace Host
             return box;
         }
 
+        /// <summary>A value of a serializable type declared inside another, with its fields: name, value...</summary>
+        public static object Data(Type declaring, string nested, params object[] fields)
+        {
+            object data = Activator.CreateInstance(declaring.GetNestedType(nested, BindingFlags.Public | BindingFlags.NonPublic));
+            for (int i = 0; i < fields.Length; i += 2) Engine.SetField(data, (string)fields[i], fields[i + 1]);
+            return data;
+        }
+
+        /// <summary>A button that calls the target's method when tapped, as a prefab wires it.</summary>
+        public static UIButton Button(string name, Transform parent, MonoBehaviour target, string method)
+        {
+            var button = Make(name, Vector3.zero, parent).AddComponent<UIButton>();
+            button.onClick.Add(new EventDelegate(target, method));
+            return button;
+        }
+
+        public static T Widget<T>(string name, Transform parent) where T : Component
+        {
+            return Make(name, Vector3.zero, parent).AddComponent<T>();
+        }
+
+        /// <summary>The UI root: the UI camera, the two fade overlays, and the UIManager with the windows
+        /// made under it by the given builder, registered as on its hierarchy.</summary>
+        public static UIManager UiRoot(params Func<Transform, object[]>[] windows)
+        {
+            GameObject root = Make("UI Root");
+            GameObject cameraObject = Make("UICamera", Vector3.zero, root.transform);
+            cameraObject.AddComponent<Camera>().orthographic = true;
+            cameraObject.AddComponent<UICamera>();
+            var fadeIn = Widget<UISprite>("FadeIn", root.transform).gameObject.AddComponent<TweenAlpha>();
+            var fadeOut = Widget<UISprite>("FadeOut", root.transform).gameObject.AddComponent<TweenAlpha>();
+            Engine.SetField(fadeIn, "from", 0f);
+            Engine.SetField(fadeIn, "to", 1f);
+            Engine.SetField(fadeOut, "from", 1f);
+            Engine.SetField(fadeOut, "to", 0f);
+            fadeIn.enabled = fadeOut.enabled = false;
+            fadeIn.gameObject.SetActive(false);
+            fadeOut.gameObject.SetActive(false);
+            var entries = new List<object>();
+            foreach (var window in windows) entries.Add(window(root.transform));
+            var manager = root.AddComponent<UIManager>();
+            Engine.SetField(manager, "uiCamera", cameraObject.GetComponent<Camera>());
+            Engine.SetField(manager, "fadeInImageTweenAlpha", fadeIn);
+            Engine.SetField(manager, "fadeOutImageTweenAlpha", fadeOut);
+            Engine.SetField(manager, "listOfWindowsOnHierarchy", entries.Select(e => Data(typeof(UIManager), "InspectorWindowData", (object[])e)).ToArray());
+            return manager;
+        }
+
+        private static Func<Transform, object[]> Window(UIEnumIdentifier id, Func<Transform, GameObject> build)
+        {
+            return parent => new object[] { "id", id, "theWindowObject", build(parent) };
+        }
+
         public static GameAction Step<T>(string name, params object[] fields) where T : Component
         {
             GameObject go = Make(name);
             Add<T>(go, fields);
             return go.GetComponent<GameAction>();
+        }
+
+        // ---- the boot ----
+
+        /// <summary>
+        /// The boot: the managers that live from here on, and the downloader that asks for the
+        /// expansion file when it is missing, else goes on to the menu.
+        /// </summary>
+        private static void BuildBoot()
+        {
+            Add<VersionController>(Make("VersionController"), "bundleVersion", "1.0.0", "bundleIdentifier", "com.example.game", "useExpansionFiles", true, "date", "2026-12-13");
+            Add<AnalyticsManager>(Make("AnalyticsManager"));
+            Add<InternetConnectionManager>(Make("InternetConnectionManager"));
+            Add<LoadingSceneManager>(Make("LoadingSceneManager"));
+            Add<EasyTouch>(Make("EasyTouch"));
+            UiRoot(Window(UIEnumIdentifier.UIPreObbDownloaderWindow, PreObbDownloaderWindow));
+            Add<BushidoObbDownloader>(Make("ObbDownloader"));
+        }
+
+        private static GameObject PreObbDownloaderWindow(Transform parent)
+        {
+            GameObject go = Make("UIPreObbDownloaderWindow", Vector3.zero, parent);
+            var window = go.AddComponent<UIPreObbDownloaderWindow>();
+            var popup = Widget<UIPanel>("PopupMessage", go.transform);
+            var noInternet = Widget<UIPanel>("NoInternetConnection", go.transform);
+            var wantToDownload = Widget<UIPanel>("WantToDownload", go.transform);
+            Engine.SetField(window, "subpanelPopupMessage", popup);
+            Engine.SetField(window, "labelPopupMessage", Widget<UILabel>("PopupMessageLabel", popup.transform));
+            Engine.SetField(window, "subpanelNoInternetConnection", noInternet);
+            Engine.SetField(window, "subpanelWantToDownload", wantToDownload);
+            Button("Retry", noInternet.transform, window, "InternetConnectionRetryClicked");
+            Button("Yes", wantToDownload.transform, window, "DownloadYesClicked");
+            Button("No", wantToDownload.transform, window, "DownloadNoClicked");
+            return go;
+        }
+
+        // ---- the menu ----
+
+        /// <summary>
+        /// The menu: the UIManager with the options, credits, save conflict and cutscene windows, a
+        /// button that opens the options, the sign-in service, and the menu's widgets.
+        /// </summary>
+        private static void BuildMenu()
+        {
+            Add<FacebookIntegrationManager>(Make("FacebookIntegrationManager"));
+            UIManager manager = UiRoot(Window(UIEnumIdentifier.UIOptionsWindow, OptionsWindow),
+                Window(UIEnumIdentifier.UICreditsWindow, CreditsWindow),
+                Window(UIEnumIdentifier.UISaveConflictWindow, SaveConflictWindow),
+                Window(UIEnumIdentifier.UICutsceneWindow, CutsceneWindow));
+            Engine.SetField(manager, "testWindowToOpen", UIEnumIdentifier.UIOptionsWindow);
+            Button("OptionsButton", manager.transform, manager, "OpenTestWindowUnintegrated");
+            Add<UIHudFps>(Widget<UILabel>("FpsLabel", manager.transform).gameObject);
+            Add<HUDFPS_Bushido>(Widget<UILabel>("FpsCounter", manager.transform).gameObject);
+            GameObject board = Widget<UISprite>("TutorialBoard", manager.transform).gameObject;
+            Widget<UILabel>("Title", board.transform);
+            Widget<UILabel>("Text", board.transform);
+            Button("TutorialBoardButton", board.transform, Add<TutorialBoardController>(board), "clicked");
+            GameObject map = Make("WorldMap", Vector3.zero, manager.transform);
+            var scroll = map.AddComponent<UIScrollView>();
+            GameObject mapTexture = Widget<UITexture>("MapTexture", map.transform).gameObject;
+            Add<MapPinchComponent>(map, "map", mapTexture.transform, "scrollView", scroll, "minScale", new Vector2(0.5f, 0.5f),
+                "maxScale", new Vector2(2f, 2f), "currentScale", Vector2.one, "debug", Widget<UILabel>("MapDebug", map.transform));
+            Add<TempBlendTeste>(mapTexture, "tex", new Texture2D(1, 1) { name = "MapBlend" });
+        }
+
+        private static GameObject OptionsWindow(Transform parent)
+        {
+            GameObject go = Make("UIOptionsWindow", Vector3.zero, parent);
+            var window = go.AddComponent<UIOptionsWindow>();
+            Transform t = go.transform;
+            GameObject general = Make("GeneralOptions", Vector3.zero, t);
+            GameObject social = Make("SocialMediaIcons", Vector3.zero, t);
+            GameObject cutscenes = Make("Cutscenes", Vector3.zero, t);
+            GameObject credits = Make("Credits", Vector3.zero, t);
+            GameObject dataLoss = Make("DataLossNotification", Vector3.zero, t);
+            GameObject privacy = Make("Privacy", Vector3.zero, t);
+            foreach (GameObject hidden in new[] { cutscenes, credits, dataLoss, privacy }) hidden.SetActive(false);
+            UIButton closeCutscenes = Button("CloseCutscenes", t, window, "ButtonCloseCutscenesWindowOnClick");
+            UIButton closeCredits = Button("CloseCredits", t, window, "ButtonCloseCreditsOnClick");
+            closeCutscenes.gameObject.SetActive(false);
+            closeCredits.gameObject.SetActive(false);
+            Engine.SetField(window, "optionsDynamicLabel", Widget<UILabel>("Title", t));
+            Engine.SetField(window, "facebookConnectionDynamicLabel", Widget<UILabel>("FacebookLabel", general.transform));
+            Engine.SetField(window, "generalOptionsContainer", general);
+            Engine.SetField(window, "socialMediaIconsContainer", social);
+            Engine.SetField(window, "cutsceneContainer", cutscenes);
+            Engine.SetField(window, "creditsContainer", credits);
+            Engine.SetField(window, "containerDataLossNotification", dataLoss);
+            Engine.SetField(window, "privacyContainer", privacy);
+            Engine.SetField(window, "closeCutscenesWindowButton", closeCutscenes);
+            Engine.SetField(window, "closeCreditsWindowButton", closeCredits);
+            Engine.SetField(window, "closeOptionsWindowsButton", Button("Close", t, window, "ButtonCloseOptionsWindowOnClick"));
+            Engine.SetField(window, "watchCutscenesButton", Button("WatchCutscenes", general.transform, window, "ButtonWatchCutscenesOnClick"));
+            Engine.SetField(window, "openCreditsButton", Button("OpenCredits", general.transform, window, "ButtonOpenCreditsOnClick"));
+            Engine.SetField(window, "facebookConnectionButton", Button("FacebookConnection", general.transform, window, "ButtonFacebookConnectionOnClick"));
+            Engine.SetField(window, "newGameButton", Button("NewGame", general.transform, window, "ButtonNewGameOnClick"));
+            Engine.SetField(window, "confirmNewGameButton", Button("ConfirmNewGame", dataLoss.transform, window, "ButtonNewGameConfirmation"));
+            Engine.SetField(window, "cancelNewGameButton", Button("CancelNewGame", dataLoss.transform, window, "ButtonNewGameCancelOnClick"));
+            Engine.SetField(window, "privacyPolicyButton", Button("PrivacyPolicy", general.transform, window, "ButtonGoToPrivacyPolicyPageOnClick"));
+            Engine.SetField(window, "facebookIconButton", Button("FacebookPage", social.transform, window, "ButtonFacebookPageOnClick"));
+            Engine.SetField(window, "twitterIconButton", Button("TwitterPage", social.transform, window, "ButtonTwitterPageOnClick"));
+            Engine.SetField(window, "youtubeIconButton", Button("YoutubeChannel", social.transform, window, "ButtonYoutubeChannelOnClick"));
+            return go;
+        }
+
+        private static GameObject CreditsWindow(Transform parent)
+        {
+            GameObject go = Make("UICreditsWindow", Vector3.zero, parent);
+            var content = Widget<UIWidget>("CreditsContent", go.transform);
+            Add<UICreditsWindow>(go, "containerContent", content, "labelCreditsText", Widget<UILabel>("CreditsText", content.transform),
+                "scrollEndPosition", new Vector3(0f, 10f, 0f), "scrollSpeed", 5f);
+            return go;
+        }
+
+        private static GameObject SaveConflictWindow(Transform parent)
+        {
+            GameObject go = Make("UISaveConflictWindow", Vector3.zero, parent);
+            var window = go.AddComponent<UISaveConflictWindow>();
+            GameObject conflict = Make("SaveConflict", Vector3.zero, go.transform);
+            GameObject warning = Make("SaveReplacementWarning", Vector3.zero, go.transform);
+            GameObject newer = Make("NewerConflict", Vector3.zero, go.transform);
+            warning.SetActive(false);
+            newer.SetActive(false);
+            Engine.SetField(window, "containerSaveConflict", conflict);
+            Engine.SetField(window, "containerSaveReplacementWarning", warning);
+            Engine.SetField(window, "containerNewerConflict", newer);
+            foreach (string side in new[] { "local", "cloud" })
+            {
+                foreach (string label in new[] { "NewerText", "SaveDate", "SavePlayedTime", "SaveProgress", "SaveCharLevel", "SaveMonAmount" })
+                {
+                    Engine.SetField(window, side + label, Widget<UILabel>(side + label, conflict.transform));
+                }
+            }
+            Engine.SetField(window, "lblOriginText", Widget<UILabel>("OriginText", warning.transform));
+            Engine.SetField(window, "lblReplacementText", Widget<UILabel>("ReplacementText", warning.transform));
+            Button("KeepLocal", conflict.transform, window, "ButtonKeepLocalSavedDataOnClick");
+            Button("KeepCloud", conflict.transform, window, "ButtonKeepCloudSavedDataOnClick");
+            Button("ConfirmReplacement", warning.transform, window, "ButtonConfirmReplacementOnClick");
+            Button("CancelReplacement", warning.transform, window, "ButtonCancelReplacementOnClick");
+            Engine.SetField(window, "closeAndUpdateButton", Button("CloseAndUpdate", newer.transform, window, "ButtonCloseAndUpdateOnClick"));
+            return go;
+        }
+
+        /// <summary>The cutscene window with the intro: a nightmare cutscene of two frames.</summary>
+        public static GameObject CutsceneWindow(Transform parent)
+        {
+            GameObject go = Make("UICutsceneWindow", Vector3.zero, parent);
+            go.AddComponent<AudioSource>();
+            var window = go.AddComponent<UICutsceneWindow>();
+            Transform t = go.transform;
+            GameObject general = Make("GeneralCutscene", Vector3.zero, t);
+            GameObject asano = Make("AsanoCutscene", Vector3.zero, t);
+            general.SetActive(false);
+            asano.SetActive(false);
+            var generalText = Widget<UILabel>("GeneralText", general.transform);
+            generalText.gameObject.AddComponent<TweenAlpha>().enabled = false;
+            Engine.SetField(generalText.GetComponent<TweenAlpha>(), "from", 0f);
+            var asanoText = Widget<UILabel>("AsanoText", asano.transform);
+            asanoText.gameObject.AddComponent<TweenAlpha>().enabled = false;
+            Engine.SetField(asanoText.GetComponent<TweenAlpha>(), "from", 0f);
+            var fade = Widget<UITexture>("CutsceneFade", general.transform).gameObject.AddComponent<TweenAlpha>();
+            Engine.SetField(fade, "from", 1f);
+            Engine.SetField(fade, "to", 0f);
+            fade.enabled = false;
+            var parallax = Widget<UITexture>("GeneralImage", general.transform).gameObject.AddComponent<TweenPosition>();
+            parallax.enabled = false;
+            var wall = Widget<UITexture>("Wall", asano.transform).gameObject.AddComponent<TweenPosition>();
+            wall.enabled = false;
+            GameObject loading = Make("LoadingScreen", Vector3.zero, t);
+            loading.SetActive(false);
+            GameObject status = Make("Status", Vector3.zero, loading.transform);
+            GameObject skip = Make("SkipButton", Vector3.zero, t);
+            var skipCollider = Box(skip, Vector3.one, false);
+            skip.AddComponent<UIButton>().onClick.Add(new EventDelegate(window, "SkipCutscene"));
+            Button("TextSkip", t, window, "OnTextSkiped");
+            object frame1 = Data(typeof(UICutsceneWindow), "Frame", "imageFilename", "intro_castle", "startPosition", 0f, "endPosition", 40f,
+                "texts", new[] { "The castle sleeps.", "Its lord does not." });
+            object frame2 = Data(typeof(UICutsceneWindow), "Frame", "imageFilename", "intro_gate", "startPosition", 0f, "endPosition", 20f,
+                "parallaxY", true, "texts", new[] { "Someone waits at the gate." });
+            object intro = Data(typeof(UICutsceneWindow), "Cutscene", "id", CutsceneManager.CutsceneEnum.Intro, "isNightmareCutscene", true,
+                "audioFilename", "intro_theme", "backgroundFilename", "intro_sky", "frames", new[] { frame1, frame2 });
+            Engine.SetField(window, "allCutscene", new[] { intro });
+            Engine.SetField(window, "containerGeneralCutscene", general);
+            Engine.SetField(window, "currentGeneralImage", parallax.GetComponent<UITexture>());
+            Engine.SetField(window, "backgroundImage", Widget<UITexture>("Background", t));
+            Engine.SetField(window, "currentGeneralText", generalText);
+            Engine.SetField(window, "cutsceneFadeTweenAlpha", fade);
+            Engine.SetField(window, "parallaxTweenPositon", parallax);
+            Engine.SetField(window, "containerAsanoCutscene", asano);
+            Engine.SetField(window, "currentAsanoImage", Widget<UITexture>("AsanoImage", asano.transform));
+            Engine.SetField(window, "currentAsanoText", asanoText);
+            Engine.SetField(window, "wallTweenPosition", wall);
+            Engine.SetField(window, "wallTexture", wall.GetComponent<UITexture>());
+            Engine.SetField(window, "loadingScreen", loading);
+            Engine.SetField(window, "statusGameObject", status);
+            Engine.SetField(window, "gameStatusLabel", Widget<UILabel>("GameStatus", status.transform));
+            Engine.SetField(window, "skipButton", skipCollider);
+            return go;
         }
 
         // ---- the level ----

@@ -30,6 +30,14 @@ public class BushidoObbDownloader : MonoBehaviour
 	{
 		m_obbDownloader = GooglePlayObbDownloadManager.GetGooglePlayObbDownloader ();
 		m_obbDownloader.PublicKey = PublicKey;
+
+		// The boot flow: ask before downloading a missing OBB, else go on to the menu.
+		if (NeedToDownloadObb ()) {
+			Run ();
+		} else {
+			GameState.state = GameState.STATE.Menu;
+			SceneManager.LoadScene (GameState.state.ToString (), LoadSceneMode.Single);
+		}
 	}
 
 	/// <summary>

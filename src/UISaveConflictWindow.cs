@@ -101,8 +101,8 @@ public class UISaveConflictWindow : UIBaseWindow
         // Month 3, day 7, year 2020, 9:05 gives "March 7, 2020 9:05"; minutes are padded to two
         // digits, hours are not.
         localSaveDate.text = string.Format("{0} {1}, {2} {3}:{4:00}", (MonthNames)(saveDate.Month - 1), saveDate.Day, saveDate.Year, saveDate.Hour, saveDate.Minute);
-        // Uses the Hours part, not total hours, so 26 hours 10 minutes shows as "2h 10min".
-        localSavePlayedTime.text = string.Format("{0}h {1}min", playedTime.Hours, playedTime.Minutes);
+        // Uses the whole hours, so 26 hours 10 minutes shows as "26h 10min".
+        localSavePlayedTime.text = string.Format("{0}h {1}min", (int)playedTime.TotalHours, playedTime.Minutes);
         localSaveProgress.text = progress;
         localSaveCharLevel.text = level.ToString();
         // Thousands separators follow the current culture: 12345 gives "12,345" with a comma
@@ -113,7 +113,7 @@ public class UISaveConflictWindow : UIBaseWindow
     public void PopulateCloudInfromations(System.DateTime saveDate, System.TimeSpan playedTime, string progress, int level, int mon)
     {
         cloudSaveDate.text = string.Format("{0} {1}, {2} {3}:{4:00}", (MonthNames)(saveDate.Month - 1), saveDate.Day, saveDate.Year, saveDate.Hour, saveDate.Minute);
-        cloudSavePlayedTime.text = string.Format("{0}h {1}min", playedTime.Hours, playedTime.Minutes);
+        cloudSavePlayedTime.text = string.Format("{0}h {1}min", (int)playedTime.TotalHours, playedTime.Minutes);
         cloudSaveProgress.text = progress;
         cloudSaveCharLevel.text = level.ToString();
         cloudSaveMonAmount.text = mon.ToString("#,###0");

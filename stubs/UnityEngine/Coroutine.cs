@@ -65,13 +65,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A yield waits for a later frame, or for a later fixed step or end of frame.</summary>
         private static int PhaseCounter(Phase phase)
         {
             switch (phase)
             {
                 case Phase.Fixed: return Engine.fixedPhase;
                 case Phase.EndOfFrame: return Engine.endOfFramePhase;
-                default: return Engine.updatePhase;
+                default: return Time.frameCount;
             }
         }
 

@@ -54,6 +54,8 @@ namespace UnityEngine
         public float GetFloat(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? (float)v : 0f; }
         public void SetColor(string propertyName, Color value) { properties[propertyName] = value; }
         public Color GetColor(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? (Color)v : Color.clear; }
+        public void SetTexture(string propertyName, Texture value) { properties[propertyName] = value; }
+        public Texture GetTexture(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? (Texture)v : null; }
     }
 
     /// <summary>Holds shared materials; reading material or materials gives this renderer its own copies, as in the engine.</summary>

@@ -11,11 +11,11 @@ namespace Game.Tests
         [Fact]
         public void StartButtonMovesTheBoulderOntoThePlateAndTheRockIntoPlace()
         {
-            Program.Run(Scenes.StartScene, new StringReader(""));
+            Program.Run("Level_A_AkoCastle", new StringReader(""));
             Assert.True(GameObject.Find("RockFinal").GetComponent<NavMeshObstacle>().enabled);
             Assert.Equal(21f, GameObject.Find("Rock").transform.position.x, 3);
 
-            Program.Run(Scenes.StartScene, new StringReader("tap StartButton\n"));
+            Program.Run("Level_A_AkoCastle", new StringReader("tap StartButton\n"));
 
             Assert.True(GameObject.Find("Boulder").transform.position == GameObject.Find("PressurePlate").transform.position);
             Assert.Equal(20f, GameObject.Find("Rock").transform.position.x, 3);

@@ -19,5 +19,8 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName); }
+
+        /// <summary>Loads in the background over Engine.AsyncLoadSeconds, then replaces the current scene.</summary>
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestSceneAsync(sceneName); }
     }
 }
