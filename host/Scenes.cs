@@ -200,7 +200,7 @@ namespace Host
             GameObject map = Make("WorldMap", Vector3.zero, manager.transform);
             var scroll = map.AddComponent<UIScrollView>();
             GameObject mapTexture = Widget<UITexture>("MapTexture", map.transform).gameObject;
-            Add<MapPinchComponent>(map, "map", mapTexture.transform, "scrollView", scroll, "minScale", new Vector2(0.5f, 0.5f),
+            Add<MapPinchComponent>(map, "map", mapTexture.transform, "scrollView", scroll, "dragScrollView", map.AddComponent<UIDragScrollView>(), "minScale", new Vector2(0.5f, 0.5f),
                 "maxScale", new Vector2(2f, 2f), "currentScale", Vector2.one, "debug", Widget<UILabel>("MapDebug", map.transform));
             Add<TempBlendTeste>(mapTexture, "tex", new Texture2D(1, 1) { name = "MapBlend" });
         }
@@ -222,7 +222,9 @@ namespace Host
             closeCutscenes.gameObject.SetActive(false);
             closeCredits.gameObject.SetActive(false);
             Engine.SetField(window, "optionsDynamicLabel", Widget<UILabel>("Title", t));
-            Engine.SetField(window, "facebookConnectionDynamicLabel", Widget<UILabel>("FacebookLabel", general.transform));
+            var facebookLabel = Widget<UILabel>("FacebookLabel", general.transform);
+            facebookLabel.text = "Connect with Facebook";
+            Engine.SetField(window, "facebookConnectionDynamicLabel", facebookLabel);
             Engine.SetField(window, "generalOptionsContainer", general);
             Engine.SetField(window, "socialMediaIconsContainer", social);
             Engine.SetField(window, "cutsceneContainer", cutscenes);
@@ -287,6 +289,8 @@ namespace Host
         public static GameObject CutsceneWindow(Transform parent)
         {
             GameObject go = Make("UICutsceneWindow", Vector3.zero, parent);
+            // The intro's music, a blank placeholder: art and sound are not shipped.
+            Engine.AddResource("Music/intro_theme", new AudioClip { name = "intro_theme" });
             go.AddComponent<AudioSource>();
             var window = go.AddComponent<UICutsceneWindow>();
             Transform t = go.transform;
