@@ -409,6 +409,15 @@ namespace Host
             startButton.onClick.AddListener(timer.Activate);
             startButton.onPressNHold.AddListener(save.Activate);
             startButton.onButtonRelease.AddListener(Add<EnumTest>(button).Updarer);
+            startButton.onClick.AddListener(Step<RecordAnalyticsGameAction>("RecordStartStep", "analyticsEventName", "levelStarted",
+                "analyticsEventParameters", new[] { Data(typeof(RecordAnalyticsGameAction), "EventParameter", "name", "level", "value", "Level_A_AkoCastle") }).Activate);
+
+            // The touch controls, whose spin buttons glide to their places.
+            GameObject controls = Make("TouchControls");
+            var spinButtons = new List<ETCButton>();
+            for (int i = 0; i < 3; i++) spinButtons.Add(Add<ETCButton>(Make("SpinButton" + i, Vector3.zero, controls.transform), "anchorOffet", new Vector2(40f + 125f * i, 60f)));
+            Add<EasyButtonAnimationController>(controls, "joystick", Make("Joystick", Vector3.zero, controls.transform).AddComponent<ETCJoystick>(),
+                "pauseButton", Make("PauseButton", Vector3.zero, controls.transform).AddComponent<ETCButton>(), "spinButtons", spinButtons);
 
             // Props.
             GameObject cart = Make("Cart", new Vector3(5f, 0f, 0f));

@@ -13,18 +13,12 @@ public class EventDelegate
     [SerializeField] private MonoBehaviour mTarget;
     [SerializeField] private string mMethodName;
     private Callback mCallback;
-    public bool oneShot;
 
     private EventDelegate() { }
 
     public EventDelegate(Callback call) { mCallback = call; }
 
     public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
-
-    public MonoBehaviour target { get { return mTarget; } }
-    public string methodName { get { return mCallback != null ? mCallback.Method.Name : mMethodName; } }
-
-    public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
     /// <summary>Makes the call; false when there is nothing to call (no delegate, or a destroyed or missing target).</summary>
     public bool Execute()
@@ -47,7 +41,7 @@ public class EventDelegate
         return true;
     }
 
-    /// <summary>Runs every delegate of the list, in order; one-shot delegates are then removed.</summary>
+    /// <summary>Runs every delegate of the list, in order.</summary>
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null) return;
@@ -55,7 +49,6 @@ public class EventDelegate
         {
             if (del == null) continue;
             del.Execute();
-            if (del.oneShot) list.Remove(del);
         }
     }
 
@@ -73,12 +66,6 @@ public class EventDelegate
         var del = new EventDelegate(callback);
         list.Add(del);
         return del;
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null || callback == null) return false;
-        return list.RemoveAll(d => d != null && d.mCallback == callback) > 0;
     }
 }
 
@@ -104,9 +91,6 @@ public class UIButton : MonoBehaviour
 public class UICamera : MonoBehaviour
 {
     public static List<UICamera> list = new List<UICamera>();
-
-    /// <summary>The camera on this object.</summary>
-    public Camera cachedCamera { get { return GetComponent<Camera>(); } }
 
     private void Join()
     {

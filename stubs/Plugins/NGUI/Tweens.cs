@@ -63,13 +63,6 @@ public abstract class UITweener : MonoBehaviour
     /// <summary>Replaces the onFinished callbacks with this one; null clears them.</summary>
     public void SetOnFinished(EventDelegate.Callback callback) { EventDelegate.Set(onFinished, callback); }
 
-    public void SetOnFinished(EventDelegate del)
-    {
-        onFinished.Clear();
-        if (del != null) onFinished.Add(del);
-    }
-
-    public void AddOnFinished(EventDelegate.Callback callback) { EventDelegate.Add(onFinished, callback); }
 }
 
 /// <summary>Fades the UIWidget, else the UIPanel, of its object.</summary>
