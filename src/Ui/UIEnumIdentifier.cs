@@ -11,6 +11,8 @@ namespace Ui
         UIOptionsWindow,
         UICreditsWindow,
         UISaveConflictWindow,
-        UICutsceneWindow
+        UICutsceneWindow,
+        UIOfferWindow,
+        UITimedRewardWindow
     }
 }

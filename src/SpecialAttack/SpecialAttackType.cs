@@ -1,0 +1,11 @@
+namespace SpecialAttack
+{
+    /// <summary>
+    /// The special attacks a character can start when its test criteria pass; NONE when none of
+    /// them passes.
+    /// </summary>
+    public enum SpecialAttackType
+    {
+        NONE
+    }
+}
