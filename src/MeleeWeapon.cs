@@ -265,9 +265,9 @@ public class MeleeWeapon : WeaponBase
     }
 
     /// <summary>
-    /// Starts at a random index and walks forward, wrapping around. If no direction is enabled, the
-    /// loop stops when it returns to the start index, and that direction is returned even though it
-    /// is unavailable.
+    /// Starts at a random index and walks forward, wrapping around, to the first enabled direction.
+    /// If no direction is enabled, the loop stops on the index just before the start, after trying
+    /// them all, and that direction is returned even though it is unavailable.
     /// </summary>
     public MeleeWeapon.AttackDirection PickRandomAvailableAttackDirection()
     {
@@ -278,7 +278,7 @@ public class MeleeWeapon : WeaponBase
         {
             currentIndex = 0;
         }
-        while (!availableAttackDirections[currentIndex] && currentIndex != initialIndex)
+        while (!availableAttackDirections[currentIndex] && (currentIndex + 1) % availableAttackDirections.Length != initialIndex)
         {
             ++currentIndex;
             if (currentIndex >= availableAttackDirections.Length)

@@ -78,7 +78,7 @@ public class OneJoystickMoveListener : MonoBehaviour
 	void FixedUpdate()
 	{
         isVSActive = PauseManager.virtualStickActivationStatus;
-        if (GameManager.GetGameplayState() == GameplayState.RUNNING && !playerController.GetCharacterComponent().IsDead()) {
+        if (GameManager.GetGameplayState() == GameManager.GameplayState.RUNNING && !playerController.GetCharacterComponent().IsDead()) {
             bool anyMoveKeyPressedInCurrentFrame = false;
 
             // Keys add onto controllerInput without resetting it each step, so the value keeps

@@ -6,6 +6,10 @@ namespace SpecialAttack
     /// </summary>
     public enum SpecialAttackType
     {
-        NONE
+        NONE,
+        /// <summary>
+        /// A strike on a target that has not seen the attacker coming.
+        /// </summary>
+        Stealth
     }
 }

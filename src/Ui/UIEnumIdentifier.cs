@@ -13,6 +13,7 @@ namespace Ui
         UISaveConflictWindow,
         UICutsceneWindow,
         UIOfferWindow,
-        UITimedRewardWindow
+        UITimedRewardWindow,
+        UIPlayerSheetWindow
     }
 }

@@ -8,6 +8,7 @@ namespace UnityEngine
     {
         public int tagHash { get; internal set; }
         public int shortNameHash { get; internal set; }
+        public int fullPathHash { get; internal set; }
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
         public bool IsName(string name) { return Animator.StringToHash(name) == shortNameHash; }
@@ -19,6 +20,20 @@ namespace UnityEngine
     {
         private readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
         private AnimatorStateInfo state;
+        private float stateStartTime;
+        private readonly Dictionary<int, List<StateMachineBehaviour>> stateBehaviours = new Dictionary<int, List<StateMachineBehaviour>>();
+
+        /// <summary>The stand-in's way to put a behaviour on a state, as the animator controller asset does.</summary>
+        public void AddStateBehaviour(string stateName, StateMachineBehaviour behaviour)
+        {
+            List<StateMachineBehaviour> list;
+            if (!stateBehaviours.TryGetValue(StringToHash(stateName), out list))
+            {
+                list = new List<StateMachineBehaviour>();
+                stateBehaviours[StringToHash(stateName)] = list;
+            }
+            list.Add(behaviour);
+        }
 
         public float speed { get; set; } = 1f;
 
@@ -54,8 +69,47 @@ namespace UnityEngine
         public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
         public void ResetTrigger(int id) { parameters[id] = false; }
 
-        public void Play(string stateName) { state.shortNameHash = StringToHash(stateName); state.normalizedTime = 0f; }
+        public void Play(string stateName) { PlayState(stateName, null, 0f); }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return state; }
+        /// <summary>
+        /// The stand-in's driver for a character's animation: enters the state (on the base layer) with
+        /// its tag and clip length; its normalized time then runs with Time.time (0 to 1 over the clip).
+        /// </summary>
+        public void PlayState(string stateName, string tag, float length)
+        {
+            PlayState(stateName, tag == null ? 0 : StringToHash(tag), length);
+        }
+
+        /// <summary>The same, with the tag given by its hash.</summary>
+        public void PlayState(string stateName, int tagHash, float length)
+        {
+            List<StateMachineBehaviour> leaving;
+            AnimatorStateInfo left = GetCurrentAnimatorStateInfo(0);
+            if (stateBehaviours.TryGetValue(state.shortNameHash, out leaving))
+            {
+                foreach (StateMachineBehaviour b in leaving.ToArray()) b.OnStateExit(this, left, 0);
+            }
+            state.shortNameHash = StringToHash(stateName);
+            state.fullPathHash = StringToHash("Base Layer." + stateName);
+            state.tagHash = tagHash;
+            state.length = length;
+            state.normalizedTime = 0f;
+            stateStartTime = Time.time;
+            List<StateMachineBehaviour> entering;
+            if (stateBehaviours.TryGetValue(state.shortNameHash, out entering))
+            {
+                foreach (StateMachineBehaviour b in entering.ToArray()) b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
+            }
+        }
+
+        /// <summary>Transitions are instant here, so no layer is ever in one.</summary>
+        public bool IsInTransition(int layerIndex) { return false; }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            AnimatorStateInfo info = state;
+            info.normalizedTime = state.length > 0f ? (Time.time - stateStartTime) / state.length : 0f;
+            return info;
+        }
     }
 }

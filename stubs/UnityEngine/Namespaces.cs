@@ -9,3 +9,8 @@ namespace UnityEngine.Assertions
 {
     public static class Assert { }
 }
+
+namespace UnityEngine.Analytics
+{
+    public static class Analytics { }
+}

@@ -6,6 +6,10 @@ using UnityEngine;
 public class Gesture
 {
     public float twoFingerDistance;
+    /// <summary>For a swipe, the finger's travel on screen since the swipe began (x right, y up).</summary>
+    public Vector2 swipeVector;
+    /// <summary>For a tap, the object under the finger, or null.</summary>
+    public GameObject pickedObject;
 
     public Gesture() { }
     public Gesture(float twoFingerDistance) { this.twoFingerDistance = twoFingerDistance; }
@@ -21,11 +25,23 @@ public class EasyTouch : MonoBehaviour
     public delegate void PinchOutHandler(Gesture gesture);
     public delegate void PinchEndHandler(Gesture gesture);
     public delegate void TouchUpHandler(Gesture gesture);
+    public delegate void SwipeHandler(Gesture gesture);
+    public delegate void SwipeEndHandler(Gesture gesture);
+    public delegate void SimpleTapHandler(Gesture gesture);
+    public delegate void DoubleTapHandler(Gesture gesture);
+    public delegate void LongTapStartHandler(Gesture gesture);
+    public delegate void LongTapEndHandler(Gesture gesture);
 
     public static event PinchInHandler On_PinchIn;
     public static event PinchOutHandler On_PinchOut;
     public static event PinchEndHandler On_PinchEnd;
     public static event TouchUpHandler On_TouchUp;
+    public static event SwipeHandler On_Swipe;
+    public static event SwipeEndHandler On_SwipeEnd;
+    public static event SimpleTapHandler On_SimpleTap;
+    public static event DoubleTapHandler On_DoubleTap;
+    public static event LongTapStartHandler On_LongTapStart;
+    public static event LongTapEndHandler On_LongTapEnd;
 
     /// <summary>The live EasyTouch object, or null when none is awake.</summary>
     public static EasyTouch instance;
@@ -44,4 +60,10 @@ public class EasyTouch : MonoBehaviour
     public static void RaisePinchOut(Gesture gesture) { On_PinchOut?.Invoke(gesture); }
     public static void RaisePinchEnd(Gesture gesture) { On_PinchEnd?.Invoke(gesture); }
     public static void RaiseTouchUp(Gesture gesture) { On_TouchUp?.Invoke(gesture); }
+    public static void RaiseSwipe(Gesture gesture) { On_Swipe?.Invoke(gesture); }
+    public static void RaiseSwipeEnd(Gesture gesture) { On_SwipeEnd?.Invoke(gesture); }
+    public static void RaiseSimpleTap(Gesture gesture) { On_SimpleTap?.Invoke(gesture); }
+    public static void RaiseDoubleTap(Gesture gesture) { On_DoubleTap?.Invoke(gesture); }
+    public static void RaiseLongTapStart(Gesture gesture) { On_LongTapStart?.Invoke(gesture); }
+    public static void RaiseLongTapEnd(Gesture gesture) { On_LongTapEnd?.Invoke(gesture); }
 }

@@ -9,12 +9,31 @@ namespace UnityEngine.AI
         public bool carving;
     }
 
+    /// <summary>The navigation mesh's built-in areas by name: Walkable 0, Not Walkable 1, Jump 2.</summary>
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+
+        public static int GetAreaFromName(string areaName)
+        {
+            switch (areaName)
+            {
+                case "Walkable": return 0;
+                case "Not Walkable": return 1;
+                case "Jump": return 2;
+                default: return -1;
+            }
+        }
+    }
+
     /// <summary>Walks straight toward its destination at its speed, with no mesh to follow.</summary>
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
         public float stoppingDistance;
         public bool updateRotation = true;
+        /// <summary>The areas the agent may walk, one bit per area index; all of them by default.</summary>
+        public int areaMask = -1;
         public bool isStopped;
         public Vector3 velocity;
         private Vector3 target;

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// The trail a weapon leaves as it swings. Its colour at the start of the trail fades it in and out;
+/// nothing is drawn without the engine's renderer, so it holds that colour.
+/// </summary>
+public class BushidoTrail : MonoBehaviour
+{
+    public Color startColor = Color.white;
+}
