@@ -29,7 +29,7 @@ namespace Host
         /// Input lines: key names (KeyCode) pressed together for one frame; an empty line runs one frame;
         /// "wait SECONDS" runs frames; "axis NAME VALUE" holds an input axis; "tap NAME" and
         /// "hold NAME SECONDS" press and release a pointer on the named object; "click NAME" taps it
-        /// through the UI camera.
+        /// through the UI camera; "stick NAME X Y" holds an on-screen joystick.
         /// </summary>
         public static int Run(string scene, TextReader input, bool offline = false)
         {
@@ -46,6 +46,7 @@ namespace Host
                 else if (words[0] == "wait" && words.Length == 2) Engine.RunSeconds(Number(words[1]));
                 else if (words[0] == "axis" && words.Length == 3) Engine.SetAxis(words[1], Number(words[2]));
                 else if (words[0] == "click" && words.Length == 2) Click(words[1]);
+                else if (words[0] == "stick" && words.Length == 4) Stick(words[1], Number(words[2]), Number(words[3]));
                 else if (words[0] == "tap" && words.Length == 2) Pointer(words[1], 0f);
                 else if (words[0] == "hold" && words.Length == 3) Pointer(words[1], Number(words[2]));
                 else PressKeys(words);
@@ -74,6 +75,16 @@ namespace Host
             GameObject target = GameObject.Find(name);
             if (target == null) Console.WriteLine("[host] no object " + name);
             else UICamera.Tap(target);
+            Engine.RunFrame();
+        }
+
+        /// <summary>A finger on the named on-screen joystick, held at X Y (0 0 lets it go), then one frame.</summary>
+        private static void Stick(string name, float x, float y)
+        {
+            GameObject target = GameObject.Find(name);
+            ETCJoystick joystick = target == null ? null : target.GetComponent<ETCJoystick>();
+            if (joystick == null) Console.WriteLine("[host] no joystick " + name);
+            else joystick.Drive(new Vector2(x, y));
             Engine.RunFrame();
         }
 

@@ -344,6 +344,83 @@ namespace Host
             return go;
         }
 
+        // ---- the fight ----
+
+        /// <summary>A character on the characters' layer, with its collider, agent and animator.</summary>
+        public static GameObject MakeCharacter(string name, string tag, Vector3 position)
+        {
+            GameObject go = Make(name, position);
+            go.tag = tag;
+            go.layer = 9;
+            Box(go, new Vector3(0.8f, 1.8f, 0.8f), false);
+            go.AddComponent<Animator>();
+            return go;
+        }
+
+        /// <summary>A one-handed sword: its item data and wear, and its graphic.</summary>
+        public static MeleeWeapon MakeSword(string name, Transform parent, float damage, float durability)
+        {
+            GameObject go = Make(name, Vector3.zero, parent);
+            var graphic = Make(name + "Graphic", Vector3.zero, go.transform).AddComponent<WeaponGraphicController>();
+            graphic.gameObject.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
+            var item = go.AddComponent<Item>();
+            Engine.SetField(item.ItemData, "id", name);
+            Engine.SetField(item.ItemData, "hasAttrition", true);
+            Engine.SetField(item.WeaponData, "weaponClass", WeaponData.ClassEnum.OneHandedSwift);
+            Engine.SetField(item.WeaponData, "damage", damage);
+            Engine.SetField(item.AttritionData, "durability", durability);
+            Engine.SetField(item.AttritionData, "currentDurability", durability);
+            Engine.SetField(item.AttritionData, "breakPoint", 0.1f);
+            return Add<MeleeWeapon>(go, "graphicObjects", new[] { graphic });
+        }
+
+        /// <summary>
+        /// What a fight needs: the game, combat and camera managers, the player with a sword in its
+        /// equipment, an enemy, the touch controls wired to the player, and a composer the player walks
+        /// into.
+        /// </summary>
+        private static void BuildFight()
+        {
+            Add<GameManager>(Make("GameManager"));
+            Add<CombatAnimationController>(Make("CombatAnimationController"));
+            Add<TouchMoveListener>(Make("TouchMoveListener"));
+            GameObject player = MakeCharacter("Player", "Player", new Vector3(0f, 0f, -6f));
+            Add<PlayerComponent>(player);
+            player.AddComponent<Backpack>();
+            player.AddComponent<SmartObjects.SmartObjectsInteractor>();
+            MeleeWeapon katana = MakeSword("Katana", player.transform, 12f, 40f);
+            Add<EquipmentManager>(player, "startingItems", new[] { katana.GetComponent<Item>() });
+            var playerController = Add<PlayerController>(player);
+            GameObject gameCamera = Make("MainCamera", new Vector3(0f, 2f, -12f));
+            gameCamera.tag = "MainCamera";
+            gameCamera.AddComponent<Camera>();
+            Add<CameraController>(gameCamera, "followTarget", player.transform, "thirdPersonCameraTarget", Make("ThirdPersonTarget", Vector3.zero, player.transform).transform);
+            var stickListener = Add<OneJoystickMoveListener>(Make("OneJoystickMoveListener"));
+
+            GameObject ronin = MakeCharacter("Ronin", "Enemy", new Vector3(0f, 0f, -4.5f));
+            Add<EnemyComponent>(ronin, "monReward", 25, "experienceReward", 40);
+            Add<AbstractCharacterController>(ronin);
+            MakeSword("RoninSword", ronin.transform, 8f, 40f);
+
+            GameObject controls = Make("VirtualControls");
+            Add<ETCButton>(Make("AttackButton", Vector3.zero, controls.transform)).onDown = playerController.VirtualAttackButton;
+            Add<ETCButton>(Make("DodgeButton", Vector3.zero, controls.transform)).onDown = playerController.VirtualDodgeButton;
+            Add<ETCButton>(Make("ParryButton", Vector3.zero, controls.transform)).onDown = playerController.VirtualParryButton;
+            var leftStick = Add<ETCJoystick>(Make("LeftStick", Vector3.zero, controls.transform));
+            leftStick.onMove = stickListener.OnLeftJoystickMove;
+            leftStick.onMoveEnd = stickListener.OnLeftJoystickMoveEnd;
+            var rightStick = Add<ETCJoystick>(Make("RightStick", Vector3.zero, controls.transform));
+            rightStick.onMove = stickListener.OnRightJoystickMove;
+            rightStick.onMoveEnd = stickListener.OnRightJoystickMoveEnd;
+
+            // A cinematic the player walks into on the way to the gate: its one step waits two seconds.
+            GameObject composer = Make("GateComposer", new Vector3(6f, 0f, -6f));
+            Box(composer, new Vector3(2f, 2f, 2f), true);
+            GameObject wait = Make("GateComposerWait", Vector3.zero, composer.transform);
+            Add<TimerGameAction>(wait, "seconds", 2f);
+            Add<GameActionsComposer>(composer, "activateOnTriggerEnter", true);
+        }
+
         // ---- the level ----
 
         /// <summary>
@@ -353,6 +430,7 @@ namespace Host
         private static void BuildLevel()
         {
             GameState.state = GameState.STATE.Level_A_AkoCastle;
+            BuildFight();
             Add<PersistenceManager>(Make("PersistenceManager"));
             Add<EventsManager>(Make("EventsManager"));
             Add<VersionController>(Make("VersionController"), "bundleVersion", "1.0.0", "bundleIdentifier", "com.example.game", "date", "2026-12-13");
@@ -436,7 +514,7 @@ namespace Host
 
             GameObject cameraTarget = Make("CameraTarget");
             cameraTarget.AddComponent<Rigidbody>();
-            Add<CameraSample>(Make("MainCamera"), "target", cameraTarget.transform, "fixedTargetReference", cameraTarget.transform, "distance", 5f, "height", 2f);
+            Add<CameraSample>(Make("SampleCamera"), "target", cameraTarget.transform, "fixedTargetReference", cameraTarget.transform, "distance", 5f, "height", 2f);
             GameObject pivot = Make("LanternPivot");
             Add<Radius>(Make("Lantern", new Vector3(3f, 1f, 4f)), "orbit", pivot.transform);
         }

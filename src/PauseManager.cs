@@ -4,8 +4,8 @@
 public static class PauseManager
 {
     /// <summary>
-    /// True when the player chose the virtual stick over touch input. Off by default, as the game
-    /// starts on touch input; readers check it each time, since the option can change at any time.
+    /// True while the player uses the virtual stick rather than touch input. On until the player
+    /// turns it off; readers check it each time, since the option can change at any time.
     /// </summary>
-    public static bool virtualStickActivationStatus;
+    public static bool virtualStickActivationStatus = true;
 }
