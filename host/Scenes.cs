@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using EventsSystem;
+using KiPowers;
 using Ui;
 using UnityEngine;
 using UnityEngine.AI;
@@ -374,10 +375,22 @@ namespace Host
             return Add<MeleeWeapon>(go, "graphicObjects", new[] { graphic });
         }
 
+        /// <summary>A stack of a ready item, used one at a time from the HUD: its id, icon and quantity.</summary>
+        public static Item MakeReadyItem(string name, Transform parent, string id, string icon, int quantity)
+        {
+            var item = Make(name, Vector3.zero, parent).AddComponent<Item>();
+            Engine.SetField(item.ItemData, "id", id);
+            Engine.SetField(item.ItemData, "spriteIconName", icon);
+            Engine.SetField(item.ItemData, "stackable", true);
+            Engine.SetField(item.ItemData, "useQuantity", true);
+            item.ItemData.Quantity = quantity;
+            return item;
+        }
+
         /// <summary>
-        /// What a fight needs: the game, combat and camera managers, the player with a sword in its
-        /// equipment, an enemy, the touch controls wired to the player, and a composer the player walks
-        /// into.
+        /// What a fight needs: the game, combat and camera managers, the player with a sword and a stack
+        /// of ready items in its equipment, an enemy, the touch controls wired to the player, a composer
+        /// the player walks into, and the HUD.
         /// </summary>
         private static void BuildFight()
         {
@@ -385,12 +398,13 @@ namespace Host
             Add<CombatAnimationController>(Make("CombatAnimationController"));
             Add<TouchMoveListener>(Make("TouchMoveListener"));
             GameObject player = MakeCharacter("Player", "Player", new Vector3(0f, 0f, -6f));
-            Add<PlayerComponent>(player);
+            Add<PlayerComponent>(player, "mon", 1250, "headPivot", Make("PlayerHead", new Vector3(0f, 1.8f, 0f), player.transform).transform);
             player.AddComponent<Backpack>();
-            player.AddComponent<SmartObjects.SmartObjectsInteractor>();
             MeleeWeapon katana = MakeSword("Katana", player.transform, 12f, 40f);
-            Add<EquipmentManager>(player, "startingItems", new[] { katana.GetComponent<Item>() });
-            var playerController = Add<PlayerController>(player);
+            Item riceBalls = MakeReadyItem("RiceBalls", player.transform, "I_RiceBall", "GUI_item_riceball", 2);
+            Add<EquipmentManager>(player, "startingItems", new[] { katana.GetComponent<Item>(), null, null, riceBalls });
+            var playerController = Add<PlayerController>(player, "specialAttacksAndKiPowersHolder", Make("KiPowersHolder", Vector3.zero, player.transform).transform);
+            player.AddComponent<SmartObjects.SmartObjectsInteractor>();
             GameObject gameCamera = Make("MainCamera", new Vector3(0f, 2f, -12f));
             gameCamera.tag = "MainCamera";
             gameCamera.AddComponent<Camera>();
@@ -398,14 +412,15 @@ namespace Host
             var stickListener = Add<OneJoystickMoveListener>(Make("OneJoystickMoveListener"));
 
             GameObject ronin = MakeCharacter("Ronin", "Enemy", new Vector3(0f, 0f, -4.5f));
-            Add<EnemyComponent>(ronin, "monReward", 25, "experienceReward", 40);
+            Add<EnemyComponent>(ronin, "monReward", 25, "experienceReward", 40, "headPivot", Make("RoninHead", new Vector3(0f, 1.8f, 0f), ronin.transform).transform);
             Add<AbstractCharacterController>(ronin);
             MakeSword("RoninSword", ronin.transform, 8f, 40f);
 
             GameObject controls = Make("VirtualControls");
-            Add<ETCButton>(Make("AttackButton", Vector3.zero, controls.transform)).onDown = playerController.VirtualAttackButton;
-            Add<ETCButton>(Make("DodgeButton", Vector3.zero, controls.transform)).onDown = playerController.VirtualDodgeButton;
-            Add<ETCButton>(Make("ParryButton", Vector3.zero, controls.transform)).onDown = playerController.VirtualParryButton;
+            GameObject buttons = Make("VirtualButtons", Vector3.zero, controls.transform);
+            Add<ETCButton>(Make("AttackButton", Vector3.zero, buttons.transform)).onDown = playerController.VirtualAttackButton;
+            Add<ETCButton>(Make("DodgeButton", Vector3.zero, buttons.transform)).onDown = playerController.VirtualDodgeButton;
+            Add<ETCButton>(Make("ParryButton", Vector3.zero, buttons.transform)).onDown = playerController.VirtualParryButton;
             var leftStick = Add<ETCJoystick>(Make("LeftStick", Vector3.zero, controls.transform));
             leftStick.onMove = stickListener.OnLeftJoystickMove;
             leftStick.onMoveEnd = stickListener.OnLeftJoystickMoveEnd;
@@ -419,6 +434,344 @@ namespace Host
             GameObject wait = Make("GateComposerWait", Vector3.zero, composer.transform);
             Add<TimerGameAction>(wait, "seconds", 2f);
             Add<GameActionsComposer>(composer, "activateOnTriggerEnter", true);
+
+            BuildHud(controls, leftStick.gameObject, rightStick.gameObject, buttons);
+        }
+
+        // ---- the HUD ----
+
+        /// <summary>The layer of the UI: its camera and the prefabs copied into the HUD, so a floating
+        /// text finds the UI camera for its layer.</summary>
+        private const int UiLayer = 5;
+
+        /// <summary>
+        /// The HUD: the UI root with the HUD and debug windows and the item atlas the ready items take
+        /// their icons from, the managers HudManager calls (statistics with the level's three
+        /// challenges, world map, player sheet with the equipped ki power, ki powers, input, offers,
+        /// timed rewards), and last the HudManager, whose Awake opens the HUD.
+        /// </summary>
+        private static void BuildHud(GameObject controls, GameObject leftStick, GameObject rightStick, GameObject buttons)
+        {
+            UIManager manager = UiRoot(Window(UIEnumIdentifier.UIHudWindow, HudWindow), Window(UIEnumIdentifier.UIDebugWindow, DebugWindow));
+            manager.UiCamera.gameObject.layer = UiLayer;
+            Engine.SetField(manager, "itemAtlas", new[] { Atlas("ItemsAtlas", "GUI_inventory_none", "GUI_item_riceball") });
+            object challenges = Data(typeof(StatisticsManager), "GameStateStatistics", "gameState", GameState.STATE.Level_A_AkoCastle, "statistics", new[]
+            {
+                new StatisticData { Name = "DefeatEnemies", Count = 1 }, new StatisticData { Name = "CollectItems", Count = 3 }, new StatisticData { Name = "CompleteLevel", Count = 1 }
+            });
+            Add<StatisticsManager>(Make("StatisticsManager"), "gameStatesStatistics", new[] { challenges });
+            Add<WorldMapManager>(Make("WorldMapManager"));
+            Add<KiPowersManager>(Make("KiPowersManager"), "kiPowersSetup", new[] { Data(typeof(KiPowersManager), "KiPowerInspectorStruct", "id", KiPowerBase.IdEnum.FallingLeafs, "prefab", FallingLeafsPrefab()) });
+            Add<PlayerSheetManager>(Make("PlayerSheetManager"), "equipedKiPowers", new[] { new MyKiPowerStruct { id = KiPowerBase.IdEnum.FallingLeafs, level = 1 } });
+            Add<InputManager>(Make("InputManager"), "virtualJoysticks", new[] { leftStick, rightStick });
+            Add<OfferManager>(Make("OfferManager"));
+            Add<TimedRewardManager>(Make("TimedRewardManager"));
+            Add<HudManager>(Make("HudManager"), "inputCanvas", controls, "leftJoystick", leftStick, "virtualButtons", buttons, "healthAddedFloatingColor", Color.green);
+        }
+
+        /// <summary>An atlas asset holding the named sprites.</summary>
+        private static UIAtlas Atlas(string name, params string[] sprites)
+        {
+            var atlas = Engine.CreatePrefab(name).AddComponent<UIAtlas>();
+            atlas.spriteList = new List<string>(sprites);
+            return atlas;
+        }
+
+        /// <summary>A prefab on the UI layer.</summary>
+        private static GameObject UiPrefab(string name)
+        {
+            GameObject prefab = Engine.CreatePrefab(name);
+            prefab.layer = UiLayer;
+            return prefab;
+        }
+
+        /// <summary>The ki power the player has equipped: a boost of attack and move speed for six seconds,
+        /// for 20 ki.</summary>
+        private static FallingLeafs FallingLeafsPrefab()
+        {
+            return Add<FallingLeafs>(Engine.CreatePrefab("FallingLeafs"), "id", KiPowerBase.IdEnum.FallingLeafs, "activeSpriteName", "GUI_kipower_fallingleafs_on",
+                "inactiveSpriteName", "GUI_kipower_fallingleafs_off", "kiCost", new[] { 20 }, "invokationTime", 6f, "duration", new[] { 6f },
+                "attackSpeedMultiplier", new[] { 1.5f }, "moveSpeedMultiplier", new[] { 1.25f });
+        }
+
+        private static GameObject DebugWindow(Transform parent)
+        {
+            GameObject go = Make("UIDebugWindow", Vector3.zero, parent);
+            go.AddComponent<UIDebugWindow>();
+            return go;
+        }
+
+        /// <summary>The HUD window: resources, buttons, combat, strike counter, selectors, dialogues,
+        /// effects and vendors.</summary>
+        private static GameObject HudWindow(Transform parent)
+        {
+            GameObject go = Make("UIHudWindow", Vector3.zero, parent);
+            var window = go.AddComponent<UIHudWindow>();
+            HudResources(window);
+            HudButtons(window);
+            HudCombat(window);
+            HudStrikeCounter(window);
+            HudSelectors(window);
+            HudDialogues(window);
+            HudEffects(window);
+            HudVendors(window);
+            return go;
+        }
+
+        /// <summary>The resources panel that slides in while the player stands still: money, charms, the
+        /// level's stars, and the "+N" popups.</summary>
+        private static void HudResources(UIHudWindow window)
+        {
+            var resources = Make("Resources", new Vector3(0f, 120f, 0f), window.transform).AddComponent<TweenPosition>();
+            resources.from = new Vector3(0f, 120f, 0f);
+            resources.to = Vector3.zero;
+            resources.duration = 0.3f;
+            resources.enabled = false;
+            Transform t = resources.transform;
+            GameObject moneyEarned = UiPrefab("MoneyEarned");
+            Add<UIMoneyEarnedComponent>(moneyEarned, "moneyLabel", moneyEarned.AddComponent<UILabel>());
+            GameObject progress = Make("MissionProgress", Vector3.zero, t);
+            Engine.SetField(window, "containerResources", resources);
+            Engine.SetField(window, "labelMoney", Widget<UILabel>("MoneyLabel", t));
+            Engine.SetField(window, "labelCharm", Widget<UILabel>("CharmLabel", t));
+            Engine.SetField(window, "moneyEarnedContainer", Widget<UIWidget>("MoneyEarnedContainer", t));
+            Engine.SetField(window, "moneyEarnedPrefab", moneyEarned);
+            Engine.SetField(window, "containerProgress", progress);
+            string[] stars = { "firstStarReachedSprite", "secondStarReachedSprite", "thirdStarReachedSprite" };
+            for (int i = 0; i < stars.Length; i++)
+            {
+                UISprite star = Widget<UISprite>("Star" + (i + 1), progress.transform);
+                star.gameObject.SetActive(false);
+                Engine.SetField(window, stars[i], star);
+            }
+        }
+
+        /// <summary>A button with a collider to be tapped on.</summary>
+        private static UIButton TapButton(string name, Transform parent, MonoBehaviour target, string method)
+        {
+            UIButton button = Button(name, parent, target, method);
+            Box(button.gameObject, Vector3.one, false);
+            return button;
+        }
+
+        /// <summary>The HUD's buttons, each wired to the window's handler; the offer popup, the FPS label and
+        /// the virtual stick label.</summary>
+        private static void HudButtons(UIHudWindow window)
+        {
+            Transform t = window.transform;
+            UIButton changeWeapon = TapButton("ChangeWeaponButton", t, window, "OnChangeWeaponButtonClick");
+            UIButton exitCombat = TapButton("ExitCombatButton", t, window, "OnExitCombatButtonClicked");
+            GameObject offerPopup = Make("OfferPopup", Vector3.zero, t);
+            offerPopup.SetActive(false);
+            GameObject fps = Widget<UILabel>("HudFps", t).gameObject;
+            fps.SetActive(false);
+            Engine.SetField(window, "buttonPlayerSheetCollider", TapButton("PlayerBustButton", t, window, "ButtonPlayerBustOnClick").GetComponent<Collider>());
+            Engine.SetField(window, "buttonPauseCollider", TapButton("HudPauseButton", t, window, "ButtonPauseOnClick").GetComponent<Collider>());
+            Engine.SetField(window, "buttonHackCollider", TapButton("HackButton", t, window, "ButtonHackOnClick").GetComponent<Collider>());
+            Engine.SetField(window, "buttonChangeWeapon", changeWeapon);
+            Engine.SetField(window, "buttonChangeWeaponCollider", changeWeapon.GetComponent<Collider>());
+            Engine.SetField(window, "buttonExiteCombat", exitCombat);
+            Engine.SetField(window, "buttonExitCombatCollider", exitCombat.GetComponent<Collider>());
+            Engine.SetField(window, "buttonOfferPopup", TapButton("OfferPopupButton", t, window, "OnOfferPopupButtonClick"));
+            Engine.SetField(window, "offerPopup", offerPopup);
+            Engine.SetField(window, "fps", fps);
+            Engine.SetField(window, "currentVirtualStickStatusLabel", Widget<UILabel>("VirtualStickStatus", t));
+        }
+
+        /// <summary>The combat layer: the container of the parry icons and their prefab, the block icon, the
+        /// floating texts and combat sprites over a character's head, and the interaction and item icons.</summary>
+        private static void HudCombat(UIHudWindow window)
+        {
+            Transform t = window.transform;
+            GameObject parryIcon = UiPrefab("ParryIcon");
+            Box(parryIcon, Vector3.one, false);
+            Add<UIParryIcon>(parryIcon, "iconSprite", parryIcon.AddComponent<UISprite>(), "perfectSpriteName", "GUI_parry_perfect", "confirmedSpriteName", "GUI_parry_confirmed");
+            UIBlockIcon blockIcon = Widget<UISprite>("BlockIcon", t).gameObject.AddComponent<UIBlockIcon>();
+            blockIcon.gameObject.SetActive(false);
+            GameObject floatingText = UiPrefab("FloatingText");
+            Add<UIHudFloatingText>(floatingText, "label", floatingText.AddComponent<UILabel>(), "maxSpeedX", 0.5f, "maxSpeedY", 1f);
+            GameObject combatSprite = UiPrefab("CombatSprite");
+            Add<UIHudCombatSprites>(combatSprite, "sprite", combatSprite.AddComponent<UISprite>());
+            GameObject smartObjectIcon = UiPrefab("SmartObjectIcon");
+            smartObjectIcon.AddComponent<UISmartObjectIcon>();
+            GameObject itemIcon = UiPrefab("ItemIcon");
+            Add<UI3dItemIcon>(itemIcon, "itemSprite", itemIcon.AddComponent<UISprite>());
+            Engine.SetField(window, "containerCombat", Widget<UIWidget>("CombatContainer", t));
+            Engine.SetField(window, "parryIconPrefab", parryIcon);
+            Engine.SetField(window, "blockIcon", blockIcon);
+            Engine.SetField(window, "floatingTextPrefab", floatingText);
+            Engine.SetField(window, "combatSpritePrefab", combatSprite);
+            Engine.SetField(window, "spriteOffset", 0.1f);
+            Engine.SetField(window, "criticalSpriteName", "GUI_combat_critical");
+            Engine.SetField(window, "stealthSpriteName", "GUI_combat_stealth");
+            Engine.SetField(window, "containerInteractionIcons", Widget<UIWidget>("InteractionIcons", t));
+            Engine.SetField(window, "container3dItemIcons", Widget<UIWidget>("ItemIcons", t));
+            Engine.SetField(window, "smartObjectIconPrefab", smartObjectIcon);
+            Engine.SetField(window, "ui3dItemIconPrefab", itemIcon);
+        }
+
+        /// <summary>The strike counter: two digits over a background, and a word for some counts; all
+        /// hidden until the first strike, and faded out by their tweens.</summary>
+        private static void HudStrikeCounter(UIHudWindow window)
+        {
+            GameObject counter = Make("StrikeCounter", Vector3.zero, window.transform);
+            UIWidget characters = Widget<UIWidget>("StrikeCharacters", counter.transform);
+            UISprite background = Widget<UISprite>("StrikeBackground", counter.transform);
+            UILabel text = Widget<UILabel>("StrikeText", counter.transform);
+            Engine.SetField(window, "strikeCounterCaracterContainer", characters);
+            Engine.SetField(window, "strikeCounterBackground", background);
+            Engine.SetField(window, "strikeCounterTextLabel", text);
+            Engine.SetField(window, "strikeCounterCaracterContainerTweenAlpha", FadeOut(characters));
+            Engine.SetField(window, "strikeCounterBackgroundTweenAlpha", FadeOut(background));
+            Engine.SetField(window, "strikeCounterTextTweenAlpha", FadeOut(text));
+            Engine.SetField(window, "firstCaracter", Make("FirstCharacter", new Vector3(-20f, 0f, 0f), characters.transform).AddComponent<UISprite>());
+            Engine.SetField(window, "secondCaracter", Make("SecondCharacter", new Vector3(20f, 0f, 0f), characters.transform).AddComponent<UISprite>());
+            Engine.SetField(window, "numberSpriteName", Enumerable.Range(0, 10).Select(n => "GUI_number_" + n).ToArray());
+            Engine.SetField(window, "strikeCounterTextNumbers", new[] { 5, 10, 20 });
+            Engine.SetField(window, "strikeCounterTexts", new[] { "Good", "Great", "Bushido" });
+        }
+
+        /// <summary>A fade of the widget from full to nothing, still until played; the widget starts hidden.</summary>
+        private static TweenAlpha FadeOut(UIWidget widget)
+        {
+            var fade = widget.gameObject.AddComponent<TweenAlpha>();
+            fade.from = 1f;
+            fade.to = 0f;
+            fade.duration = 0.5f;
+            fade.enabled = false;
+            widget.alpha = 0f;
+            return fade;
+        }
+
+        /// <summary>The selectors: the ready items (slid out from their button, or always open with the
+        /// virtual stick), from the equipment slot after the three weapons, and the ki powers, the
+        /// equipped one on.</summary>
+        private static void HudSelectors(UIHudWindow window)
+        {
+            Transform t = window.transform;
+            GameObject readyItems = Make("ReadyItemsContainer", Vector3.zero, t);
+            GameObject fixedReadyItems = Make("FixedReadyItemsContainer", Vector3.zero, t);
+            GameObject kiPowers = Make("KiPowersContainer", Vector3.zero, t);
+            UIAtlas kiPowersAtlas = Atlas("KiPowersAtlas", "GUI_kipower_fallingleafs_on", "GUI_kipower_fallingleafs_off");
+            Engine.SetField(window, "readyItemsContainer", readyItems);
+            Engine.SetField(window, "readyItemsSlidableButton", Slidable("ReadyItem", readyItems.transform, false, null));
+            Engine.SetField(window, "fixedReadyItemsContainer", fixedReadyItems);
+            Engine.SetField(window, "fixedReadyItemsButton", Slidable("FixedReadyItem", fixedReadyItems.transform, true, null));
+            Engine.SetField(window, "firstReadyItemSlot", 3);
+            Engine.SetField(window, "kiPowersContainer", kiPowers);
+            Engine.SetField(window, "kipowersSlidableButton", Slidable("KiPower", kiPowers.transform, false, kiPowersAtlas, "GUI_kipower_fallingleafs_on"));
+            Engine.SetField(window, "kipowersAtlas", kiPowersAtlas);
+        }
+
+        /// <summary>
+        /// A slidable button of four options NAME0..NAME3 (an icon, a quantity and a cooldown veil each),
+        /// opened by NAMEsButton unless always open; the first options start on with the given icons.
+        /// </summary>
+        private static UISlidableButton Slidable(string name, Transform parent, bool alwaysOpen, UIAtlas atlas, params string[] startingIcons)
+        {
+            GameObject go = Make(name + "s", Vector3.zero, parent);
+            var slide = Make(name + "Options", Vector3.zero, go.transform).AddComponent<TweenPosition>();
+            slide.to = new Vector3(0f, 100f, 0f);
+            slide.duration = 0.2f;
+            slide.enabled = false;
+            var options = new object[4];
+            for (int i = 0; i < options.Length; i++)
+            {
+                GameObject option = Make(name + i, new Vector3(0f, 80f * i, 0f), slide.transform);
+                Box(option, Vector3.one, false);
+                var icon = option.AddComponent<UISprite>();
+                icon.atlas = atlas;
+                icon.spriteName = i < startingIcons.Length ? startingIcons[i] : "";
+                option.SetActive(i < startingIcons.Length);
+                options[i] = Data(typeof(UISlidableButton), "SlidableOption", "button", option.AddComponent<UIButton>(), "iconSprite", icon,
+                    "quantityLabel", Widget<UILabel>(name + i + "Quantity", option.transform), "cooldownWidget", Widget<UISprite>(name + i + "Cooldown", option.transform));
+            }
+            UIButton main = null;
+            if (!alwaysOpen)
+            {
+                main = Make(name + "sButton", Vector3.zero, go.transform).AddComponent<UIButton>();
+                Box(main.gameObject, Vector3.one, false);
+            }
+            return Add<UISlidableButton>(go, "mainButton", main, "optionsSlideTween", alwaysOpen ? null : slide, "optionsAlwaysOpen", alwaysOpen, "options", options);
+        }
+
+        /// <summary>The simple dialogues' panel and prefab, and the extended dialogue box, hidden until it plays.</summary>
+        private static void HudDialogues(UIHudWindow window)
+        {
+            Transform t = window.transform;
+            GameObject extended = Make("ExtendedDialogue", Vector3.zero, t);
+            Box(extended, Vector3.one, false);
+            Add<UIHudExtendedDialogueComponent>(extended, "dialogueTextLabel", Widget<UILabel>("ExtendedDialogueText", extended.transform),
+                "leftSpeakerContainer", Make("LeftSpeaker", Vector3.zero, extended.transform), "rightSpeakerContainer", Make("RightSpeaker", Vector3.zero, extended.transform),
+                "tapToContinueIcon", Widget<UISprite>("TapToContinue", extended.transform).gameObject);
+            extended.SetActive(false);
+            Engine.SetField(window, "simpleDialoguePanel", Make("SimpleDialoguePanel", Vector3.zero, t).transform);
+            Engine.SetField(window, "simpleDialoguePrefab", SimpleDialoguePrefab());
+            Engine.SetField(window, "extendedDialogue", extended);
+        }
+
+        /// <summary>A speech bubble over its speaker: its background, tapped to skip a line, and its text.</summary>
+        private static GameObject SimpleDialoguePrefab()
+        {
+            GameObject prefab = UiPrefab("SimpleDialogue");
+            var dialogue = prefab.AddComponent<UIHudSimpleDialogueComponent>();
+            UISprite bubble = Widget<UISprite>("Bubble", prefab.transform);
+            Box(bubble.gameObject, Vector3.one, false);
+            bubble.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(dialogue, "OnTapToSkipToNextDialogue"));
+            Engine.SetField(dialogue, "simpleDialogueBackground", bubble);
+            Engine.SetField(dialogue, "simpleDialogueBackgroundOffsetX", 20);
+            Engine.SetField(dialogue, "simpleDialogueBackgroundOffsetY", 12);
+            Engine.SetField(dialogue, "simpleDialogueText", Widget<UILabel>("BubbleText", prefab.transform).gameObject);
+            return prefab;
+        }
+
+        /// <summary>The active effects grid and the icon template its effects are copied from, the level-up
+        /// notice, and the cinematic bars.</summary>
+        private static void HudEffects(UIHudWindow window)
+        {
+            Transform t = window.transform;
+            var grid = Make("ActiveEffects", Vector3.zero, t).AddComponent<UIGrid>();
+            GameObject template = Make("ActiveEffectTemplate", Vector3.zero, t);
+            template.SetActive(false);
+            Add<UIActiveEffect>(template, "activeEffectsGrid", grid, "iconSprite", template.AddComponent<UISprite>(), "timeLeftLabel", Widget<UILabel>("TimeLeft", template.transform));
+            GameObject levelUp = Make("LevelUp", Vector3.zero, t);
+            Engine.SetField(window, "levelLabel", Widget<UILabel>("LevelLabel", levelUp.transform));
+            levelUp.SetActive(false);
+            GameObject bars = Make("CinematicBars", Vector3.zero, t);
+            Engine.SetField(window, "uiActiveEffectsGrid", grid);
+            Engine.SetField(window, "uiActiveEffectPrefab", template);
+            Engine.SetField(window, "levelUpContainer", levelUp);
+            Engine.SetField(window, "uiCinematicsBarComponent", Add<UICinematicBarComponent>(bars, "topBarTween", Bar("TopBar", bars.transform, 1f), "bottomBarTween", Bar("BottomBar", bars.transform, -1f)));
+        }
+
+        /// <summary>A letterbox bar sliding from out of the screen (above or below) onto its edge.</summary>
+        private static TweenPosition Bar(string name, Transform parent, float side)
+        {
+            var bar = Widget<UISprite>(name, parent).gameObject.AddComponent<TweenPosition>();
+            bar.from = new Vector3(0f, 400f * side, 0f);
+            bar.to = new Vector3(0f, 320f * side, 0f);
+            bar.duration = 0.4f;
+            return bar;
+        }
+
+        /// <summary>The hub's vendor buttons and the timed reward, hidden in a level.</summary>
+        private static void HudVendors(UIHudWindow window)
+        {
+            Transform t = window.transform;
+            GameObject vendors = Make("AkoVendors", Vector3.zero, t);
+            string[][] buttons =
+            {
+                new[] { "smithButton", "SmithButton", "OnSmithButtonClick" }, new[] { "merchantButton", "MerchantButton", "OnMerchantButtonClick" },
+                new[] { "cookButton", "CookButton", "OnCookButtonClick" }, new[] { "priestButton", "PriestButton", "OnPriestButtonClick" },
+                new[] { "worldMapButton", "WorldMapButton", "OnWorldMapButtonClick" }, new[] { "iapVendorButton", "IAPVendorButton", "OnIAPVendorButtonClick" },
+            };
+            foreach (string[] button in buttons) Engine.SetField(window, button[0], TapButton(button[1], vendors.transform, window, button[2]).gameObject);
+            vendors.SetActive(false);
+            GameObject timedReward = Make("TimedReward", Vector3.zero, t);
+            TapButton("TimedRewardButton", timedReward.transform, window, "OnTimedRewardButtonClick");
+            Engine.SetField(window, "akoVendorsContainer", vendors);
+            Engine.SetField(window, "timedRewardContainer", timedReward);
+            Engine.SetField(window, "timedRewardWarnning", Make("TimedRewardWarning", Vector3.zero, timedReward.transform));
         }
 
         // ---- the level ----

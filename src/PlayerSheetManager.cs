@@ -175,13 +175,8 @@ public class PlayerSheetManager : MonoBehaviour
 
         playerKi.SetHealth(playerKi.Health - kiCost);
 
+        // The power shows its own active effect in the HUD when it runs.
         GameObject kiPowerObject = KiPowersManager.Instance.InstantiateKiPower(kiPower.id, kiPower.level, player.gameObject);
-        KiPowerBase kiPowerInvoked = kiPowerObject.GetComponent<KiPowerBase>();
-        kiPowerInvoked.Execute();
-
-        if (HudManager.Instance != null)
-        {
-            HudManager.Instance.CreateUiKipowerEffectActivated(KiPowersManager.Instance.GetActiveSpriteName(kiPower.id), kiPowerInvoked.GetInvokationTime());
-        }
+        kiPowerObject.GetComponent<KiPowerBase>().Execute();
     }
 }
