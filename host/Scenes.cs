@@ -354,7 +354,10 @@ namespace Host
             go.tag = tag;
             go.layer = 9;
             Box(go, new Vector3(0.8f, 1.8f, 0.8f), false);
-            go.AddComponent<Animator>();
+            var animator = go.AddComponent<Animator>();
+            animator.DefineState("Idle", null, 1f);
+            animator.DefineState("Attack", "Attack", 1f);
+            animator.DefineState("Death", null, 2f);
             return go;
         }
 

@@ -227,7 +227,7 @@ public class AbstractCharacterController : MonoBehaviour
         animatorStateInfos = new AnimatorStateInfo[2];
         NavMeshAgent.speed = normalMoveSpeed;
         wasInCombatMode = false;
-        animator.PlayState(IDLE_STATE, 0, 0f);
+        animator.Play(IDLE_STATE);
         RefreshAnimatorStateInfos();
     }
 
@@ -312,7 +312,7 @@ public class AbstractCharacterController : MonoBehaviour
         animator.SetBool(KnockDownBool, false);
         animator.SetBool(DefenseBool, false);
         animator.SetBool(InteractionBool, false);
-        animator.PlayState(IDLE_STATE, 0, 0f);
+        animator.Play(IDLE_STATE);
     }
 
     #endregion
@@ -614,7 +614,7 @@ public class AbstractCharacterController : MonoBehaviour
         attackHitAt = Time.time + hitTime;
 
         characterComponent.CurrentAttackState = CharacterComponent.AttackState.ParryChance;
-        animator.PlayState(ATTACK_STATE, AnimHashes.AttackTag, length);
+        animator.Play(ATTACK_STATE);
 
         CharacterComponent target = characterComponent.LockTarget;
         bool showParryIcon = characterComponent.UseUiParryIcon && target != null && target.IsPlayer && HudManager.Instance != null;
@@ -670,7 +670,7 @@ public class AbstractCharacterController : MonoBehaviour
         attackCoroutine = null;
         if (!characterComponent.IsDead())
         {
-            animator.PlayState(IDLE_STATE, 0, 0f);
+            animator.Play(IDLE_STATE);
         }
     }
 
@@ -858,7 +858,7 @@ public class AbstractCharacterController : MonoBehaviour
         CancelAttack();
         isDefending = false;
         animator.SetBool(AnimHashes.DyingBool, true);
-        animator.PlayState(DEATH_STATE, 0, 0f);
+        animator.Play(DEATH_STATE);
     }
 
     #endregion
@@ -893,7 +893,7 @@ public class AbstractCharacterController : MonoBehaviour
         isInteracting = true;
         animator.SetInteger(InteractionTypeInt, (int)type);
         animator.SetBool(InteractionBool, true);
-        animator.PlayState(type.ToString(), 0, 0f);
+        animator.Play(type.ToString());
     }
 
     /// <summary>
@@ -904,7 +904,7 @@ public class AbstractCharacterController : MonoBehaviour
     {
         isInteracting = false;
         animator.SetBool(InteractionBool, false);
-        animator.PlayState(IDLE_STATE, 0, 0f);
+        animator.Play(IDLE_STATE);
     }
 
     #endregion

@@ -22,6 +22,7 @@ namespace UnityEngine
         private AnimatorStateInfo state;
         private float stateStartTime;
         private readonly Dictionary<int, List<StateMachineBehaviour>> stateBehaviours = new Dictionary<int, List<StateMachineBehaviour>>();
+        private readonly Dictionary<int, KeyValuePair<int, float>> stateDefinitions = new Dictionary<int, KeyValuePair<int, float>>();
 
         /// <summary>The stand-in's way to put a behaviour on a state, as the animator controller asset does.</summary>
         public void AddStateBehaviour(string stateName, StateMachineBehaviour behaviour)
@@ -69,19 +70,21 @@ namespace UnityEngine
         public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
         public void ResetTrigger(int id) { parameters[id] = false; }
 
-        public void Play(string stateName) { PlayState(stateName, null, 0f); }
-
         /// <summary>
-        /// The stand-in's driver for a character's animation: enters the state (on the base layer) with
-        /// its tag and clip length; its normalized time then runs with Time.time (0 to 1 over the clip).
+        /// The stand-in's animator controller asset, filled by the host or a test: a state's tag and clip
+        /// length, as the asset holds them.
         /// </summary>
-        public void PlayState(string stateName, string tag, float length)
+        public void DefineState(string stateName, string tag, float length)
         {
-            PlayState(stateName, tag == null ? 0 : StringToHash(tag), length);
+            stateDefinitions[StringToHash(stateName)] = new KeyValuePair<int, float>(tag == null ? 0 : StringToHash(tag), length);
         }
 
-        /// <summary>The same, with the tag given by its hash.</summary>
-        public void PlayState(string stateName, int tagHash, float length)
+        /// <summary>
+        /// Enters the state on the base layer at once, with the tag and clip length its definition gives;
+        /// its normalized time then runs with Time.time, 0 to 1 over the clip. Leaving and entering call
+        /// the states' behaviours.
+        /// </summary>
+        public void Play(string stateName)
         {
             List<StateMachineBehaviour> leaving;
             AnimatorStateInfo left = GetCurrentAnimatorStateInfo(0);
@@ -89,10 +92,12 @@ namespace UnityEngine
             {
                 foreach (StateMachineBehaviour b in leaving.ToArray()) b.OnStateExit(this, left, 0);
             }
+            KeyValuePair<int, float> definition;
+            stateDefinitions.TryGetValue(StringToHash(stateName), out definition);
             state.shortNameHash = StringToHash(stateName);
             state.fullPathHash = StringToHash("Base Layer." + stateName);
-            state.tagHash = tagHash;
-            state.length = length;
+            state.tagHash = definition.Key;
+            state.length = definition.Value;
             state.normalizedTime = 0f;
             stateStartTime = Time.time;
             List<StateMachineBehaviour> entering;

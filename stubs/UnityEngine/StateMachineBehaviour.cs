@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// A script on an animator state. The stand-in's Animator calls OnStateEnter and OnStateExit of the
-    /// behaviours added to it (AddStateBehaviour) when PlayState enters or leaves a state.
+    /// behaviours added to it (AddStateBehaviour) when Play enters or leaves a state.
     /// </summary>
     public abstract class StateMachineBehaviour
     {
