@@ -6,16 +6,12 @@ namespace UnityEngine
 {
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-    public enum RuntimePlatform { WindowsEditor, LinuxPlayer, Android, IPhonePlayer }
-
     /// <summary>The running player: its data folder, quitting and opening addresses (logged, nothing opens).</summary>
     public static class Application
     {
         private static string dataPath;
 
         public static bool isPlaying { get { return true; } }
-
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
         /// <summary>The folder the game saves in; the host or a test sets it, else a folder under the system's temp.</summary>
         public static string persistentDataPath

@@ -77,21 +77,6 @@ namespace UnityEngine
         internal override Bounds LocalBounds() { return new Bounds(center, size); }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        internal override Bounds LocalBounds() { return new Bounds(center, Vector3.one * radius * 2f); }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public float height = 2f;
-        internal override Bounds LocalBounds() { return new Bounds(center, new Vector3(radius * 2f, height, radius * 2f)); }
-    }
-
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
     /// <summary>A body's motion state: forces change its velocity; nothing integrates gravity here.</summary>
