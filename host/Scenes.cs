@@ -12,7 +12,7 @@ using UnityEngine.AI;
 
 namespace Host
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         public const string StartScene = "Boot";
 
