@@ -566,8 +566,8 @@ public class CharacterComponent : Character
 
     /// <summary>
     /// The current weapon's damage raised by the base attack, times the attack power and its
-    /// modifier; bare hands hit with the base attack alone. The attack result is what the ki powers
-    /// that take a share of this damage were handed.
+    /// modifier; bare hands hit with the base attack alone. A critical attack result multiplies it
+    /// by the result's critical factor.
     /// </summary>
     public float GetCurrentMeleeWeaponDamage(CombatService.AttackResult attackResult)
     {
@@ -576,6 +576,10 @@ public class CharacterComponent : Character
         if (weapon != null && weapon.Item != null && weapon.Item.WeaponData != null)
         {
             damage += weapon.Item.WeaponData.Damage;
+        }
+        if (attackResult.IsCritical)
+        {
+            damage *= attackResult.CriticalFactor;
         }
         return damage * AttackPower * AttackPowerModifier;
     }

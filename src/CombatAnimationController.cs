@@ -88,9 +88,9 @@ public class CombatAnimationController : MonoBehaviour
 
     /// <summary>
     /// Deals the attacker's hit to the target. The damage is the ki power's when one is given, or
-    /// else the attacker's current melee weapon damage (with its attack power and modifier); a
-    /// melee hit may be a critical, multiplied by the weapon's critical factor and the attacker's
-    /// multiplier. A target on guard (or in automatic block mode) takes the damage less its defence
+    /// else the attacker's current melee weapon damage (with its attack power and modifier), both
+    /// handed the attack result of the critical roll, whose factor is the weapon's critical factor
+    /// times the attacker's multiplier. A target on guard (or in automatic block mode) takes the damage less its defence
     /// power, nothing when the defence is as high. With a stunTime the target is knocked down for it,
     /// or frozen in its guard when it blocked; otherwise a target of the attacker in strike-down mode
     /// whose health falls below the threshold is knocked down, and a hit of at least the target's
@@ -116,27 +116,12 @@ public class CombatAnimationController : MonoBehaviour
             return;
         }
 
-        CombatService.AttackResult attackResult = default(CombatService.AttackResult);
-        float damage;
-        bool critical = false;
-
-        if (kiPower != null)
-        {
-            damage = kiPower.GetDamage(attackResult);
-        }
-        else
-        {
-            damage = attacker.GetCurrentMeleeWeaponDamage(attackResult);
-
-            int roll = Random.Range(1, CRITICAL_DIE_FACES + 1);
-            critical = roll >= CRITICAL_DIE_FACES - attacker.AttackerCriticalRangeSubtract;
-            if (critical)
-            {
-                MeleeWeapon weapon = attacker.GetCurrentMeleeWeapon();
-                float factor = (weapon != null && weapon.CriticalFactor > 1f) ? weapon.CriticalFactor : DEFAULT_CRITICAL_FACTOR;
-                damage *= factor * attacker.AttackerCriticalFactorMultiplier;
-            }
-        }
+        int roll = Random.Range(1, CRITICAL_DIE_FACES + 1);
+        MeleeWeapon weapon = attacker.GetCurrentMeleeWeapon();
+        float factor = (weapon != null && weapon.CriticalFactor > 1f) ? weapon.CriticalFactor : DEFAULT_CRITICAL_FACTOR;
+        CombatService.AttackResult attackResult = new CombatService.AttackResult(roll >= CRITICAL_DIE_FACES - attacker.AttackerCriticalRangeSubtract, factor * attacker.AttackerCriticalFactorMultiplier);
+        bool critical = attackResult.IsCritical;
+        float damage = kiPower != null ? kiPower.GetDamage(attackResult) : attacker.GetCurrentMeleeWeaponDamage(attackResult);
 
         bool blocked = targetController.IsDefending() || target.IsOnAutomaticBlockMode;
         if (blocked)
