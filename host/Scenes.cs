@@ -450,7 +450,7 @@ namespace Host
         /// <summary>
         /// The HUD: the UI root with the HUD and debug windows and the item atlas the ready items take
         /// their icons from, the managers HudManager calls (statistics with the level's three
-        /// challenges, world map, player sheet with the equipped ki power, ki powers, input, offers,
+        /// challenges, world map, player sheet with the equipped ki powers, ki powers, input, offers,
         /// timed rewards), and last the HudManager, whose Awake opens the HUD.
         /// </summary>
         private static void BuildHud(GameObject controls, GameObject leftStick, GameObject rightStick, GameObject buttons)
@@ -464,8 +464,8 @@ namespace Host
             });
             Add<StatisticsManager>(Make("StatisticsManager"), "gameStatesStatistics", new[] { challenges });
             Add<WorldMapManager>(Make("WorldMapManager"));
-            Add<KiPowersManager>(Make("KiPowersManager"), "kiPowersSetup", new[] { Data(typeof(KiPowersManager), "KiPowerInspectorStruct", "id", KiPowerBase.IdEnum.FallingLeafs, "prefab", FallingLeafsPrefab()) });
-            Add<PlayerSheetManager>(Make("PlayerSheetManager"), "equipedKiPowers", new[] { new MyKiPowerStruct { id = KiPowerBase.IdEnum.FallingLeafs, level = 1 } });
+            Add<KiPowersManager>(Make("KiPowersManager"), "kiPowersSetup", KiPowersSetup());
+            Add<PlayerSheetManager>(Make("PlayerSheetManager"), "equipedKiPowers", EquipedKiPowers());
             Add<InputManager>(Make("InputManager"), "virtualJoysticks", new[] { leftStick, rightStick });
             Add<OfferManager>(Make("OfferManager"));
             Add<TimedRewardManager>(Make("TimedRewardManager"));
@@ -488,7 +488,7 @@ namespace Host
             return prefab;
         }
 
-        /// <summary>The ki power the player has equipped: a boost of attack and move speed for six seconds,
+        /// <summary>Falling Leafs: a boost of attack and move speed for six seconds,
         /// for 20 ki.</summary>
         private static FallingLeafs FallingLeafsPrefab()
         {
@@ -648,26 +648,26 @@ namespace Host
 
         /// <summary>The selectors: the ready items (slid out from their button, or always open with the
         /// virtual stick), from the equipment slot after the three weapons, and the ki powers, the
-        /// equipped one on.</summary>
+        /// equipped ones on.</summary>
         private static void HudSelectors(UIHudWindow window)
         {
             Transform t = window.transform;
             GameObject readyItems = Make("ReadyItemsContainer", Vector3.zero, t);
             GameObject fixedReadyItems = Make("FixedReadyItemsContainer", Vector3.zero, t);
             GameObject kiPowers = Make("KiPowersContainer", Vector3.zero, t);
-            UIAtlas kiPowersAtlas = Atlas("KiPowersAtlas", "GUI_kipower_fallingleafs_on", "GUI_kipower_fallingleafs_off");
+            UIAtlas kiPowersAtlas = Atlas("KiPowersAtlas", KiPowerSprites("_on").Concat(KiPowerSprites("_off")).ToArray());
             Engine.SetField(window, "readyItemsContainer", readyItems);
             Engine.SetField(window, "readyItemsSlidableButton", Slidable("ReadyItem", readyItems.transform, false, null));
             Engine.SetField(window, "fixedReadyItemsContainer", fixedReadyItems);
             Engine.SetField(window, "fixedReadyItemsButton", Slidable("FixedReadyItem", fixedReadyItems.transform, true, null));
             Engine.SetField(window, "firstReadyItemSlot", 3);
             Engine.SetField(window, "kiPowersContainer", kiPowers);
-            Engine.SetField(window, "kipowersSlidableButton", Slidable("KiPower", kiPowers.transform, false, kiPowersAtlas, "GUI_kipower_fallingleafs_on"));
+            Engine.SetField(window, "kipowersSlidableButton", Slidable("KiPower", kiPowers.transform, false, kiPowersAtlas, KiPowerSprites("_on")));
             Engine.SetField(window, "kipowersAtlas", kiPowersAtlas);
         }
 
         /// <summary>
-        /// A slidable button of four options NAME0..NAME3 (an icon, a quantity and a cooldown veil each),
+        /// A slidable button of four options NAME0..NAME3, or one for each starting icon (an icon, a quantity and a cooldown veil each),
         /// opened by NAMEsButton unless always open; the first options start on with the given icons.
         /// </summary>
         private static UISlidableButton Slidable(string name, Transform parent, bool alwaysOpen, UIAtlas atlas, params string[] startingIcons)
@@ -677,7 +677,7 @@ namespace Host
             slide.to = new Vector3(0f, 100f, 0f);
             slide.duration = 0.2f;
             slide.enabled = false;
-            var options = new object[4];
+            var options = new object[Math.Max(4, startingIcons.Length)];
             for (int i = 0; i < options.Length; i++)
             {
                 GameObject option = Make(name + i, new Vector3(0f, 80f * i, 0f), slide.transform);
@@ -873,6 +873,7 @@ namespace Host
             Add<CameraSample>(Make("SampleCamera"), "target", cameraTarget.transform, "fixedTargetReference", cameraTarget.transform, "distance", 5f, "height", 2f);
             GameObject pivot = Make("LanternPivot");
             Add<Radius>(Make("Lantern", new Vector3(3f, 1f, 4f)), "orbit", pivot.transform);
+            BuildSkillUnlock();
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using KiPowers;
 using UnityEngine;
 using Ui;
 
@@ -822,6 +823,9 @@ public class HudManager : MonoBehaviour
 
     public void UpdateKiPowers()
     {
+        KiPowerBase.IdEnum[] equipedKiPowersIds = PlayerSheetManager.Instance.EquipedKiPowersIds;
+        uiHudWindow.UpdateKiPowerSprite(equipedKiPowersIds);
+        uiHudWindow.ActiveKiPowers(canShowReadyKipower && !uiHudWindow.IsAllEquipedKiPowersSlotsEmpty(equipedKiPowersIds));
         RefreshCombatHud();
     }
 

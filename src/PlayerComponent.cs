@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -36,6 +37,8 @@ public class PlayerComponent : CharacterComponent
     private float combatMovementSpeedFactor = 0.5f;
     [SerializeField]
     private GameObject defensiveUiPrefab;
+    [SerializeField]
+    private List<SkillData.IdEnum> unlockedSkillsIds = new List<SkillData.IdEnum>();
 
     private CharacterProfile profile;
     private GameObject defensiveUi;
@@ -59,6 +62,14 @@ public class PlayerComponent : CharacterComponent
     public EquipmentManager Equipment
     {
         get { return GetComponent<EquipmentManager>(); }
+    }
+
+    /// <summary>
+    /// The skills the player has unlocked, each id once.
+    /// </summary>
+    public List<SkillData.IdEnum> UnlockedSkillsIds
+    {
+        get { return unlockedSkillsIds; }
     }
 
     /// <summary>

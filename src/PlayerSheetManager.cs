@@ -49,6 +49,14 @@ public class PlayerSheetManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The ids of the equipped ki powers, in the order of the HUD's options.
+    /// </summary>
+    public KiPowerBase.IdEnum[] EquipedKiPowersIds
+    {
+        get { return System.Array.ConvertAll(equipedKiPowers, kiPower => kiPower == null ? KiPowerBase.IdEnum.None : kiPower.id); }
+    }
+
+    /// <summary>
     /// The frame drawn around an item's icon, one for each quality: "GUI_inventory_frame_2" for an
     /// item of quality 2.
     /// </summary>

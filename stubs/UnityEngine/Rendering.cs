@@ -118,6 +118,15 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip oneShot) { }
     }
 
+    /// <summary>Emits nothing: it holds whether it is playing.</summary>
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+    }
+
     /// <summary>Assets by path: one the host or a test added, else a blank placeholder named after the path.</summary>
     public static class Resources
     {
