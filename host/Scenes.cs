@@ -455,7 +455,9 @@ namespace Host
         /// </summary>
         private static void BuildHud(GameObject controls, GameObject leftStick, GameObject rightStick, GameObject buttons)
         {
-            UIManager manager = UiRoot(Window(UIEnumIdentifier.UIHudWindow, HudWindow), Window(UIEnumIdentifier.UIDebugWindow, DebugWindow));
+            UIManager manager = UiRoot(Window(UIEnumIdentifier.UIHudWindow, HudWindow), Window(UIEnumIdentifier.UIDebugWindow, DebugWindow),
+                Window(UIEnumIdentifier.UIShopWindow, ShopWindow), Window(UIEnumIdentifier.UIShopUpgradeWindow, ShopUpgradeWindow), Window(UIEnumIdentifier.UIOfferWindow, OfferWindow),
+                Window(UIEnumIdentifier.UITimedRewardWindow, DailyRewardsWindow), Window(UIEnumIdentifier.UIPlayerStorageWindow, PlayerStorageWindow));
             manager.UiCamera.gameObject.layer = UiLayer;
             Engine.SetField(manager, "itemAtlas", new[] { Atlas("ItemsAtlas", "GUI_inventory_none", "GUI_item_riceball") });
             object challenges = Data(typeof(StatisticsManager), "GameStateStatistics", "gameState", GameState.STATE.Level_A_AkoCastle, "statistics", new[]
@@ -757,7 +759,7 @@ namespace Host
             return bar;
         }
 
-        /// <summary>The hub's vendor buttons and the timed reward, hidden in a level.</summary>
+        /// <summary>The hub's vendor buttons and the timed reward.</summary>
         private static void HudVendors(UIHudWindow window)
         {
             Transform t = window.transform;
@@ -769,7 +771,6 @@ namespace Host
                 new[] { "worldMapButton", "WorldMapButton", "OnWorldMapButtonClick" }, new[] { "iapVendorButton", "IAPVendorButton", "OnIAPVendorButtonClick" },
             };
             foreach (string[] button in buttons) Engine.SetField(window, button[0], TapButton(button[1], vendors.transform, window, button[2]).gameObject);
-            vendors.SetActive(false);
             GameObject timedReward = Make("TimedReward", Vector3.zero, t);
             TapButton("TimedRewardButton", timedReward.transform, window, "OnTimedRewardButtonClick");
             Engine.SetField(window, "akoVendorsContainer", vendors);
@@ -873,6 +874,7 @@ namespace Host
             Add<CameraSample>(Make("SampleCamera"), "target", cameraTarget.transform, "fixedTargetReference", cameraTarget.transform, "distance", 5f, "height", 2f);
             GameObject pivot = Make("LanternPivot");
             Add<Radius>(Make("Lantern", new Vector3(3f, 1f, 4f)), "orbit", pivot.transform);
+            BuildShop();
         }
     }
 }

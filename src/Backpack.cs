@@ -21,6 +21,14 @@ public class Backpack : MonoBehaviour
     /// </summary>
     public Action<Item> OnItemPacked;
 
+    /// <summary>
+    /// The packed items in their places, as a new list.
+    /// </summary>
+    public List<Item> Items
+    {
+        get { return new List<Item>(items); }
+    }
+
     private void Start()
     {
         if (startingItems != null)

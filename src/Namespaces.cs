@@ -6,14 +6,6 @@ namespace GameStates
     }
 }
 
-namespace Store
-{
-    // The game's files name this namespace in a using line; no type of it is part of these files.
-    internal static class StoreNamespace
-    {
-    }
-}
-
 namespace Controllers.ControllerTypes
 {
     // The game's files name this namespace in a using line; no type of it is part of these files.

@@ -1,12 +1,37 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Ui;
 
 /// <summary>
 /// Single scene instance that opens the timed reward window when the player taps the HUD's timed
-/// reward button.
+/// reward button: the daily rewards of a week, one collected a day, on days in a row.
 /// </summary>
 public class TimedRewardManager : MonoBehaviour
 {
+    /// <summary>
+    /// What is saved of the daily rewards: the day of the last reward collected, in days since 1
+    /// January 1970, and the number of days in a row collected up to it.
+    /// </summary>
+    [Serializable]
+    public class DailyRewardsData
+    {
+        public int lastCollectedDay;
+        public int daysInARow;
+    }
+
+    /// <summary>
+    /// The reward of each day of the week, in order.
+    /// </summary>
+    [SerializeField]
+    private Item[] weekItems;
+
+    private const string FILE_NAME = "dailyrewards.json";
+    private const int DAYS_IN_A_WEEK = 7;
+
+    private UIDailyRewardsWindow dailyRewardsWindow;
+    private DailyRewardsData data;
+
     public static TimedRewardManager Instance
     {
         get
@@ -52,11 +77,63 @@ public class TimedRewardManager : MonoBehaviour
     {
         if (UIManager.Instance != null)
         {
-            UIManager.Instance.ShowWindow(UIEnumIdentifier.UITimedRewardWindow);
+            dailyRewardsWindow = UIManager.Instance.ShowWindow(UIEnumIdentifier.UITimedRewardWindow) as UIDailyRewardsWindow;
+            if (dailyRewardsWindow != null)
+            {
+                SetupDailyRewardsWindow();
+            }
         }
         else
         {
             Debug.LogError("[TimedRewardManager] There is no UIManager to show the timed reward window.", this);
         }
+    }
+
+    private static int Today
+    {
+        get { return (int)(DateTime.Now.Date - new DateTime(1970, 1, 1)).TotalDays; }
+    }
+
+    private static string FilePath
+    {
+        get { return Path.Combine(Application.persistentDataPath, FILE_NAME); }
+    }
+
+    /// <summary>
+    /// A missed day starts the week over, and so does the day after the seventh reward. Once today's
+    /// reward is collected the window shows it checked, with no collect button.
+    /// </summary>
+    private void SetupDailyRewardsWindow()
+    {
+        data = File.Exists(FilePath) ? JsonUtility.FromJson<DailyRewardsData>(File.ReadAllText(FilePath)) : new DailyRewardsData();
+        bool collectedToday = data.lastCollectedDay == Today;
+        if (!collectedToday && (data.lastCollectedDay < Today - 1 || data.daysInARow == DAYS_IN_A_WEEK))
+        {
+            data.daysInARow = 0;
+        }
+        int todayIndex = collectedToday ? data.daysInARow - 1 : data.daysInARow;
+
+        dailyRewardsWindow.OnOutsideCollectButtonClicked = CollectReward;
+        dailyRewardsWindow.SetupWeekItems(weekItems);
+        dailyRewardsWindow.SetDayChecks(data.daysInARow - 1);
+        dailyRewardsWindow.SetupTodayCursor(todayIndex);
+        dailyRewardsWindow.SetupTomorrowCursor(todayIndex + 1);
+        if (collectedToday)
+        {
+            dailyRewardsWindow.HideCollectButton();
+        }
+    }
+
+    private void CollectReward()
+    {
+        Item reward = Instantiate(weekItems[data.daysInARow]);
+        PlayerComponent.Instance.Backpack.Pack(reward);
+        dailyRewardsWindow.CheckDay(data.daysInARow, true);
+        dailyRewardsWindow.HideCollectButton();
+
+        data.daysInARow++;
+        data.lastCollectedDay = Today;
+        File.WriteAllText(FilePath, JsonUtility.ToJson(data));
+        Debug.Log("[TimedRewardManager] Day " + data.daysInARow + " reward collected: " + reward.ItemData.Name + ".");
     }
 }

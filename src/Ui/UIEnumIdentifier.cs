@@ -14,6 +14,9 @@ namespace Ui
         UICutsceneWindow,
         UIOfferWindow,
         UITimedRewardWindow,
-        UIPlayerSheetWindow
+        UIPlayerSheetWindow,
+        UIShopWindow,
+        UIShopUpgradeWindow,
+        UIPlayerStorageWindow
     }
 }
