@@ -1,0 +1,103 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The offer window from the HUD's offer popup, the player storage from the UIManager's test-window entry,
+    /// and the daily rewards from the HUD's timed-reward button.</summary>
+    public class OffersAndRewardsTests : ShopSceneTest
+    {
+        [Fact]
+        public void OfferPopupShowsTheOfferWhosePurchaseTheStoreAnswersUnpaid()
+        {
+            Tap("OfferPopupButton");
+            Assert.Equal("Ronin Offer", Find<UILabel>("OfferName").text);
+            Assert.Equal("$1.99", Find<UILabel>("OfferPrice").text);
+            Assert.Equal("Twenty arrows and three elixirs.", Find<UILabel>("OfferCardDescription").text);
+            Assert.True(Shown("OfferBundleItem1") && !Shown("OfferBundleItem2"));
+            Assert.Equal("20", Part<UILabel>("OfferBundleItem0", "Quantity").text);
+
+            Tap("OfferCard");
+            Assert.Contains("[StoreBilling] purchase of com.example.game.ronin_offer not paid", Engine.Logs);
+            Assert.Empty(Packed());
+        }
+
+        [Fact]
+        public void StorageMovesAnItemToThePackAndBack()
+        {
+            Backpack storage = GameObject.Find("PlayerStorage").GetComponent<Backpack>();
+            Tap("StorageButton");
+            Assert.False(Shown("CarryArea"));
+
+            Tap("StorageItem");
+            Assert.True(Shown("CarryArea") && !Shown("StoreArea"));
+            Tap("CarryArea");
+            Assert.Equal(new[] { "Yumi x0" }, Packed());
+            Assert.Empty(storage.Items);
+            Assert.False(Shown("CarryArea"));
+
+            Tap("StorageItem", "StoreArea");
+            Assert.Empty(Packed());
+            Assert.Equal("Yumi", storage.Items[0].ItemData.Name);
+        }
+
+        private static int Today
+        {
+            get { return (int)(DateTime.Now.Date - new DateTime(1970, 1, 1)).TotalDays; }
+        }
+
+        /// <summary>Saves the daily rewards as collected on that day, after that many days in a row.</summary>
+        private void SaveCollected(int day, int daysInARow)
+        {
+            var data = new TimedRewardManager.DailyRewardsData { lastCollectedDay = day, daysInARow = daysInARow };
+            File.WriteAllText(Path.Combine(dataPath, "dailyrewards.json"), JsonUtility.ToJson(data));
+        }
+
+        /// <summary>The timed-reward button is hidden in a level until a step shows it, as ShowTimedRewardGameAction does.</summary>
+        private static void OpenDailyRewards()
+        {
+            HudManager.Instance.SetTimedRewardButtonActive(true);
+            Tap("TimedRewardButton");
+        }
+
+        [Fact]
+        public void DailyRewardIsCollectedOnceADayOnDaysInARow()
+        {
+            OpenDailyRewards();
+            Assert.True(Part<Transform>("Day1", "Today").gameObject.activeSelf);
+            Tap("CollectButton");
+            Assert.Equal(new[] { "Rice ball x1" }, Packed());
+            Assert.False(Shown("CollectButton"));
+            Assert.True(Part<Transform>("Day1", "Check").gameObject.activeSelf);
+
+            Tap("CloseDailyRewards");
+            OpenDailyRewards();
+            Assert.False(Shown("CollectButton"));
+
+            SaveCollected(Today - 1, 1);
+            Tap("CloseDailyRewards");
+            OpenDailyRewards();
+            Assert.True(Part<Transform>("Day2", "Today").gameObject.activeSelf);
+            Tap("CollectButton");
+            Assert.Equal(new[] { "Rice ball x3" }, Packed());
+        }
+
+        [Fact]
+        public void AMissedDayOrAFullWeekStartsTheWeekOver()
+        {
+            SaveCollected(Today - 2, 3);
+            OpenDailyRewards();
+            Assert.False(Part<Transform>("Day1", "Check").gameObject.activeSelf);
+            Tap("CollectButton");
+            Assert.Equal(new[] { "Rice ball x1" }, Packed());
+
+            SaveCollected(Today - 1, 7);
+            Tap("CloseDailyRewards");
+            OpenDailyRewards();
+            Tap("CollectButton");
+            Assert.Equal(new[] { "Rice ball x2" }, Packed());
+        }
+    }
+}
