@@ -1,5 +1,6 @@
 // The level's shop, offer, daily rewards and player storage: their windows, registered on the HUD's UI
 // root, the managers that fill them, and the items they deal in, as item assets.
+using System;
 using System.Linq;
 using System.Reflection;
 using Ui;
@@ -95,8 +96,11 @@ namespace Host
             object[] parts = { "sprite", Widget<UISprite>("Icon", t), "frameSprite", Widget<UISprite>("Frame", t), "quantityLabel", Widget<UILabel>("Quantity", t), "currentItemSprite", current };
             for (int i = 0; i < parts.Length; i += 2)
             {
-                FieldInfo field = typeof(T).GetField((string)parts[i], BindingFlags.Instance | BindingFlags.NonPublic);
-                if (field != null && field.FieldType.IsInstanceOfType(parts[i + 1])) field.SetValue(slot, parts[i + 1]);
+                for (Type type = typeof(T); type != typeof(MonoBehaviour); type = type.BaseType)
+                {
+                    FieldInfo field = type.GetField((string)parts[i], BindingFlags.Instance | BindingFlags.NonPublic);
+                    if (field != null && field.FieldType.IsInstanceOfType(parts[i + 1])) field.SetValue(slot, parts[i + 1]);
+                }
             }
             return slot;
         }
@@ -197,7 +201,7 @@ namespace Host
             Transform t = go.transform;
             var card = Card(Set(Tapped<UIOfferItem>("OfferCard", t, "OnTap"), "window", window, "offerDescription", Widget<UILabel>("OfferCardDescription", t),
                 "newPriceLabel", Widget<UILabel>("OfferCardPrice", t)));
-            var bundle = Slot(Set(Tapped<UIOfferInAppCatalogBundle>("OfferBundle", t, "OnTap"), "window", window));
+            var bundle = Slot(Set(Tapped<UIOfferInAppCatalogBundle>("OfferBundle", t, "OnTap"), "offerWindow", window));
             Engine.SetField(bundle, "sprite", bundle.gameObject.AddComponent<UITexture>());
             var items = Enumerable.Range(0, 3).Select(i => Slot(Widget<UIShopInAppCatalogItem>("OfferBundleItem" + i, t))).ToArray();
             Set(window, "currentOfferTexture", Widget<UITexture>("OfferPicture", t), "currentOfferItemNameLabel", Widget<UILabel>("OfferName", t),

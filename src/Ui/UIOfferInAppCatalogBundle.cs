@@ -1,35 +1,18 @@
-using System.Collections;
 using UnityEngine;
 
 namespace Ui
 {
     /// <summary>
-    /// The bundle entry of the offer window's catalog: its picture loaded by name, highlighted while
-    /// the bundle is selected; a tap selects the bundle again.
+    /// The bundle entry of the offer window's catalog: the shop's bundle slot, whose tap selects the
+    /// bundle of the offer window instead.
     /// </summary>
-    public class UIOfferInAppCatalogBundle : MonoBehaviour
+    public class UIOfferInAppCatalogBundle : UIShopInAppCatalogBundle
     {
-        [SerializeField] private UIOfferWindow window;
-        [SerializeField] private UITexture sprite;
+        [SerializeField] private UIOfferWindow offerWindow;
 
-        [SerializeField] private GameObject currentItemSprite;
-
-        public void OnTap()
+        public new void OnTap()
         {
-            window.OnInAppCatalogBundleClick();
-        }
-
-        public void UpdateBundleSlot(string textureName, bool isCurrentItem)
-        {
-            StartCoroutine(CoroutineBundleUpdateSlot(textureName, isCurrentItem));
-        }
-
-        private IEnumerator CoroutineBundleUpdateSlot(string textureName, bool isCurrentItem)
-        {
-            yield return new WaitForEndOfFrame();
-
-            currentItemSprite.SetActive(isCurrentItem);
-            sprite.mainTexture = ItemsManager.GetInAppTexture(textureName);
+            offerWindow.OnInAppCatalogBundleClick();
         }
     }
 }

@@ -18,6 +18,7 @@ namespace Game.Tests
             Assert.Equal("Twenty arrows and three elixirs.", Find<UILabel>("OfferCardDescription").text);
             Assert.True(Shown("OfferBundleItem1") && !Shown("OfferBundleItem2"));
             Assert.Equal("20", Part<UILabel>("OfferBundleItem0", "Quantity").text);
+            Assert.True(Part<Transform>("OfferBundle", "Current").gameObject.activeSelf);
 
             Tap("OfferCard");
             Assert.Contains("[StoreBilling] purchase of com.example.game.ronin_offer not paid", Engine.Logs);
