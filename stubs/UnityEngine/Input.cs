@@ -21,8 +21,6 @@ namespace UnityEngine
 
         public static int touchCount { get { return 0; } }
 
-        public static Vector3 mousePosition { get; internal set; }
-
         internal static void Press(KeyCode[] keys) { pending.UnionWith(keys); }
 
         internal static void SetAxis(string axis, float value) { axes[axis] = value; }
@@ -44,7 +42,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !previous.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return previous.Contains(key) && !held.Contains(key); }
 
         public static bool GetButtonDown(string buttonName)
         {

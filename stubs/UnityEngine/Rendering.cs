@@ -115,7 +115,6 @@ namespace UnityEngine
 
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip oneShot) { }
     }
 
     /// <summary>Assets by path: one the host or a test added, else a blank placeholder named after the path.</summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     /// <summary>Position, rotation and scale in a hierarchy of parents and children.</summary>
     public class Transform : Component, IEnumerable
@@ -20,7 +20,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale
         {
@@ -117,8 +116,6 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 point) { return position + rotation * Vector3.Scale(lossyScale, point); }
 
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 local = Quaternion.Inverse(rotation) * (point - position);
@@ -126,44 +123,20 @@ namespace UnityEngine
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
 
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-
         // ---- movement ----
 
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+        public void Translate(float x, float y, float z) { Translate(x, y, z, Space.Self); }
 
-        public void Translate(Vector3 translation, Space relativeTo)
+        public void Translate(float x, float y, float z, Space relativeTo) { position += rotation * new Vector3(x, y, z); }
+
+        public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
+
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+
+        public void LookAt(Transform target)
         {
-            position += relativeTo == Space.Self ? rotation * translation : translation;
-        }
-
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion turn = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRot = localRot * turn;
-            else rotation = turn * rotation;
-        }
-
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-
-        public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            Vector3 direction = worldPosition - position;
-            if (direction.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(direction, worldUp);
+            Vector3 direction = target.position - position;
+            if (direction.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(direction);
         }
 
         internal void CopyLocal(Transform other)

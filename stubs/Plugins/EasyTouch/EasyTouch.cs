@@ -58,12 +58,10 @@ public class EasyTouch : MonoBehaviour
 
     public static void RaisePinchIn(Gesture gesture) { On_PinchIn?.Invoke(gesture); }
     public static void RaisePinchOut(Gesture gesture) { On_PinchOut?.Invoke(gesture); }
-    public static void RaisePinchEnd(Gesture gesture) { On_PinchEnd?.Invoke(gesture); }
     public static void RaiseTouchUp(Gesture gesture) { On_TouchUp?.Invoke(gesture); }
     public static void RaiseSwipe(Gesture gesture) { On_Swipe?.Invoke(gesture); }
     public static void RaiseSwipeEnd(Gesture gesture) { On_SwipeEnd?.Invoke(gesture); }
     public static void RaiseSimpleTap(Gesture gesture) { On_SimpleTap?.Invoke(gesture); }
-    public static void RaiseDoubleTap(Gesture gesture) { On_DoubleTap?.Invoke(gesture); }
     public static void RaiseLongTapStart(Gesture gesture) { On_LongTapStart?.Invoke(gesture); }
     public static void RaiseLongTapEnd(Gesture gesture) { On_LongTapEnd?.Invoke(gesture); }
 }
