@@ -227,6 +227,7 @@ public class CombatAnimationController : MonoBehaviour
         else if (attacker.IsPlayer && damage > 0f)
         {
             HudManager.Instance.ShowStrikeCounter(strikeCount);
+            HudManager.Instance.ShowStrikeCounterText(strikeCount);
         }
     }
 }

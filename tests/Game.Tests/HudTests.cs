@@ -116,6 +116,20 @@ namespace Game.Tests
             Assert.Equal(0f, Find<UIWidget>("StrikeBackground").alpha);
         }
 
+        [Fact]
+        public void StrikeWordShowsAtItsCount()
+        {
+            LoadLevel();
+            for (int strikes = 1; strikes <= 5; strikes++)
+            {
+                Assert.NotEqual("Good", Find<UILabel>("StrikeText").text);
+                Tap("AttackButton");
+                Engine.RunSeconds(0.8f);
+            }
+            Assert.Equal("Good", Find<UILabel>("StrikeText").text);
+            Assert.Equal("GUI_number_5", Find<UISprite>("FirstCharacter").spriteName);
+        }
+
         private void EnemyWindsUp()
         {
             var controller = ronin.GetComponent<AbstractCharacterController>();
