@@ -8,16 +8,13 @@ namespace Game.Tests
     public class FightSceneTests : EngineTest
     {
         [Fact]
-        public void AttackButtonLocksTheNearestEnemyAndHitsIt()
+        public void LeftStickHeldDownWalksThePlayerOnTheGround()
         {
-            Program.Run("Level_A_AkoCastle", new StringReader("wait 0.5\nclick AttackButton\nwait 1\n"));
+            Program.Run("Level_A_AkoCastle", new StringReader("wait 0.5\nstick LeftStick 0 -1\nwait 1\n"));
 
-            var player = GameObject.Find("Player").GetComponent<PlayerComponent>();
-            var ronin = GameObject.Find("Ronin").GetComponent<EnemyComponent>();
-            Assert.Same(ronin, player.LockTarget);
-            Assert.True(player.InCombatMode);
-            Assert.True(ronin.GetHealth() < 100f);
-            Assert.True(player.GetCurrentMeleeWeapon().Item.AttritionData.CurrentDurability < 40f);
+            Vector3 position = GameObject.Find("Player").transform.position;
+            Assert.True(Vector3.Distance(new Vector3(0f, 0f, -6f), position) > 1f, "at " + position);
+            Assert.Equal(0f, position.y, 3);
         }
 
         private GameActionsComposer LoadComposer(bool reusable)

@@ -26,7 +26,8 @@ namespace UnityEngine.AI
         }
     }
 
-    /// <summary>Walks straight toward its destination at its speed, with no mesh to follow.</summary>
+    /// <summary>Walks straight toward its destination at its speed, with no mesh to follow; it keeps to the
+    /// height it stands at, as an agent keeps to its ground, so a destination is taken at that height.</summary>
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
@@ -46,7 +47,7 @@ namespace UnityEngine.AI
 
         public bool SetDestination(Vector3 position)
         {
-            target = position;
+            target = new Vector3(position.x, transform.position.y, position.z);
             hasPath = true;
             return true;
         }
