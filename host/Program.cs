@@ -27,9 +27,10 @@ namespace Host
 
         /// <summary>
         /// Input lines: key names (KeyCode) pressed together for one frame; an empty line runs one frame;
-        /// "wait SECONDS" runs frames; "axis NAME VALUE" holds an input axis; "tap NAME" and
-        /// "hold NAME SECONDS" press and release a pointer on the named object; "click NAME" taps it
-        /// through the UI camera; "stick NAME X Y" holds an on-screen joystick.
+        /// "wait SECONDS" runs frames; "axis NAME VALUE" holds an input axis; "fingers COUNT" holds that
+        /// many fingers on the screen; "tap NAME" and "hold NAME SECONDS" press and release a pointer on
+        /// the named object; "click NAME" taps it through the UI camera; "stick NAME X Y" holds an
+        /// on-screen joystick.
         /// </summary>
         public static int Run(string scene, TextReader input, bool offline = false)
         {
@@ -45,6 +46,7 @@ namespace Host
                 if (words.Length == 0) Engine.RunFrame();
                 else if (words[0] == "wait" && words.Length == 2) Engine.RunSeconds(Number(words[1]));
                 else if (words[0] == "axis" && words.Length == 3) Engine.SetAxis(words[1], Number(words[2]));
+                else if (words[0] == "fingers" && words.Length == 2) Engine.SetTouchCount(int.Parse(words[1]));
                 else if (words[0] == "click" && words.Length == 2) Click(words[1]);
                 else if (words[0] == "stick" && words.Length == 4) Stick(words[1], Number(words[2]), Number(words[3]));
                 else if (words[0] == "tap" && words.Length == 2) Pointer(words[1], 0f);

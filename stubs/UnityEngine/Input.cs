@@ -11,7 +11,7 @@ namespace UnityEngine
         UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, RightShift, LeftControl, RightControl, Mouse0, Mouse1
     }
 
-    /// <summary>Keys and axes, fed by the host or a test through Engine.PressKeys and Engine.SetAxis.</summary>
+    /// <summary>Keys, axes and fingers, fed by the host or a test through Engine.PressKeys, Engine.SetAxis and Engine.SetTouchCount.</summary>
     public static class Input
     {
         private static HashSet<KeyCode> pending = new HashSet<KeyCode>();
@@ -19,7 +19,8 @@ namespace UnityEngine
         private static HashSet<KeyCode> previous = new HashSet<KeyCode>();
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
-        public static int touchCount { get { return 0; } }
+        /// <summary>The fingers on the screen, held until set again.</summary>
+        public static int touchCount { get; internal set; }
 
         internal static void Press(KeyCode[] keys) { pending.UnionWith(keys); }
 
@@ -38,6 +39,7 @@ namespace UnityEngine
             held.Clear();
             previous.Clear();
             axes.Clear();
+            touchCount = 0;
         }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }

@@ -255,6 +255,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FiveFingersHeldASecondEndTheCutscene()
+        {
+            Cutscene(CutsceneManager.CutsceneEnum.Intro, false);
+            Engine.SetTouchCount(5);
+            Engine.RunSeconds(0.9f);
+            Assert.Equal(0, ended);
+            Engine.RunSeconds(0.2f);
+            Assert.Equal(1, ended);
+        }
+
+        [Fact]
         public void UnknownCutsceneOnlyLogs()
         {
             Cutscene(CutsceneManager.CutsceneEnum.Ending, false);
