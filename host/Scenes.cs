@@ -180,8 +180,9 @@ namespace Host
         // ---- the menu ----
 
         /// <summary>
-        /// The menu: the UIManager with the options, credits, save conflict and cutscene windows, a
-        /// button that opens the options, the sign-in service, and the menu's widgets.
+        /// The menu: the UIManager with the options, credits, save conflict and cutscene windows, the
+        /// menu controller with its options button, the persistence manager, the sign-in service, and
+        /// the menu's widgets.
         /// </summary>
         private static void BuildMenu()
         {
@@ -190,8 +191,8 @@ namespace Host
                 Window(UIEnumIdentifier.UICreditsWindow, CreditsWindow),
                 Window(UIEnumIdentifier.UISaveConflictWindow, SaveConflictWindow),
                 Window(UIEnumIdentifier.UICutsceneWindow, CutsceneWindow));
-            Engine.SetField(manager, "testWindowToOpen", UIEnumIdentifier.UIOptionsWindow);
-            Button("OptionsButton", manager.transform, manager, "OpenTestWindowUnintegrated");
+            Add<PersistenceManager>(Make("PersistenceManager"));
+            Button("OptionsButton", manager.transform, Add<MenuController>(Make("MenuController")), "ButtonOptionsOnClick");
             Add<UIHudFps>(Widget<UILabel>("FpsLabel", manager.transform).gameObject);
             Add<HUDFPS_Bushido>(Widget<UILabel>("FpsCounter", manager.transform).gameObject);
             GameObject board = Widget<UISprite>("TutorialBoard", manager.transform).gameObject;

@@ -75,6 +75,15 @@ public class PersistenceManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Deletes the save file, so the scenes loaded next keep their start state.
+	/// </summary>
+	public void ClearStateData()
+	{
+		File.Delete(FilePath);
+		Debug.Log("[PersistenceManager] State cleared.");
+	}
+
+	/// <summary>
 	/// With no save file there is nothing to hand on, and the listeners keep their start state.
 	/// </summary>
 	private void LoadStateData()

@@ -19,10 +19,11 @@ namespace Game.Tests
 
         public WindowsTests() { DDNA.Instance.Clear(); }
 
-        /// <summary>The Menu scene, with the AnalyticsManager that lives from the Boot scene on, and its first frame.</summary>
+        /// <summary>The Menu scene, with the managers that live from the Boot scene on, and its first frame.</summary>
         private static void Menu()
         {
             Scenes.Add<AnalyticsManager>(Scenes.Make("AnalyticsManager"));
+            Scenes.Add<LoadingSceneManager>(Scenes.Make("LoadingSceneManager"));
             Scenes.Build("Menu");
             Engine.RunFrame();
         }
@@ -60,27 +61,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NewGameAsksBeforeItRecordsTheStepAndStartsOver()
+        public void MenuOptionsCloseAndAConfirmedNewGameClearsTheSaveAndLoadsTheFirstLevel()
         {
+            string save = Path.Combine(dataPath, "state.json");
+            File.WriteAllText(save, "{}");
+            Engine.SceneBuilder = Scenes.Build;
             Menu();
-            var options = Show<UIOptionsWindow>(UIEnumIdentifier.UIOptionsWindow);
-            int newGames = 0;
-            options.OnOutsideNewGameClick += () => newGames++;
+            Click("OptionsButton");
+            Click(Options + "Close");
+            Assert.False(Shown("UIOptionsWindow"));
 
+            Click("OptionsButton");
             Click("NewGame");
-            Assert.True(Shown("DataLossNotification"));
             Click("CancelNewGame");
             Assert.False(Shown("DataLossNotification"));
-            Assert.Empty(Steps());
-
+            Assert.True(File.Exists(save));
             Click("NewGame");
             Click("ConfirmNewGame");
-            Assert.Equal(1, newGames);
             Assert.Equal(new[] { NewGameStep }, Steps());
-
-            options.OnOutsideNewGameClick = null; // no listener: only the step is recorded
-            Click("ConfirmNewGame");
-            Assert.Equal(new[] { NewGameStep, NewGameStep }, Steps());
+            Assert.False(File.Exists(save));
+            Engine.RunSeconds(1.1f);
+            Assert.Equal("Level_A_AkoCastle", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
         [Fact]
