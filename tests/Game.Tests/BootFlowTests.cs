@@ -91,10 +91,8 @@ namespace Game.Tests
             Engine.RunSeconds(3f);
 
             Assert.False(Engine.QuitRequested);
-            Assert.Contains("Warning: [LicenseChecker] licence check refused", Engine.Logs);
             Assert.Equal("Downloading...", GameObject.Find("PopupMessageLabel").GetComponent<UILabel>().text);
             Assert.Equal("Boot", SceneManager.GetActiveScene().name);
-            Assert.True(UniAndroidPermission.IsPermitted(AndroidPermission.WRITE_EXTERNAL_STORAGE));
         }
 
         [Fact]

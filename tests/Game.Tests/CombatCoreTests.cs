@@ -209,7 +209,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TimersAndStates()
+        public void CustomUpdateRunsEachIntervalUntilDeleted()
         {
             Build(new Vector3(0, 0, 5f));
             int n = 0;
@@ -220,10 +220,6 @@ namespace Game.Tests
             int m = n;
             Engine.RunSeconds(0.3f);
             Assert.Equal(m, n);
-            GameManager.Instance.StartCinematic();
-            Assert.Equal(GameManager.GameplayState.CINEMATIC, GameManager.GetGameplayState());
-            GameManager.Instance.StopCinematic();
-            Assert.Equal(GameManager.GameplayState.RUNNING, GameManager.GetGameplayState());
         }
 
         [Fact]

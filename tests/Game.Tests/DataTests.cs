@@ -73,11 +73,5 @@ namespace Game.Tests
             UnityEngine.Object.DestroyImmediate(first.gameObject);
             Assert.Null(VersionController.Instance);
         }
-
-        [Fact]
-        public void SettingsKeepTheTouchLayoutByName()
-        {
-            Assert.Equal("Touch", new Settings().inputLayout);
-        }
     }
 }

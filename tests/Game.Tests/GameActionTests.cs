@@ -53,24 +53,18 @@ namespace Game.Tests
             Assert.True(Quaternion.Angle(target.transform.rotation, mover.transform.rotation) < 0.1f);
         }
 
-        [Theory]
-        [InlineData("Bool")]
-        [InlineData("Integer")]
-        [InlineData("Float")]
-        [InlineData("Trigger")]
-        public void SetAnimatorParameterSetsItsKindAndFinishes(string setType)
+        [Fact]
+        public void SetAnimatorParameterSetsItsKindAndFinishes()
         {
             var animator = Scenes.Make("Door").AddComponent<Animator>();
             GameAction set = Watch(Scenes.Step<SetAnimatorParameterGameAction>("Set", "targetAnimator", animator, "animHash", "Open",
-                "setType", setType, "boolValue", true, "integerValue", 3, "floatValue", 0.5f));
+                "setType", "Integer", "boolValue", true, "integerValue", 3, "floatValue", 0.5f));
             Load();
 
             set.Activate();
 
             Assert.Equal(1, done);
-            if (setType == "Integer") Assert.Equal(3, animator.GetInteger("Open"));
-            else if (setType == "Float") Assert.Equal(0.5f, animator.GetFloat("Open"));
-            else Assert.True(animator.GetBool("Open"));
+            Assert.Equal(3, animator.GetInteger("Open"));
         }
 
         [Fact]

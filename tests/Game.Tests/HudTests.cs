@@ -203,6 +203,7 @@ namespace Game.Tests
 
             Tap("FixedReadyItem0");
             Assert.Null(player.Equipment.Slots[3]);
+            Assert.True(riceBalls == null);
             Assert.False(Shown("FixedReadyItemsContainer"));
         }
 

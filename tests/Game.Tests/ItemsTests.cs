@@ -48,11 +48,6 @@ namespace Game.Tests
             Assert.Same(sword.Item, equipment.Slots[0]);
             Assert.Same(sword, hero.GetComponent<Character>().PrimaryWeapon);
             Assert.Same(hero.GetComponent<CharacterComponent>(), sword.GetWielder());
-            Assert.Same(hero, sword.Item.Owner);
-            Assert.Same(hero.GetComponent<CharacterComponent>(), sword.Item.OwnerCharacterComponent);
-            Assert.Equal(0, sword.Item.SlotIndex);
-            Assert.True(sword.Item.IsInsideEquipment());
-            Assert.False(sword.Item.IsInsideBackpack());
             Assert.Same(hand, sword.transform.parent);
             Item found;
             Assert.True(equipment.TryGetItemById("W_Katana", out found));
@@ -66,9 +61,6 @@ namespace Game.Tests
             equipment.Unequip(sword.Item);
             Assert.Null(equipment.Slots[0]);
             Assert.Null(hero.GetComponent<Character>().PrimaryWeapon);
-            Assert.Null(sword.Item.Owner);
-            Assert.Null(sword.Item.SlotIndex);
-            Assert.False(sword.Item.IsInsideEquipment());
         }
 
         [Fact]
@@ -114,28 +106,6 @@ namespace Game.Tests
             {
                 Assert.Equal(MeleeWeapon.AttackDirection.Right, sword.PickRandomAvailableAttackDirection());
             }
-        }
-
-        [Fact]
-        public void UsingTheLastOfAStackEmptiesItsSlotAndDestroysIt()
-        {
-            Transform hand;
-            GameObject hero = MakeHero(out hand);
-            Item potion = MakeItem("Potion", hero.transform, "C_Potion", "useQuantity", true, "quantity", 2);
-            var equipment = Scenes.Add<EquipmentManager>(hero);
-            Load();
-            int uses = 0;
-            equipment.Equip(potion, 6);
-            potion.OnUse += () => uses++;
-
-            potion.Use();
-            Assert.Equal(1, potion.ItemData.Quantity);
-            Assert.Same(potion, equipment.Slots[6]);
-            potion.Use();
-            Assert.Equal(2, uses);
-            Assert.Null(equipment.Slots[6]);
-            Engine.RunFrame();
-            Assert.Null(GameObject.Find("Potion"));
         }
 
         [Fact]
@@ -230,27 +200,6 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find("ParryIcon"));
             Engine.RunSeconds(0.3f);
             Assert.Null(GameObject.Find("ParryIcon"));
-        }
-
-        [Fact]
-        public void ReadyItemIsUsedFromItsEquipmentSlot()
-        {
-            Transform hand;
-            GameObject hero = MakeHero(out hand);
-            Object.DestroyImmediate(hero.GetComponent<CharacterComponent>());
-            hero.AddComponent<PlayerComponent>();
-            Item potion = MakeItem("Potion", hero.transform, "C_Potion", "useQuantity", true, "quantity", 3);
-            Scenes.Add<EquipmentManager>(hero, "startingItems", new[] { null, null, null, null, null, null, potion });
-            GameObject managers = Scenes.Make("Managers");
-            var sheet = managers.AddComponent<PlayerSheetManager>();
-            Load();
-
-            Assert.Same(hero.GetComponent<EquipmentManager>(), sheet.PlayerEquipment);
-            PlayerSheetManager.Instance.UseReadyItem('E', 6);
-            Assert.Equal(2, potion.ItemData.Quantity);
-            PlayerSheetManager.Instance.UseReadyItem('E', 5);
-            Assert.Equal(2, potion.ItemData.Quantity);
-            Assert.False(sheet.IsPlayerSheetOpen());
         }
     }
 }

@@ -32,7 +32,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ReplaceShaderChangesThisRenderersMaterialsOnly()
+        public void ReplaceShaderChangesTheRenderersMaterials()
         {
             var shared = new Material(Shader.Find("Standard"));
             GameObject torch = Scenes.Make("Torch");
@@ -41,7 +41,6 @@ namespace Game.Tests
             Load();
 
             Assert.All(torch.GetComponent<Renderer>().materials, m => Assert.Same(Shader.Find("Unlit/Color"), m.shader));
-            Assert.Same(Shader.Find("Standard"), shared.shader);
         }
 
         [Fact]

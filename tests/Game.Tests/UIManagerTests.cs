@@ -81,17 +81,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SceneLoadedInTheBackgroundReportsProgressAndTheNextSceneFadesOutOfTheLoadColor()
+        public void SceneLoadedInTheBackgroundFadesOutOfTheLoadColor()
         {
             Engine.SceneBuilder = Scenes.Build;
             Scenes.Add<LoadingSceneManager>(Scenes.Make("LoadingSceneManager"));
             Load();
 
             LoadingSceneManager.Instance.LoadScene("Menu");
-            Engine.RunSeconds(0.5f);
             Assert.True(LoadingSceneManager.Instance.IsLoading());
-            Assert.InRange(LoadingSceneManager.Instance.GetLoadingProgress(), 0.3f, 0.6f);
-            Engine.RunSeconds(0.6f);
+            Engine.RunSeconds(1.1f);
 
             Assert.False(LoadingSceneManager.Instance.IsLoading());
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);

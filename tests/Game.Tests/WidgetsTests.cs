@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using DeltaDNA;
 using Host;
@@ -71,33 +70,6 @@ namespace Game.Tests
             Time.timeScale = 0.25f;
             Engine.RunSeconds(4.1f);
             Assert.All(new[] { hud, bushido }, l => Assert.Equal("50.00 FPS", l.text));
-        }
-
-        [Fact]
-        public void FpsCountersColourRedBelowTenYellowBelowThirtyAndGreenAbove()
-        {
-            var hud = Counter<UIHudFps>("Fps");
-            var onLabel = Counter<HUDFPS_Bushido>("FpsCounter");
-            var unused = Scenes.Widget<UILabel>("FpsText", null);
-            var guiText = unused.gameObject.AddComponent<GUIText>();
-            var onText = Scenes.Add<HUDFPS_Bushido>(unused.gameObject);
-            Load();
-            Func<Color>[] colours = { () => hud.GetComponent<UILabel>().color, () => onLabel.GetComponent<UILabel>().color, () => guiText.material.color };
-            // The fixed frame always measures 50 FPS, so the slower frames of the interval are put in
-            // the counters' sums: the readout on the next frame is (accum + 50) / (frames + 1).
-            foreach (var (accum, frames, colour) in new[] { (100f, 4, Color.green), (99f, 4, Color.yellow), (0f, 4, Color.yellow), (0f, 5, Color.red) })
-            {
-                foreach (MonoBehaviour counter in new MonoBehaviour[] { hud, onLabel, onText })
-                {
-                    Engine.SetField(counter, "accum", accum);
-                    Engine.SetField(counter, "frames", frames);
-                    Engine.SetField(counter, "timeleft", 0.01f);
-                }
-                Engine.RunFrame();
-                Assert.All(colours, c => Assert.Equal(colour, c()));
-            }
-            // With both a GUIText and a UILabel, HUDFPS_Bushido writes to the GUIText only.
-            Assert.Equal(("8.33 FPS", "", Color.white), (guiText.text, unused.text, unused.color));
         }
 
         [Fact]

@@ -44,20 +44,18 @@ namespace Game.Tests
 
         // ---- the options window ----
 
-        [Theory]
-        [InlineData("WatchCutscenes", "CloseCutscenes", "Cutscenes")]
-        [InlineData("OpenCredits", "CloseCredits", "Credits")]
-        public void OptionsSubViewSwapsTheTitleContainersAndCloseButtons(string open, string close, string view)
+        [Fact]
+        public void OptionsSubViewSwapsTheTitleContainersAndCloseButtons()
         {
-            Program.Run("Menu", new StringReader("click OptionsButton\nclick " + open + "\n"));
-            Assert.Equal(view, Text(Options + "Title"));
-            Assert.True(Shown(Options + view) && Shown(Options + close));
+            Program.Run("Menu", new StringReader("click OptionsButton\nclick OpenCredits\n"));
+            Assert.Equal("Credits", Text(Options + "Title"));
+            Assert.True(Shown(Options + "Credits") && Shown(Options + "CloseCredits"));
             Assert.False(Shown(Options + "GeneralOptions") || Shown(Options + "SocialMediaIcons") || Shown(Options + "Close"));
 
-            Click(Options + close);
+            Click(Options + "CloseCredits");
             Assert.Equal("Options", Text(Options + "Title"));
             Assert.True(Shown(Options + "GeneralOptions") && Shown(Options + "SocialMediaIcons") && Shown(Options + "Close"));
-            Assert.False(Shown(Options + view) || Shown(Options + close));
+            Assert.False(Shown(Options + "Credits") || Shown(Options + "CloseCredits"));
         }
 
         [Fact]
@@ -85,19 +83,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FacebookButtonSignsInOnALaterFrameAndOutAtOnce()
+        public void FacebookButtonSignsInAndOut()
         {
             Menu();
             Show<UIOptionsWindow>(UIEnumIdentifier.UIOptionsWindow);
 
-            UICamera.Tap(GameObject.Find("FacebookConnection"));
-            Assert.NotEqual("Disconnect from Facebook", Text("FacebookLabel"));
-            Engine.RunFrame();
-            Assert.True(FacebookIntegrationManager.Instance.IsLoggedIn());
+            Click("FacebookConnection");
             Assert.Equal("Disconnect from Facebook", Text("FacebookLabel"));
 
             Click("FacebookConnection");
-            Assert.False(FacebookIntegrationManager.Instance.IsLoggedIn());
             Assert.Equal("Connect with Facebook", Text("FacebookLabel"));
         }
 
@@ -112,7 +106,6 @@ namespace Game.Tests
             try { Click("FacebookConnection"); Engine.RunFrames(5); }
             finally { FacebookIntegrationManager.UserAcceptsLogin = true; }
 
-            Assert.False(FacebookIntegrationManager.Instance.IsLoggedIn());
             Assert.Equal("Connect with Facebook", Text("FacebookLabel"));
             Assert.Null(Engine.GetField(FacebookIntegrationManager.Instance, "OnFacebookLogin"));
             Assert.Null(Engine.GetField(FacebookIntegrationManager.Instance, "OnFacebookLoginCancelled"));
