@@ -212,6 +212,7 @@ public class CombatAnimationController : MonoBehaviour
         else if (attacker.IsPlayer && damage > 0f)
         {
             HudManager.Instance.ShowStrikeCounter(strikeCount);
+            HudManager.Instance.ShowStrikeCounterText(strikeCount);
         }
     }
 }

@@ -115,7 +115,6 @@ namespace UnityEngine
 
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip oneShot) { }
     }
 
     /// <summary>Emits nothing: it holds whether it is playing.</summary>

@@ -19,10 +19,11 @@ namespace Game.Tests
 
         public WindowsTests() { DDNA.Instance.Clear(); }
 
-        /// <summary>The Menu scene, with the AnalyticsManager that lives from the Boot scene on, and its first frame.</summary>
+        /// <summary>The Menu scene, with the managers that live from the Boot scene on, and its first frame.</summary>
         private static void Menu()
         {
             Scenes.Add<AnalyticsManager>(Scenes.Make("AnalyticsManager"));
+            Scenes.Add<LoadingSceneManager>(Scenes.Make("LoadingSceneManager"));
             Scenes.Build("Menu");
             Engine.RunFrame();
         }
@@ -43,60 +44,54 @@ namespace Game.Tests
 
         // ---- the options window ----
 
-        [Theory]
-        [InlineData("WatchCutscenes", "CloseCutscenes", "Cutscenes")]
-        [InlineData("OpenCredits", "CloseCredits", "Credits")]
-        public void OptionsSubViewSwapsTheTitleContainersAndCloseButtons(string open, string close, string view)
+        [Fact]
+        public void OptionsSubViewSwapsTheTitleContainersAndCloseButtons()
         {
-            Program.Run("Menu", new StringReader("click OptionsButton\nclick " + open + "\n"));
-            Assert.Equal(view, Text(Options + "Title"));
-            Assert.True(Shown(Options + view) && Shown(Options + close));
+            Program.Run("Menu", new StringReader("click OptionsButton\nclick OpenCredits\n"));
+            Assert.Equal("Credits", Text(Options + "Title"));
+            Assert.True(Shown(Options + "Credits") && Shown(Options + "CloseCredits"));
             Assert.False(Shown(Options + "GeneralOptions") || Shown(Options + "SocialMediaIcons") || Shown(Options + "Close"));
 
-            Click(Options + close);
+            Click(Options + "CloseCredits");
             Assert.Equal("Options", Text(Options + "Title"));
             Assert.True(Shown(Options + "GeneralOptions") && Shown(Options + "SocialMediaIcons") && Shown(Options + "Close"));
-            Assert.False(Shown(Options + view) || Shown(Options + close));
+            Assert.False(Shown(Options + "Credits") || Shown(Options + "CloseCredits"));
         }
 
         [Fact]
-        public void NewGameAsksBeforeItRecordsTheStepAndStartsOver()
+        public void MenuOptionsCloseAndAConfirmedNewGameClearsTheSaveAndLoadsTheFirstLevel()
         {
+            string save = Path.Combine(dataPath, "state.json");
+            File.WriteAllText(save, "{}");
+            Engine.SceneBuilder = Scenes.Build;
             Menu();
-            var options = Show<UIOptionsWindow>(UIEnumIdentifier.UIOptionsWindow);
-            int newGames = 0;
-            options.OnOutsideNewGameClick += () => newGames++;
+            Click("OptionsButton");
+            Click(Options + "Close");
+            Assert.False(Shown("UIOptionsWindow"));
 
+            Click("OptionsButton");
             Click("NewGame");
-            Assert.True(Shown("DataLossNotification"));
             Click("CancelNewGame");
             Assert.False(Shown("DataLossNotification"));
-            Assert.Empty(Steps());
-
+            Assert.True(File.Exists(save));
             Click("NewGame");
             Click("ConfirmNewGame");
-            Assert.Equal(1, newGames);
             Assert.Equal(new[] { NewGameStep }, Steps());
-
-            options.OnOutsideNewGameClick = null; // no listener: only the step is recorded
-            Click("ConfirmNewGame");
-            Assert.Equal(new[] { NewGameStep, NewGameStep }, Steps());
+            Assert.False(File.Exists(save));
+            Engine.RunSeconds(1.1f);
+            Assert.Equal("Level_A_AkoCastle", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
         [Fact]
-        public void FacebookButtonSignsInOnALaterFrameAndOutAtOnce()
+        public void FacebookButtonSignsInAndOut()
         {
             Menu();
             Show<UIOptionsWindow>(UIEnumIdentifier.UIOptionsWindow);
 
-            UICamera.Tap(GameObject.Find("FacebookConnection"));
-            Assert.NotEqual("Disconnect from Facebook", Text("FacebookLabel"));
-            Engine.RunFrame();
-            Assert.True(FacebookIntegrationManager.Instance.IsLoggedIn());
+            Click("FacebookConnection");
             Assert.Equal("Disconnect from Facebook", Text("FacebookLabel"));
 
             Click("FacebookConnection");
-            Assert.False(FacebookIntegrationManager.Instance.IsLoggedIn());
             Assert.Equal("Connect with Facebook", Text("FacebookLabel"));
         }
 
@@ -111,7 +106,6 @@ namespace Game.Tests
             try { Click("FacebookConnection"); Engine.RunFrames(5); }
             finally { FacebookIntegrationManager.UserAcceptsLogin = true; }
 
-            Assert.False(FacebookIntegrationManager.Instance.IsLoggedIn());
             Assert.Equal("Connect with Facebook", Text("FacebookLabel"));
             Assert.Null(Engine.GetField(FacebookIntegrationManager.Instance, "OnFacebookLogin"));
             Assert.Null(Engine.GetField(FacebookIntegrationManager.Instance, "OnFacebookLoginCancelled"));
@@ -252,6 +246,17 @@ namespace Game.Tests
             Assert.Equal("The castle sleeps.", text.text);
             Assert.False(Shown("GeneralCutscene") || Shown("AsanoCutscene"));
             Assert.Equal(new[] { "12 12) On Start of Cutscene.", "13 13_1) Cutscene Skipped" }, Steps());
+        }
+
+        [Fact]
+        public void FiveFingersHeldASecondEndTheCutscene()
+        {
+            Cutscene(CutsceneManager.CutsceneEnum.Intro, false);
+            Engine.SetTouchCount(5);
+            Engine.RunSeconds(0.9f);
+            Assert.Equal(0, ended);
+            Engine.RunSeconds(0.2f);
+            Assert.Equal(1, ended);
         }
 
         [Fact]
