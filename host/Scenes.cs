@@ -223,6 +223,9 @@ namespace Host
             UIButton closeCredits = Button("CloseCredits", t, window, "ButtonCloseCreditsOnClick");
             closeCutscenes.gameObject.SetActive(false);
             closeCredits.gameObject.SetActive(false);
+            // The list's entry of the intro, as a prefab wires it: it opens the cutscene window on the intro.
+            Make("WatchIntro", Vector3.zero, cutscenes.transform).AddComponent<UIButton>().onClick.Add(new EventDelegate(() =>
+                ((UICutsceneWindow)UIManager.Instance.ShowWindow(UIEnumIdentifier.UICutsceneWindow)).StartCutscene(CutsceneManager.CutsceneEnum.Intro, false, false)));
             Engine.SetField(window, "optionsDynamicLabel", Widget<UILabel>("Title", t));
             var facebookLabel = Widget<UILabel>("FacebookLabel", general.transform);
             facebookLabel.text = "Connect with Facebook";
