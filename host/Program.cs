@@ -29,7 +29,7 @@ namespace Host
         /// Input lines: key names (KeyCode) pressed together for one frame; an empty line runs one frame;
         /// "wait SECONDS" runs frames; "axis NAME VALUE" holds an input axis; "tap NAME" and
         /// "hold NAME SECONDS" press and release a pointer on the named object; "click NAME" taps it
-        /// through the UI camera; "stick NAME X Y" holds an on-screen joystick.
+        /// through the UI camera; "stick NAME X Y" holds an on-screen joystick; "swipe X Y" swipes.
         /// </summary>
         public static int Run(string scene, TextReader input, bool offline = false)
         {
@@ -49,6 +49,7 @@ namespace Host
                 else if (words[0] == "stick" && words.Length == 4) Stick(words[1], Number(words[2]), Number(words[3]));
                 else if (words[0] == "tap" && words.Length == 2) Pointer(words[1], 0f);
                 else if (words[0] == "hold" && words.Length == 3) Pointer(words[1], Number(words[2]));
+                else if (words[0] == "swipe" && words.Length == 3) Swipe(Number(words[1]), Number(words[2]));
                 else PressKeys(words);
             }
             if (!Engine.QuitRequested) Engine.RunSeconds(TailSeconds);
@@ -88,7 +89,8 @@ namespace Host
             Engine.RunFrame();
         }
 
-        /// <summary>The event system's part: a pointer pressed on the object, held, then released.</summary>
+        /// <summary>The event system's part: a pointer pressed on the object, held, then released; a tap
+        /// also reaches EasyTouch, with the object under the finger.</summary>
         private static void Pointer(string name, float seconds)
         {
             GameObject target = GameObject.Find(name);
@@ -101,6 +103,16 @@ namespace Host
             Engine.RunFrame();
             Engine.RunSeconds(seconds);
             foreach (var handler in target.GetComponents<IPointerUpHandler>()) handler.OnPointerUp(new PointerEventData());
+            if (seconds == 0f) EasyTouch.RaiseSimpleTap(new Gesture { pickedObject = target });
+            Engine.RunFrame();
+        }
+
+        /// <summary>A finger swiped across the screen by X Y (right and up), then one frame.</summary>
+        private static void Swipe(float x, float y)
+        {
+            var gesture = new Gesture { swipeVector = new Vector2(x, y) };
+            EasyTouch.RaiseSwipe(gesture);
+            EasyTouch.RaiseSwipeEnd(gesture);
             Engine.RunFrame();
         }
     }

@@ -21,11 +21,12 @@ public class MoveCameraOnCollision : MonoBehaviour
     private void Start()
     {
         cameraTransform = CameraController.Instance.transform;
+        sequenceObject = GetComponent<GameAction>();
+        sequenceObject.OnActivate += ObjectOnActivated;
     }
 
     /// <summary>
-    /// Not subscribed to any GameAction here, so targetPosition and targetRotation stay at their
-    /// defaults unless this is called from elsewhere.
+    /// The GameAction on this object sets where the camera is taken while the player stays inside.
     /// </summary>
     private void ObjectOnActivated(GameAction obj)
     {

@@ -16,6 +16,7 @@ public class SpawnObjects : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        gameManager = GameManager.Instance;
 	}
 	
 	// Update is called once per frame
@@ -25,12 +26,11 @@ public class SpawnObjects : MonoBehaviour
 
     public void SpawnMon()
     {
-        // Spawns at 1.2 times the world position, which moves the drop away from the world origin.
-        gameManager.CreateMons(transform.position * 1.2f, GetMonDropAmount());
+        gameManager.CreateMons(transform.position, GetMonDropAmount());
     }
 
     public int GetMonDropAmount()
     {
-        return 5;
+        return Random.Range(minMonDropAmount, maxMonDropAmount + 1);
     }
 }
