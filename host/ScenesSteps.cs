@@ -60,7 +60,7 @@ namespace Host
 
             // Behind the gate, a zone that takes the camera to a view back on it while the player stands in it.
             GameObject zone = Make("GateViewZone", new Vector3(-6f, 0f, -17f));
-            Box(zone, new Vector3(3f, 2f, 3f), true);
+            Box(zone, new Vector3(3f, 4f, 3f), true);
             zone.AddComponent<GameAction>();
             GameObject gateView = Make("GateView", new Vector3(-6f, 4f, -22f));
             gateView.transform.rotation = Quaternion.Euler(20f, 0f, 0f);

@@ -57,6 +57,7 @@ namespace Game.Tests
             WalkIntoTheCinematic();
 
             Assert.Equal(GameManager.GameplayState.CINEMATIC, GameManager.GetGameplayState());
+            Assert.Equal(true, Engine.GetField(CameraController.Instance, "isPlayingAnimationMode"));
             AssertNear(At("GateShot"), teleported);
             AssertNear(At("GateCloseShot"), gameCamera.position, 0.32f);
             Assert.Equal(AIManager.TacticEnum.Passive, Engine.GetField(AIManager.Instance, "currentCombatTactic"));
@@ -96,6 +97,7 @@ namespace Game.Tests
             Assert.False(player.ParryAllAttacksOnCinematic);
             Assert.Equal(AIManager.TacticEnum.Aggressive, Engine.GetField(AIManager.Instance, "currentCombatTactic"));
             AssertNear(cameraBefore, cameraBack, 0.32f);
+            Assert.Equal(false, Engine.GetField(CameraController.Instance, "isPlayingAnimationMode"));
             Assert.Equal(GameManager.GameplayState.RUNNING, GameManager.GetGameplayState());
             Assert.Equal("Ako Castle", GameObject.Find("ReachedLevelTitle").GetComponent<UILabel>().text);
             var texts = new System.Collections.Generic.HashSet<string>();
