@@ -16,7 +16,7 @@ namespace Host
         /// Puts the steps under the composer as its chain: its first child, a bare GameAction, starts the
         /// first step, each step's end starts the next, and the last one's end is the chain's.
         /// </summary>
-        public static void Chain(GameObject composer, params GameAction[] steps)
+        private static void Chain(GameObject composer, params GameAction[] steps)
         {
             GameAction chain = Make(composer.name + "Steps", Vector3.zero, composer.transform).AddComponent<GameAction>();
             chain.OnActivate += a => steps[0].Activate();
