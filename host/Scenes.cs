@@ -881,6 +881,7 @@ namespace Host
             BuildTutorials();
             BuildSkillUnlock();
             BuildShop();
+            BuildSteps();
         }
     }
 }

@@ -20,6 +20,8 @@ namespace Game.Tests
             Engine.SceneBuilder = null;
             Directory.CreateDirectory(dataPath);
             Application.persistentDataPath = dataPath;
+            // A game static that the engine's reset does not reach, back to its default.
+            PauseManager.virtualStickActivationStatus = true;
         }
 
         /// <summary>Activates the objects made so far, as a scene load does, and runs the first frame.</summary>
