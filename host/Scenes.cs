@@ -873,6 +873,7 @@ namespace Host
             Add<CameraSample>(Make("SampleCamera"), "target", cameraTarget.transform, "fixedTargetReference", cameraTarget.transform, "distance", 5f, "height", 2f);
             GameObject pivot = Make("LanternPivot");
             Add<Radius>(Make("Lantern", new Vector3(3f, 1f, 4f)), "orbit", pivot.transform);
+            BuildPresentation();
         }
     }
 }

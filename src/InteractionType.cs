@@ -1,7 +1,9 @@
 /// <summary>
-/// Which interaction animation a character plays with a smart object. The game's files pass a value
-/// on without naming one, so none is listed yet.
+/// Which interaction animation a character plays with a smart object: the animator state of that
+/// name.
 /// </summary>
 public enum InteractionType
 {
+    Praying,
+    Talking
 }

@@ -26,18 +26,6 @@ namespace Game.Tests
             Engine.RunFrames(2);
         }
 
-        private static bool Shown(string name)
-        {
-            GameObject go = GameObject.Find(name);
-            return go != null && go.activeInHierarchy;
-        }
-
-        private static void Tap(string name)
-        {
-            UICamera.Tap(GameObject.Find(name));
-            Engine.RunFrame();
-        }
-
         [Fact]
         public void BootGoesOnToTheMenuWhenTheExpansionFileIsThere()
         {

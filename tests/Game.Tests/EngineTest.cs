@@ -29,6 +29,26 @@ namespace Game.Tests
             Engine.RunFrame();
         }
 
+        /// <summary>The named object, which must be shown, and its component.</summary>
+        protected static T Find<T>(string name)
+        {
+            GameObject go = GameObject.Find(name);
+            Assert.True(go != null, name + " is not shown");
+            return go.GetComponent<T>();
+        }
+
+        protected static bool Shown(string name)
+        {
+            return GameObject.Find(name) != null;
+        }
+
+        /// <summary>Taps the named object through the UI camera, then runs a frame.</summary>
+        protected static void Tap(string name)
+        {
+            UICamera.Tap(GameObject.Find(name));
+            Engine.RunFrame();
+        }
+
         public void Dispose()
         {
             Engine.Reset();

@@ -28,24 +28,6 @@ namespace Game.Tests
             ronin = GameObject.Find("Ronin").GetComponent<EnemyComponent>();
         }
 
-        private static T Find<T>(string name)
-        {
-            GameObject go = GameObject.Find(name);
-            Assert.True(go != null, name + " is not shown");
-            return go.GetComponent<T>();
-        }
-
-        private static bool Shown(string name)
-        {
-            return GameObject.Find(name) != null;
-        }
-
-        private static void Tap(string name)
-        {
-            UICamera.Tap(GameObject.Find(name));
-            Engine.RunFrame();
-        }
-
         /// <summary>Where the HUD puts a widget over a point of the world: through the main camera's viewport into the UI camera's.</summary>
         private static Vector3 OnScreen(Transform target)
         {

@@ -37,7 +37,6 @@ namespace Game.Tests
             Engine.RunFrame();
         }
 
-        private static bool Shown(string name) { return GameObject.Find(name) != null; }
         private static string Text(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
         private static string[] Steps() { return DDNA.Instance.RecordedEvents.Select(e => e.Parameters["step"] + " " + e.Parameters["description"]).ToArray(); }
 
