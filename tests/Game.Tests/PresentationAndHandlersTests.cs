@@ -118,6 +118,20 @@ namespace Game.Tests
             Assert.Equal(GameManager.GameplayState.RUNNING, GameManager.GetGameplayState());
         }
 
+        [Fact]
+        public void ForcedStopLeavesTheStoneWhereItIsAndTheStepWaitingForItsArrival()
+        {
+            WalkIntoShrine();
+            var stone = Find<ObjectDisplacer>("ShrineStone");
+            Engine.RunSeconds(8f);
+            stone.ForceStop();
+            Vector3 stoppedAt = stone.transform.position;
+
+            Engine.RunSeconds(3f);
+            Assert.Equal(stoppedAt, stone.transform.position);
+            Assert.True(Shown("ShrineComposer"));
+        }
+
         /// <summary>The player stands by the monk, whose icon shows, and taps it.</summary>
         private ChattyNpc TalkToTheMonk()
         {
