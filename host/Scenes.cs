@@ -143,6 +143,27 @@ namespace Host
             return go.GetComponent<GameAction>();
         }
 
+        /// <summary>A root made for the scene being built, by name.</summary>
+        public static GameObject Root(string name)
+        {
+            return roots.First(r => r.name == name);
+        }
+
+        /// <summary>
+        /// Puts the steps under the composer as its chain: its first child, a bare GameAction, starts the
+        /// first step, each step's end starts the next, and the last one's end is the chain's.
+        /// </summary>
+        public static void Chain(GameObject composer, params GameAction[] steps)
+        {
+            GameAction chain = Make(composer.name + "Steps", Vector3.zero, composer.transform).AddComponent<GameAction>();
+            chain.OnActivate += a => steps[0].Activate();
+            for (int i = 0; i < steps.Length; i++)
+            {
+                GameAction next = i + 1 < steps.Length ? steps[i + 1] : null;
+                steps[i].OnDone += a => { if (next != null) next.Activate(); else chain.Done(); };
+            }
+        }
+
         // ---- the boot ----
 
         /// <summary>
@@ -882,6 +903,7 @@ namespace Host
             BuildSkillUnlock();
             BuildShop();
             BuildSteps();
+            BuildPresentation();
         }
     }
 }

@@ -60,14 +60,14 @@ namespace Host
 
             GameObject composer = Make("TutorialComposer", new Vector3(-6f, 0f, -6f));
             Box(composer, new Vector3(2f, 2f, 2f), true);
-            Transform attackButton = roots.First(r => r.name == "VirtualControls").GetComponentsInChildren<ETCButton>(true).First(b => b.name == "AttackButton").transform;
-            Chain(ComposerStep<ShowGestureGameAction>(composer, "ShowTapGesture", "gestureType", TutorialManager.GesturesEnum.Tap, "waitGestureFinish", true, "targetTransform", attackButton),
-                ComposerStep<ShowSideTutorialGameAction>(composer, "ShowCombatTutorial", "tutorialID", TutorialManager.TutorialID.Combat, "canSkip", true),
-                ComposerStep<ShowNextSideTutorialStepGameAction>(composer, "ShowNextCombatTutorialStep"),
-                ComposerStep<ShowNotificationGameAction>(composer, "ShowPushNotification", "type", "SimplePush", "text", "The castle gate is shut.", "sideOffView", "Right"),
-                ComposerStep<ShowNotificationGameAction>(composer, "ShowTopNotification", "type", "Top", "text", "Defeat the ronin.", "time", 3f),
-                ComposerStep<ShowNotificationGameAction>(composer, "ShowCenterNotification", "type", "Center", "text", "Find a way into the castle.", "haveTitle", true, "titleText", "Ako Castle"),
-                ComposerStep<ShowNotificationGameAction>(composer, "ShowCustomNotification", "type", "Custom", "text", "The gate can be opened from inside.",
+            Transform attackButton = Root("VirtualControls").GetComponentsInChildren<ETCButton>(true).First(b => b.name == "AttackButton").transform;
+            Chain(composer, Step<ShowGestureGameAction>("ShowTapGesture", "gestureType", TutorialManager.GesturesEnum.Tap, "waitGestureFinish", true, "targetTransform", attackButton),
+                Step<ShowSideTutorialGameAction>("ShowCombatTutorial", "tutorialID", TutorialManager.TutorialID.Combat, "canSkip", true),
+                Step<ShowNextSideTutorialStepGameAction>("ShowNextCombatTutorialStep"),
+                Step<ShowNotificationGameAction>("ShowPushNotification", "type", "SimplePush", "text", "The castle gate is shut.", "sideOffView", "Right"),
+                Step<ShowNotificationGameAction>("ShowTopNotification", "type", "Top", "text", "Defeat the ronin.", "time", 3f),
+                Step<ShowNotificationGameAction>("ShowCenterNotification", "type", "Center", "text", "Find a way into the castle.", "haveTitle", true, "titleText", "Ako Castle"),
+                Step<ShowNotificationGameAction>("ShowCustomNotification", "type", "Custom", "text", "The gate can be opened from inside.",
                     "customNotificationHaveTitle", true, "customNotificationTitleText", "Map", "customNotificationResourceName", "CastleMap"));
             Add<GameActionsComposer>(composer, "activateOnTriggerEnter", true);
         }
@@ -82,22 +82,6 @@ namespace Host
             fade.enabled = false;
             fade.gameObject.SetActive(false);
             return fade;
-        }
-
-        /// <summary>A step of the composer, in the order the steps are made.</summary>
-        private static GameAction ComposerStep<T>(GameObject composer, string name, params object[] fields) where T : Component
-        {
-            return Add<T>(Make(name, Vector3.zero, composer.transform), fields).GetComponent<GameAction>();
-        }
-
-        /// <summary>Hands each step on to the next when it is done.</summary>
-        private static void Chain(params GameAction[] steps)
-        {
-            for (int i = 1; i < steps.Length; i++)
-            {
-                GameAction next = steps[i];
-                steps[i - 1].OnDone += step => next.Activate();
-            }
         }
     }
 }
