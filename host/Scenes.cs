@@ -786,8 +786,8 @@ namespace Host
         private static void BuildLevel()
         {
             GameState.state = GameState.STATE.Level_A_AkoCastle;
-            BuildFight();
             Add<PersistenceManager>(Make("PersistenceManager"));
+            BuildFight();
             Add<EventsManager>(Make("EventsManager"));
             Add<VersionController>(Make("VersionController"), "bundleVersion", "1.0.0", "bundleIdentifier", "com.example.game", "date", "2026-12-13");
 
@@ -873,6 +873,7 @@ namespace Host
             Add<CameraSample>(Make("SampleCamera"), "target", cameraTarget.transform, "fixedTargetReference", cameraTarget.transform, "distance", 5f, "height", 2f);
             GameObject pivot = Make("LanternPivot");
             Add<Radius>(Make("Lantern", new Vector3(3f, 1f, 4f)), "orbit", pivot.transform);
+            BuildProgress();
         }
     }
 }

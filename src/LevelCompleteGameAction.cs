@@ -120,16 +120,13 @@ public class LevelCompleteGameAction : MonoBehaviour
 
     private void ChooseAction()
     {
-        // Not exclusive with the branches below: with goToWorldMap set, the world map load is
-        // started and one of the fade or loading paths still runs after it.
+        // Priority is world map, then cutscene, then game state, then scene by name; only the
+        // first enabled flag takes effect.
         if (goToWorldMap)
         {
             WorldMapManager.Instance.LoadWorldMapScene();
         }
-
-        // Priority is cutscene, then game state, then scene by name; only the first enabled flag
-        // takes effect.
-        if (showCutscene)
+        else if (showCutscene)
         {
             UIManager.Instance.StartFade(true, FADE_IN_DURATION, 0.0f, StartCutsceneSet, Color.black);
         }

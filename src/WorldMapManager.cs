@@ -70,6 +70,14 @@ public class WorldMapManager : MonoBehaviour
         {
             Destroy(gameObject);
         }
+
+        // The kept instance saves its progress with the persistence manager of each scene that
+        // holds one, and takes it back when that manager loads, so that manager wakes first.
+        if (PersistenceManager.Instance != null)
+        {
+            PersistenceManager.Instance.OnWillSaveStateData += instance.WillSaveStateData;
+            PersistenceManager.Instance.OnStateDataLoaded += instance.StateDataLoaded;
+        }
     }
 
     void OnDestroy()
@@ -89,6 +97,32 @@ public class WorldMapManager : MonoBehaviour
             {
                 MapPointDomain.MapPointState pointState = (state == firstMapPoint) ? MapPointDomain.MapPointState.Open : MapPointDomain.MapPointState.Closed;
                 mapPoints.Add(state, new MapPointDomain(state, pointState, 0, false, false, false));
+            }
+        }
+    }
+
+    private void WillSaveStateData(PersistenceStateData data)
+    {
+        foreach (MapPointDomain mapPoint in mapPoints.Values)
+        {
+            data.MapPoints.Add(new PersistenceDictionary(mapPoint.GeneratePersistenceData()));
+        }
+    }
+
+    /// <summary>
+    /// Each saved point gives its progress back to the point of its game state; a point the save
+    /// does not hold keeps its own.
+    /// </summary>
+    private void StateDataLoaded(PersistenceStateData data)
+    {
+        foreach (PersistenceDictionary savedMapPoint in data.MapPoints)
+        {
+            Dictionary<string, string> mapPointData = savedMapPoint.ToDictionary();
+            MapPointDomain mapPoint;
+            if (mapPoints.TryGetValue(DictionaryUtils.SafeCastSelectValue<GameState.STATE, string>(mapPointData, "gameState"), out mapPoint))
+            {
+                mapPoint.PopulatePersistenceData(mapPointData);
+                Debug.Log("[WorldMapManager] " + mapPoint.GameState + ": " + mapPoint.MapPointStatePropertie + ", " + mapPoint.Stars + " stars, replay " + mapPoint.Replay + ".", this);
             }
         }
     }

@@ -1,0 +1,53 @@
+// The castle level's end: the managers that complete a level and keep the player's progress, the
+// victory window, and the composer the player walks into to leave the castle.
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>
+        /// The analytics and scene loading managers, which live from the boot on (here for a level
+        /// started on its own), the spawn positions, the victory window with its continue button, and
+        /// the level's end: a composer whose steps count a defeated enemy, open the dojo on the world
+        /// map, name it as the next point, set and save where the dojo starts the player, and complete
+        /// the level with the victory window, going on to the world map.
+        /// </summary>
+        private static void BuildProgress()
+        {
+            Add<AnalyticsManager>(Make("AnalyticsManager"));
+            Add<LoadingSceneManager>(Make("LoadingSceneManager"));
+            GameObject spawn = Make("SpawnManager");
+            Add<SpawnManager>(spawn, "spawnPositions", new[] { Make("SpawnStart", new Vector3(0f, 0f, -6f), spawn.transform).transform, Make("SpawnGate", new Vector3(0f, 0f, 8f), spawn.transform).transform });
+
+            GameObject victory = Make("VictoryManager");
+            GameObject window = Make("VictoryWindow", Vector3.zero, victory.transform);
+            var stars = new UISprite[3];
+            for (int i = 0; i < stars.Length; i++) stars[i] = Widget<UISprite>("VictoryStar" + (i + 1), window.transform);
+            var manager = Add<VictoryManager>(victory, "victoryWindow", window, "starSprites", stars, "newlyReachedStarSpriteName", "GUI_star_new",
+                "previouslyReachedStarSpriteName", "GUI_star_reached", "oneTimeBonusXp", Widget<UILabel>("OneTimeBonusXp", window.transform).gameObject);
+            Button("Continue", window.transform, manager, "ContinueButtonOnClick");
+            window.SetActive(false);
+
+            GameObject composer = Make("LevelEndComposer", new Vector3(-6f, 0f, -6f));
+            Box(composer, new Vector3(2f, 2f, 2f), true);
+            GameAction step = ChildStep<TriggerStatisticsGameAction>("LevelEndStatistics", composer.transform, null, "statisticToTrigger", StatisticsManager.StatisticTriggerType.DefeatEnemies);
+            step = ChildStep<MakeAvailableWorldMapPointGameAction>("LevelEndOpenDojo", composer.transform, step, "state", GameState.STATE.Ako_Dojo);
+            step = ChildStep<SetNextWorldMapPointGameAction>("LevelEndNextDojo", composer.transform, step, "nextState", GameState.STATE.Ako_Dojo);
+            step = ChildStep<SetSpawnPositionGameAction>("LevelEndDojoSpawn", composer.transform, step, "gameState", GameState.STATE.Ako_Dojo, "positionindex", 1, "silentSave", true);
+            ChildStep<LevelCompleteGameAction>("LevelComplete", composer.transform, step, "completeLevel", true, "showVictoryWindow", true, "saveGame", true, "goToWorldMap", true);
+            Add<GameActionsComposer>(composer, "activateOnTriggerEnter", true);
+        }
+
+        /// <summary>A step under its composer, started when the step before it is done, as a sequence is
+        /// wired in the editor.</summary>
+        private static GameAction ChildStep<T>(string name, Transform composer, GameAction previous, params object[] fields) where T : Component
+        {
+            GameObject go = Make(name, Vector3.zero, composer);
+            Add<T>(go, fields);
+            GameAction step = go.GetComponent<GameAction>();
+            if (previous != null) previous.OnDone += done => step.Activate();
+            return step;
+        }
+    }
+}
