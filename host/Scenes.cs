@@ -812,8 +812,8 @@ namespace Host
         private static void BuildLevel()
         {
             GameState.state = GameState.STATE.Level_A_AkoCastle;
-            BuildFight();
             Add<PersistenceManager>(Make("PersistenceManager"));
+            BuildFight();
             Add<EventsManager>(Make("EventsManager"));
             Add<VersionController>(Make("VersionController"), "bundleVersion", "1.0.0", "bundleIdentifier", "com.example.game", "date", "2026-12-13");
 
@@ -904,6 +904,7 @@ namespace Host
             BuildShop();
             BuildSteps();
             BuildPresentation();
+            BuildProgress();
         }
     }
 }
