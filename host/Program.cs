@@ -47,7 +47,7 @@ namespace Host
                 else if (words[0] == "wait" && words.Length == 2) Engine.RunSeconds(Number(words[1]));
                 else if (words[0] == "axis" && words.Length == 3) Engine.SetAxis(words[1], Number(words[2]));
                 else if (words[0] == "fingers" && words.Length == 2) Engine.SetTouchCount(int.Parse(words[1]));
-                else if (words[0] == "click" && words.Length == 2) Click(words[1]);
+                else if (words[0] == "click" && words.Length >= 2) Click(line.Trim().Substring(5).Trim());
                 else if (words[0] == "stick" && words.Length == 4) Stick(words[1], Number(words[2]), Number(words[3]));
                 else if (words[0] == "tap" && words.Length == 2) Pointer(words[1], 0f);
                 else if (words[0] == "hold" && words.Length == 3) Pointer(words[1], Number(words[2]));

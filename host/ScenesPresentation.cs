@@ -33,28 +33,29 @@ namespace Host
             playerAnimator.AddStateBehaviour(InteractionType.Praying.ToString(), new PrayingAnimatorState());
             Item offering = Make("Incense", Vector3.zero, player.transform).AddComponent<Item>();
             Engine.SetField(offering.ItemData, "id", "Q_Incense");
+            Engine.SetField(offering.ItemData, "name", "Incense");
             Engine.SetField(player.GetComponent<Backpack>(), "startingItems", new[] { offering });
 
-            GameObject shrine = Make("Shrine", new Vector3(-10f, 0f, -6f));
+            GameObject shrine = Make("Shrine", new Vector3(-10f, 0f, 0f));
             var shrineObject = Add<SmartObject>(shrine, "interactionPoint", Make("ShrinePoint", new Vector3(2f, 0f, 0f), shrine.transform).transform,
                 "interactionDistance", 0.3f, "interactionType", InteractionType.Praying, "interactionTime", 2f, "showIcon", false);
-            GameObject chest = Make("Chest", new Vector3(-8f, 0f, -4.5f));
+            GameObject chest = Make("Chest", new Vector3(-8f, 0f, 1.5f));
             Box(chest, new Vector3(2f, 2f, 4f), true);
             var lootHolder = Add<LootHolder>(chest, "loot", new[] { MakeReadyItem("Charms", chest.transform, "C_Charm_Ressurect", "GUI_item_charm", 2) },
                 "animator", chest.AddComponent<Animator>());
-            GameObject stone = Make("ShrineStone", new Vector3(-11f, 0f, -6f));
+            GameObject stone = Make("ShrineStone", new Vector3(-11f, 0f, 0f));
             var stoneDisplacer = Add<ObjectDisplacer>(stone, "objectToMove", stone.transform, "time", 2f, "path", new[]
             {
                 Make("StonePath0", new Vector3(-1f, 0f, -2f), shrine.transform).transform, Make("StonePath1", new Vector3(-3f, 0f, -2f), shrine.transform).transform
             });
 
-            GameObject monk = Make("Monk", new Vector3(-6f, 0f, -9f));
+            GameObject monk = Make("Monk", new Vector3(-6f, 0f, -3f));
             var monkCharacter = Add<CharacterComponent>(monk, "headPivot", Make("MonkHead", new Vector3(0f, 1.8f, 0f), monk.transform).transform);
             Add<SmartObject>(monk, "interactionPoint", Make("MonkPoint", new Vector3(0f, 0f, 1.5f), monk.transform).transform,
                 "interactionDistance", 2.5f, "interactionType", InteractionType.Talking, "interactionTime", 2f);
             var chattyNpc = Add<ChattyNpc>(monk, "lines", new[] { Line("The shrine is yours to pray at.", 2f, 0) }, "timeToFreeTheInteraction", 3f, "rotateToTalk", true);
 
-            GameObject composer = Make("ShrineComposer", new Vector3(-5f, 0f, -6f));
+            GameObject composer = Make("ShrineComposer", new Vector3(-5f, 0f, 0f));
             Box(composer, new Vector3(2f, 2f, 2f), true);
             Add<GameActionsComposer>(composer, "activateOnTriggerEnter", true);
             Chain(composer,
@@ -74,7 +75,7 @@ namespace Host
             PatrolPoint[] points = new[] { new Vector3(1.5f, 0f, 11f), new Vector3(0f, 0f, 15f) }
                 .Select((p, i) => Make("ServantRoute" + i, p, route.transform).AddComponent<PatrolPoint>()).ToArray();
             Add<MoveObjectEventHandler>(gateEvents, "eventId", EventIdEnum.CastleGateOpened, "objectToMove", player.transform,
-                "targetTransform", Make("GateCheckpoint", new Vector3(0f, 0f, 7f)).transform);
+                "targetTransform", Make("CastleGateCheckpoint", new Vector3(0f, 0f, 7f)).transform);
             Add<ActiveRouteGuideEventHandler>(gateEvents, "eventId", EventIdEnum.CastleGateOpened, "characterComponent", servant.GetComponent<CharacterComponent>(),
                 "characterWillBeGuided", playerComponent, "routeToGuide", Add<PatrolRoute>(route, "points", points), "maxDistanceToGuide", 5f);
 

@@ -29,7 +29,7 @@ namespace Host
             Button("Continue", window.transform, manager, "ContinueButtonOnClick");
             window.SetActive(false);
 
-            GameObject composer = Make("LevelEndComposer", new Vector3(-6f, 0f, -6f));
+            GameObject composer = Make("LevelEndComposer", new Vector3(4f, 0f, -2f));
             Box(composer, new Vector3(2f, 2f, 2f), true);
             Chain(composer, Step<TriggerStatisticsGameAction>("LevelEndStatistics", "statisticToTrigger", StatisticsManager.StatisticTriggerType.DefeatEnemies),
                 Step<MakeAvailableWorldMapPointGameAction>("LevelEndOpenDojo", "state", GameState.STATE.Ako_Dojo),

@@ -58,7 +58,7 @@ namespace Host
                 "customNotificationTextLabel", Widget<UILabel>("CustomNotificationText", custom.transform), "customNotificationImage", Widget<UITexture>("CustomNotificationImage", custom.transform),
                 "customNotificationTime", 2f);
 
-            GameObject composer = Make("TutorialComposer", new Vector3(-6f, 0f, -6f));
+            GameObject composer = Make("TutorialComposer", new Vector3(4f, 0f, -10f));
             Box(composer, new Vector3(2f, 2f, 2f), true);
             Transform attackButton = Root("VirtualControls").GetComponentsInChildren<ETCButton>(true).First(b => b.name == "AttackButton").transform;
             Chain(composer, Step<ShowGestureGameAction>("ShowTapGesture", "gestureType", TutorialManager.GesturesEnum.Tap, "waitGestureFinish", true, "targetTransform", attackButton),

@@ -42,21 +42,6 @@ public class SpawnManager : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Runs after the persistence manager's Start has loaded the indexes. A level without a stored
-    /// index starts the player at the first position.
-    /// </summary>
-    void Start()
-    {
-        int index;
-        spawnPositionIndexes.TryGetValue(GameState.state, out index);
-        if (instance == this && index < spawnPositions.Length)
-        {
-            PlayerController.Instance.transform.position = spawnPositions[index].position;
-            PlayerController.Instance.transform.rotation = spawnPositions[index].rotation;
-        }
-    }
-
     void OnDestroy()
     {
         if (instance == this)
@@ -102,6 +87,15 @@ public class SpawnManager : MonoBehaviour
         foreach (string state in indexes.Keys)
         {
             spawnPositionIndexes[EnumUtils.ParseEnum<GameState.STATE>(state)] = DictionaryUtils.SafeCastSelectValue<int, string>(indexes, state);
+        }
+
+        // The player starts at the position stored for this level; a level with none keeps the player
+        // where the scene puts it.
+        int index;
+        if (spawnPositionIndexes.TryGetValue(GameState.state, out index) && index < spawnPositions.Length)
+        {
+            PlayerController.Instance.transform.position = spawnPositions[index].position;
+            PlayerController.Instance.transform.rotation = spawnPositions[index].rotation;
         }
     }
 }

@@ -44,11 +44,14 @@ namespace Game.Tests
             return GameObject.Find(name) != null;
         }
 
-        /// <summary>Taps the named object through the UI camera, then runs a frame.</summary>
-        protected static void Tap(string name)
+        /// <summary>Taps the named objects in turn through the UI camera, a frame after each, as the host's click does.</summary>
+        protected static void Tap(params string[] names)
         {
-            UICamera.Tap(GameObject.Find(name));
-            Engine.RunFrame();
+            foreach (string name in names)
+            {
+                UICamera.Tap(GameObject.Find(name));
+                Engine.RunFrame();
+            }
         }
 
         public void Dispose()

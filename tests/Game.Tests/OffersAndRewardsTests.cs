@@ -25,6 +25,12 @@ namespace Game.Tests
             Assert.Empty(Packed());
         }
 
+        /// <summary>The item slot of the given list (Pack or Storage), by its place in the list.</summary>
+        private static GameObject Slot(string list, int index)
+        {
+            return Find<Transform>(list + "Grid").GetChild(index).Find("StorageItem").gameObject;
+        }
+
         [Fact]
         public void StorageMovesAnItemToThePackAndBack()
         {
@@ -32,14 +38,17 @@ namespace Game.Tests
             Tap("StorageButton");
             Assert.False(Shown("CarryArea"));
 
-            Tap("StorageItem");
+            UICamera.Tap(Slot("Storage", 0));
+            Engine.RunFrame();
             Assert.True(Shown("CarryArea") && !Shown("StoreArea"));
             Tap("CarryArea");
             Assert.Equal(new[] { "Yumi x0" }, Packed());
             Assert.Empty(storage.Items);
             Assert.False(Shown("CarryArea"));
 
-            Tap("StorageItem", "StoreArea");
+            UICamera.Tap(Slot("Pack", 1));
+            Engine.RunFrame();
+            Tap("StoreArea");
             Assert.Empty(Packed());
             Assert.Equal("Yumi", storage.Items[0].ItemData.Name);
         }

@@ -37,8 +37,8 @@ namespace Game.Tests
         {
             LoadWith();
             var stick = GameObject.Find("LeftStick").GetComponent<ETCJoystick>();
-            stick.Drive(new Vector2(1f, 0f));
-            Engine.RunSeconds(1.2f);
+            stick.Drive(new Vector2(1f, -1f));
+            Engine.RunSeconds(2f);
             stick.Drive(Vector2.zero);
         }
 
@@ -108,11 +108,11 @@ namespace Game.Tests
         {
             WalkIntoShrine();
             Transform stone = Find<Transform>("ShrineStone");
-            Engine.RunSeconds(8f);
+            Engine.RunSeconds(7.5f);
             Assert.Equal(GameManager.GameplayState.CINEMATIC, GameManager.GetGameplayState());
-            Assert.True(stone.position.z < -6f && stone.position.z > -8f);
+            Assert.True(stone.position.z < 0f && stone.position.z > -2f);
 
-            Engine.RunSeconds(2f);
+            Engine.RunSeconds(2.5f);
             Assert.Equal(Find<Transform>("StonePath1").position, stone.position);
             Assert.False(Shown("ShrineComposer"));
             Assert.Equal(GameManager.GameplayState.RUNNING, GameManager.GetGameplayState());
@@ -135,7 +135,7 @@ namespace Game.Tests
         /// <summary>The player stands by the monk, whose icon shows, and taps it.</summary>
         private ChattyNpc TalkToTheMonk()
         {
-            player.transform.position = new Vector3(-7.5f, 0f, -8.5f);
+            player.transform.position = new Vector3(-7.5f, 0f, -2.5f);
             Engine.RunFrame();
             Tap("SmartObjectIcon(Clone)");
             Engine.RunFrame();
@@ -166,7 +166,7 @@ namespace Game.Tests
         public void GateOpenedSaveMovesThePlayerToTheGateAndTheServantLeadsTheWayWaitingForThePlayer()
         {
             LoadWith("CastleGateOpened");
-            Assert.Equal(Find<Transform>("GateCheckpoint").position, player.transform.position);
+            Assert.Equal(Find<Transform>("CastleGateCheckpoint").position, player.transform.position);
             Transform servant = Find<Transform>("Servant");
             Engine.RunSeconds(3f);
             Assert.Equal(5f, Vector3.Distance(servant.position, player.transform.position), 0);

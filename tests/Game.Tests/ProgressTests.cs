@@ -11,7 +11,7 @@ namespace Game.Tests
     /// <summary>The castle level's end and the progress it keeps: statistics, world map points, spawn positions.</summary>
     public class ProgressTests : EngineTest
     {
-        private const string WalkOut = "wait 0.5\nstick LeftStick 1 0\nwait 3\nstick LeftStick 0 0\nwait 1\nclick Continue\nwait 1\n";
+        private const string WalkOut = "wait 0.5\nstick LeftStick -1 -1\nwait 3\nstick LeftStick 0 0\nwait 1\nclick Continue\nwait 1\n";
 
         private int done;
 

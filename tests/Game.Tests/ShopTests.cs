@@ -21,37 +21,16 @@ namespace Game.Tests
             player = PlayerComponent.Instance;
         }
 
-        protected static T Find<T>(string name)
-        {
-            GameObject go = GameObject.Find(name);
-            Assert.True(go != null, name + " is not shown");
-            return go.GetComponent<T>();
-        }
-
         /// <summary>A part of a shown object, by its path under it.</summary>
         protected static T Part<T>(string name, string path)
         {
             return Find<Transform>(name).Find(path).GetComponent<T>();
         }
 
-        protected static bool Shown(string name)
-        {
-            return GameObject.Find(name) != null;
-        }
-
-        /// <summary>Taps the objects in turn, a frame after each, as the host's click does.</summary>
-        protected static void Tap(params string[] names)
-        {
-            foreach (string name in names)
-            {
-                UICamera.Tap(Find<Transform>(name).gameObject);
-                Engine.RunFrame();
-            }
-        }
-
+        /// <summary>The items in the player's pack, quest items ("Q_...") aside.</summary>
         protected string[] Packed()
         {
-            return player.Backpack.Items.Select(item => item.ItemData.Name + " x" + item.ItemData.Quantity).ToArray();
+            return player.Backpack.Items.Where(item => !item.ItemData.Id.StartsWith("Q_")).Select(item => item.ItemData.Name + " x" + item.ItemData.Quantity).ToArray();
         }
     }
 

@@ -15,24 +15,6 @@ namespace Game.Tests
             Engine.RunFrames(2);
         }
 
-        private static bool Shown(string name)
-        {
-            return GameObject.Find(name) != null;
-        }
-
-        private static T Find<T>(string name)
-        {
-            GameObject go = GameObject.Find(name);
-            Assert.True(go != null, name + " is not shown");
-            return go.GetComponent<T>();
-        }
-
-        private static void Tap(string name)
-        {
-            UICamera.Tap(GameObject.Find(name));
-            Engine.RunFrame();
-        }
-
         private static void Activate(string step)
         {
             GameObject.Find(step).GetComponent<GameAction>().Activate();
