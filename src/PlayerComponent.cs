@@ -115,6 +115,11 @@ public class PlayerComponent : CharacterComponent
         return mon;
     }
 
+    public int GetLevel()
+    {
+        return level;
+    }
+
     /// <summary>
     /// Adds (or, negative, spends) mons; the total never goes below zero.
     /// </summary>

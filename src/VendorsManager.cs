@@ -2,8 +2,9 @@ using UnityEngine;
 using Ui;
 
 /// <summary>
-/// The vendors of the hub, reached from the HUD's vendor buttons: the merchant and the in-app
-/// vendor open the shop, the smith the upgrade window.
+/// The vendors of the hub, reached from the HUD's vendor buttons: the merchant, the cook, the
+/// priest and the in-app vendor open the shop, the smith the upgrade window; the world map button
+/// loads the world map.
 /// </summary>
 public class VendorsManager : MonoBehaviour
 {
@@ -42,7 +43,10 @@ public class VendorsManager : MonoBehaviour
     {
         HudManager.Instance.OnMerchantButtonClick += ShowShopWindow;
         HudManager.Instance.OnIAPVendorButtonClick += ShowShopWindow;
+        HudManager.Instance.OnCookButtonClick += ShowShopWindow;
+        HudManager.Instance.OnPriestButtonClick += ShowShopWindow;
         HudManager.Instance.OnSmithButtonClick += ShowUpgradeWindow;
+        HudManager.Instance.OnWorldMapButtonClick += WorldMapManager.Instance.LoadWorldMapScene;
     }
 
     private void ShowShopWindow()
