@@ -394,6 +394,7 @@ namespace Host
             graphic.gameObject.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
             var item = go.AddComponent<Item>();
             Engine.SetField(item.ItemData, "id", name);
+            Engine.SetField(item.ItemData, "name", name);
             Engine.SetField(item.ItemData, "hasAttrition", true);
             Engine.SetField(item.WeaponData, "weaponClass", WeaponData.ClassEnum.OneHandedSwift);
             Engine.SetField(item.WeaponData, "damage", damage);
@@ -408,6 +409,7 @@ namespace Host
         {
             var item = Make(name, Vector3.zero, parent).AddComponent<Item>();
             Engine.SetField(item.ItemData, "id", id);
+            Engine.SetField(item.ItemData, "name", name);
             Engine.SetField(item.ItemData, "spriteIconName", icon);
             Engine.SetField(item.ItemData, "stackable", true);
             Engine.SetField(item.ItemData, "useQuantity", true);
@@ -482,8 +484,10 @@ namespace Host
         {
             UIManager manager = UiRoot(Window(UIEnumIdentifier.UIHudWindow, HudWindow), Window(UIEnumIdentifier.UIDebugWindow, DebugWindow),
                 Window(UIEnumIdentifier.UIShopWindow, ShopWindow), Window(UIEnumIdentifier.UIShopUpgradeWindow, ShopUpgradeWindow), Window(UIEnumIdentifier.UIOfferWindow, OfferWindow),
-                Window(UIEnumIdentifier.UITimedRewardWindow, DailyRewardsWindow), Window(UIEnumIdentifier.UIPlayerStorageWindow, PlayerStorageWindow));
+                Window(UIEnumIdentifier.UITimedRewardWindow, DailyRewardsWindow), Window(UIEnumIdentifier.UIPlayerStorageWindow, PlayerStorageWindow),
+                Window(UIEnumIdentifier.UIPlayerSheetWindow, PlayerSheetWindow));
             manager.UiCamera.gameObject.layer = UiLayer;
+            PausePanel(manager.transform);
             Engine.SetField(manager, "itemAtlas", new[] { Atlas("ItemsAtlas", "GUI_inventory_none", "GUI_item_riceball") });
             object challenges = Data(typeof(StatisticsManager), "GameStateStatistics", "gameState", GameState.STATE.Level_A_AkoCastle, "statistics", new[]
             {
@@ -529,6 +533,29 @@ namespace Host
             GameObject go = Make("UIDebugWindow", Vector3.zero, parent);
             go.AddComponent<UIDebugWindow>();
             return go;
+        }
+
+        /// <summary>The player sheet: the player's level, mon and ki, and the items equipped.</summary>
+        private static GameObject PlayerSheetWindow(Transform parent)
+        {
+            GameObject go = Make("UIPlayerSheetWindow", Vector3.zero, parent);
+            Transform t = go.transform;
+            Add<UIPlayerSheetWindow>(go, "levelLabel", Widget<UILabel>("SheetLevel", t), "monLabel", Widget<UILabel>("SheetMon", t), "kiLabel", Widget<UILabel>("SheetKi", t),
+                "equipmentLabel", Widget<UILabel>("SheetEquipment", t));
+            return go;
+        }
+
+        /// <summary>The pause menu's panel, hidden until the HUD's pause: its resume button and its virtual stick
+        /// button, whose label is the HUD window's, naming the other mode.</summary>
+        private static void PausePanel(Transform parent)
+        {
+            GameObject panel = Make("PausePanel", Vector3.zero, parent);
+            var pauseManager = Add<PauseManager>(Make("PauseManager"), "pausePanel", panel);
+            TapButton("ResumeButton", panel.transform, pauseManager, "ButtonResumeOnClick");
+            UILabel label = Widget<UILabel>("VirtualStickStatus", TapButton("VirtualStickButton", panel.transform, pauseManager, "ButtonVirtualStickOnClick").transform);
+            label.text = "Enable Touch Input";
+            Engine.SetField(parent.GetComponentInChildren<UIHudWindow>(true), "currentVirtualStickStatusLabel", label);
+            panel.SetActive(false);
         }
 
         /// <summary>The HUD window: resources, buttons, combat, strike counter, selectors, dialogues,
@@ -584,8 +611,7 @@ namespace Host
             return button;
         }
 
-        /// <summary>The HUD's buttons, each wired to the window's handler; the offer popup, the FPS label and
-        /// the virtual stick label.</summary>
+        /// <summary>The HUD's buttons, each wired to the window's handler; the offer popup and the FPS label.</summary>
         private static void HudButtons(UIHudWindow window)
         {
             Transform t = window.transform;
@@ -605,7 +631,6 @@ namespace Host
             Engine.SetField(window, "buttonOfferPopup", TapButton("OfferPopupButton", t, window, "OnOfferPopupButtonClick"));
             Engine.SetField(window, "offerPopup", offerPopup);
             Engine.SetField(window, "fps", fps);
-            Engine.SetField(window, "currentVirtualStickStatusLabel", Widget<UILabel>("VirtualStickStatus", t));
         }
 
         /// <summary>The combat layer: the container of the parry icons and their prefab, the block icon, the

@@ -53,6 +53,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private GameplayState stateBeforeCinematic = GameplayState.RUNNING;
     private GameplayState stateBeforeInteraction = GameplayState.RUNNING;
+    private GameplayState stateBeforePause = GameplayState.RUNNING;
 
     /// <summary>
     /// The first instance wins; later ones only log an error and leave the static reference
@@ -127,6 +128,26 @@ public class GameManager : MonoBehaviour
         if (gameplayState == GameplayState.PLAYER_ON_INTERACTION)
         {
             gameplayState = stateBeforeInteraction;
+        }
+    }
+
+    /// <summary>
+    /// Remembers the state the pause interrupts, so StopPause returns to it.
+    /// </summary>
+    public void StartPause()
+    {
+        if (gameplayState != GameplayState.PAUSE)
+        {
+            stateBeforePause = gameplayState;
+            gameplayState = GameplayState.PAUSE;
+        }
+    }
+
+    public void StopPause()
+    {
+        if (gameplayState == GameplayState.PAUSE)
+        {
+            gameplayState = stateBeforePause;
         }
     }
 

@@ -452,15 +452,15 @@ public class HudManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Either branch hides the input canvas, so touch controls stay off while the sheet UI is
-    /// involved.
+    /// Opening the sheet hides the input canvas, so touch controls stay off while the sheet is
+    /// open; closing it shows them again.
     /// </summary>
     void PlayerBustClickAction()
     {
         if (PlayerSheetManager.Instance.IsPlayerSheetOpen())
         {
             PlayerSheetManager.Instance.ClosePlayerSheet();
-			inputCanvas.gameObject.SetActive(false);
+			inputCanvas.gameObject.SetActive(true);
         }
         else
         {
@@ -480,6 +480,11 @@ public class HudManager : MonoBehaviour
             OnPauseButtonClick();
 			inputCanvas.gameObject.SetActive(false);
         }
+    }
+
+    public void SetActiveInputCanvas(bool active)
+    {
+        inputCanvas.SetActive(active);
     }
 
     void HackClickAction()
@@ -908,7 +913,8 @@ public class HudManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Virtual joysticks are turned off for extended dialogue and are not turned back on here.
+    /// Virtual joysticks are turned off for extended dialogue; the dialogue turns them back on
+    /// when it closes.
     /// </summary>
     public void PlayExtendedDialog(DialogLineStruct[] dialogSpeechs, bool canAdvanceWithTap=true)
     {

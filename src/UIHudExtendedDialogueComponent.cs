@@ -97,9 +97,17 @@ public class UIHudExtendedDialogueComponent : MonoBehaviour
         rightSpeakerContainer.SetActive(!isLeftSide);
     }
 
+    /// <summary>
+    /// The virtual joysticks that the dialogue hid come back, unless the player plays without
+    /// them.
+    /// </summary>
     private void CloseDialogue()
     {
         dialogueTextLabel.text = string.Empty;
         gameObject.SetActive(false);
+        if (InputManager.Instance.VirtualJoysticksOn)
+        {
+            InputManager.Instance.TurnVirtualJoysticksOn(true);
+        }
     }
 }
