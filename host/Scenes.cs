@@ -487,7 +487,7 @@ namespace Host
             Engine.SetField(manager, "itemAtlas", new[] { Atlas("ItemsAtlas", "GUI_inventory_none", "GUI_item_riceball") });
             object challenges = Data(typeof(StatisticsManager), "GameStateStatistics", "gameState", GameState.STATE.Level_A_AkoCastle, "statistics", new[]
             {
-                new StatisticData { Name = "DefeatEnemies", Count = 1 }, new StatisticData { Name = "CollectItems", Count = 3 }, new StatisticData { Name = "CompleteLevel", Count = 1 }
+                new StatisticData { Name = "DefeatEnemies", Count = 1 }, new StatisticData { Name = "CollectItems", Count = 3, XpUnit = 10 }, new StatisticData { Name = "CompleteLevel", Count = 1 }
             });
             Add<StatisticsManager>(Make("StatisticsManager"), "gameStatesStatistics", new[] { challenges });
             Add<WorldMapManager>(Make("WorldMapManager"));
@@ -854,8 +854,8 @@ namespace Host
             boulder.layer = 8;
             Box(boulder, Vector3.one, false);
 
-            // Sequence steps, run by the start button: a tap moves the boulder, opens the door and starts
-            // a timer; a long press saves.
+            // Sequence steps, run by the start button: a tap moves the boulder, opens the door, starts a
+            // timer and makes the puzzle solved happen; a long press saves.
             GameAction moveBoulder = Step<MoveTransformGameAction>("MoveBoulderStep", "transformToMove", boulder.transform, "target", plate.transform, "time", 1.5f);
             GameObject door = Make("Door", new Vector3(0f, 0f, 14f));
             var doorAnimator = door.AddComponent<Animator>();
@@ -867,6 +867,7 @@ namespace Host
             startButton.onClick.AddListener(moveBoulder.Activate);
             startButton.onClick.AddListener(openDoor.Activate);
             startButton.onClick.AddListener(timer.Activate);
+            startButton.onClick.AddListener(Step<ActivateEventGameAction>("PuzzleSolvedStep", "eventId", EventIdEnum.NightmarePuzzleSolved).Activate);
             startButton.onPressNHold.AddListener(save.Activate);
             startButton.onButtonRelease.AddListener(Add<EnumTest>(button).Updarer);
             startButton.onClick.AddListener(Step<RecordAnalyticsGameAction>("RecordStartStep", "analyticsEventName", "levelStarted",

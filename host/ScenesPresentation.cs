@@ -17,8 +17,8 @@ namespace Host
         /// <summary>
         /// The shrine beside the start: a composer the player walks into (the cinematic bars, the monk's
         /// line over his head, the player's answer in the dialogue box, the timed reward button, the
-        /// prayer at the shrine, the offering left there, the chest unlocked and its loot, the stone
-        /// rolled away), and the monk, who talks when the player interacts with him. Then the handlers of
+        /// prayer at the shrine, the offering left there, the chest unlocked and its loot (charms, and the
+        /// koku and scrolls the smith asks), the stone rolled away), and the monk, who talks when the player interacts with him. Then the handlers of
         /// the three saved events: the gate opened (the player stands at the gate, a servant leads the
         /// way), the puzzle solved (the chest unlocked, the puzzle's bridge slides in, the monk's new
         /// words), the dojo training finished (the player's technique and health, the exit combat button,
@@ -41,7 +41,8 @@ namespace Host
                 "interactionDistance", 0.3f, "interactionType", InteractionType.Praying, "interactionTime", 2f, "showIcon", false);
             GameObject chest = Make("Chest", new Vector3(-8f, 0f, 1.5f));
             Box(chest, new Vector3(2f, 2f, 4f), true);
-            var lootHolder = Add<LootHolder>(chest, "loot", new[] { MakeReadyItem("Charms", chest.transform, "C_Charm_Ressurect", "GUI_item_charm", 2) },
+            var lootHolder = Add<LootHolder>(chest, "loot", new[] { MakeReadyItem("Charms", chest.transform, "C_Charm_Ressurect", "GUI_item_charm", 2),
+                MakeReadyItem("Koku", chest.transform, "C_Koku", "GUI_item_koku", 3), MakeReadyItem("SmithScrolls", chest.transform, "C_Smith_Scroll", "GUI_item_scroll", 2) },
                 "animator", chest.AddComponent<Animator>());
             GameObject stone = Make("ShrineStone", new Vector3(-11f, 0f, 0f));
             var stoneDisplacer = Add<ObjectDisplacer>(stone, "objectToMove", stone.transform, "time", 2f, "path", new[]

@@ -11,12 +11,14 @@ namespace Host
     public static partial class Scenes
     {
         /// <summary>
-        /// The vendors behind the HUD's vendor buttons, the offer of the moment, the week's daily rewards,
-        /// and the UIManager's test-window entry, which opens the player storage from a button.
+        /// The vendors behind the HUD's vendor buttons, with the smith's two levels, the offer of the moment,
+        /// the week's daily rewards, and the UIManager's test-window entry, which opens the player storage
+        /// from a button.
         /// </summary>
         private static void BuildShop()
         {
-            Add<VendorsManager>(Make("VendorsManager"));
+            Add<VendorsManager>(Make("VendorsManager"), "smithSpriteName", "GUI_vendor_smith", "smithUpgradeItem", ItemAsset("C_Smith_Scroll", "Smith scroll", ItemData.TypeEnum.Weapon, 0, true, 1),
+                "smithLevels", new[] { SmithLevel("Iron", "Village smith", 500, 2), SmithLevel("Steel", "Castle smith", 1000, 1) });
             Item arrows = ItemAsset("C_Arrows", "Arrows", ItemData.TypeEnum.Weapon, 0, true, 20);
             Item elixir = ItemAsset("C_Elixir", "Elixir", ItemData.TypeEnum.Weapon, 2, true, 3);
             Set(Made<OfferManager>(), "productId", "com.example.game.ronin_offer", "productName", "Ronin Offer", "textureName", "RoninOffer",
@@ -180,15 +182,33 @@ namespace Host
                 "totalPriceMonLabel", Widget<UILabel>("TotalPrice", t), "buyButtonStartColor", Color.white);
         }
 
-        /// <summary>The vendor's upgrade window: its yes button, which greys out, and its close button.</summary>
+        /// <summary>A level of the smith: what it asks (mon, koku, one smith scroll) and the seven pieces of armour
+        /// the window shows for it.</summary>
+        private static object SmithLevel(string metal, string title, int price, int koku)
+        {
+            return Data(typeof(VendorsManager), "VendorLevelData", "title", title, "dialog", "Bring me what it takes, and I forge in " + metal.ToLower() + ".",
+                "price", price, "koku", koku, "item", 1, "items", new[] { "Kabuto", "Sode", "Sode", "Do", "Haidate", "Kote", "Suneate" }
+                    .Select(piece => ItemAsset("A_" + metal + piece, metal + " " + piece, ItemData.TypeEnum.Armor, 1, false, 1)).ToArray());
+        }
+
+        /// <summary>The vendor's upgrade window: the vendor's title, words, picture and level, the seven items of the
+        /// level, what it asks with a check for each, its yes button, which greys out, and its close button.</summary>
         private static GameObject ShopUpgradeWindow(Transform parent)
         {
             GameObject go = Make("UIShopUpgradeWindow", Vector3.zero, parent);
             var window = go.AddComponent<UIShopUpgradeWindow>();
-            UIButton yes = Button("UpgradeYes", go.transform, window, "OnYesButtonClick");
+            Transform t = go.transform;
+            UIButton yes = Button("UpgradeYes", t, window, "OnYesButtonClick");
             yes.gameObject.AddComponent<UISprite>();
-            Button("CloseUpgrade", go.transform, window, "Close");
-            Set(window, "yesButton", yes, "yesButtonLabel", Widget<UILabel>("UpgradeYesLabel", yes.transform), "yesButtonDisableColor", Color.grey, "items", new UISprite[0]);
+            Button("CloseUpgrade", t, window, "Close");
+            Set(window, "yesButton", yes, "yesButtonLabel", Widget<UILabel>("UpgradeYesLabel", yes.transform), "yesButtonDisableColor", Color.grey,
+                "items", Enumerable.Range(0, 7).Select(i => Widget<UISprite>("UpgradeItem" + i, t)).ToArray(), "vendorTitle", Widget<UILabel>("UpgradeTitle", t),
+                "upgradeDialog", Widget<UILabel>("UpgradeDialog", t), "vendorButton", Widget<UISprite>("UpgradeVendor", t), "vendorLevelLabel", Widget<UILabel>("UpgradeLevel", t),
+                "scrollName", Widget<UILabel>("UpgradeScrollName", t));
+            foreach (string cost in new[] { "Mon", "Koku", "Scroll" })
+            {
+                Set(window, cost.ToLower() + "Quantity", Widget<UILabel>("Upgrade" + cost, t), cost.ToLower() + "Check", Widget<UISprite>("Upgrade" + cost + "Check", t).gameObject);
+            }
             return go;
         }
 

@@ -4,8 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps the player storage window, on whose object it sits, in step with the player's pack and
-/// the storage: it fills both lists each time the window shows, moves an item put down on the store
-/// area into the storage and one put down on the carry area into the pack, and closes the window.
+/// the storage: it fills both lists, and the player's level, each time the window shows, moves an
+/// item put down on the store area into the storage and one put down on the carry area into the
+/// pack, and closes the window.
 /// </summary>
 [RequireComponent(typeof(UIPlayerStorageWindow))]
 public class PlayerStorageController : MonoBehaviour
@@ -61,5 +62,7 @@ public class PlayerStorageController : MonoBehaviour
         packItems = PlayerComponent.Instance.Backpack.Items;
         storageItems = storage.Items;
         window.UpdateItemDesks(packItems, storageItems);
+        window.UpdatePlayerLevel(PlayerComponent.Instance.GetLevel());
+        Debug.Log("[PlayerStorageController] The storage shows the player's level, " + PlayerComponent.Instance.GetLevel() + ".");
     }
 }

@@ -186,6 +186,14 @@ public class StatisticsManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The counts of this try in the state, in the order of its basis statistics.
+    /// </summary>
+    public StatisticData[] GetNewTryStatistics(GameState.STATE state)
+    {
+        return GetStatistics(newTryStatistics, state, BasisStatistics[state]);
+    }
+
+    /// <summary>
     /// A challenge that does not exist is never reached.
     /// </summary>
     private bool IsChallengeReached(int index)

@@ -5,7 +5,8 @@ using Ui;
 
 /// <summary>
 /// Single scene instance that opens the timed reward window when the player taps the HUD's timed
-/// reward button: the daily rewards of a week, one collected a day, on days in a row.
+/// reward button: the daily rewards of a week, one collected a day, on days in a row. The HUD's
+/// timed reward warning shows while today's reward waits to be collected.
 /// </summary>
 public class TimedRewardManager : MonoBehaviour
 {
@@ -58,6 +59,16 @@ public class TimedRewardManager : MonoBehaviour
     }
 
     /// <summary>
+    /// Start runs after HudManager's Awake, which opens the HUD.
+    /// </summary>
+    void Start()
+    {
+        bool waiting = LoadData().lastCollectedDay != Today;
+        HudManager.Instance.SetTimedRewardWarnnigActive(waiting);
+        Debug.Log("[TimedRewardManager] Today's reward " + (waiting ? "waits to be collected." : "is collected."));
+    }
+
+    /// <summary>
     /// Only clears the static reference if this object is the one holding it, so a duplicate being
     /// destroyed does not unset the real one.
     /// </summary>
@@ -99,13 +110,18 @@ public class TimedRewardManager : MonoBehaviour
         get { return Path.Combine(Application.persistentDataPath, FILE_NAME); }
     }
 
+    private static DailyRewardsData LoadData()
+    {
+        return File.Exists(FilePath) ? JsonUtility.FromJson<DailyRewardsData>(File.ReadAllText(FilePath)) : new DailyRewardsData();
+    }
+
     /// <summary>
     /// A missed day starts the week over, and so does the day after the seventh reward. Once today's
     /// reward is collected the window shows it checked, with no collect button.
     /// </summary>
     private void SetupDailyRewardsWindow()
     {
-        data = File.Exists(FilePath) ? JsonUtility.FromJson<DailyRewardsData>(File.ReadAllText(FilePath)) : new DailyRewardsData();
+        data = LoadData();
         bool collectedToday = data.lastCollectedDay == Today;
         if (!collectedToday && (data.lastCollectedDay < Today - 1 || data.daysInARow == DAYS_IN_A_WEEK))
         {
@@ -130,6 +146,7 @@ public class TimedRewardManager : MonoBehaviour
         PlayerComponent.Instance.Backpack.Pack(reward);
         dailyRewardsWindow.CheckDay(data.daysInARow, true);
         dailyRewardsWindow.HideCollectButton();
+        HudManager.Instance.SetTimedRewardWarnnigActive(false);
 
         data.daysInARow++;
         data.lastCollectedDay = Today;

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The victory window at the end of a level: the level's three stars, each drawn as newly reached
-/// or as reached before, and the one-time bonus XP when this try earned it. Its continue button
-/// closes it and raises OnContinueButtonClick.
+/// or as reached before, a line for each challenge of the level, and the one-time bonus XP when
+/// this try earned it. Its continue button closes it and raises OnContinueButtonClick.
 /// </summary>
 public class VictoryManager : MonoBehaviour
 {
@@ -40,6 +40,13 @@ public class VictoryManager : MonoBehaviour
 
     [SerializeField]
     private GameObject oneTimeBonusXp;
+
+    /// <summary>
+    /// The window's lines, one for each challenge of the level; the lines beyond its challenges are
+    /// hidden.
+    /// </summary>
+    [SerializeField]
+    private VictoryLineController[] challengeLines;
 
     void Awake()
     {
@@ -84,6 +91,36 @@ public class VictoryManager : MonoBehaviour
         oneTimeBonusXp.SetActive(reachedOneTimeBonusXp);
         victoryWindow.SetActive(true);
         Debug.Log("[VictoryManager] " + GameState.state + " complete. Stars: " + firstStar + ", " + secondStar + ", " + thirdStar + (reachedOneTimeBonusXp ? "; one-time bonus XP." : "."), this);
+        DrawChallengeLines();
+    }
+
+    /// <summary>
+    /// Each challenge of the level against this try: its count out of the basis count, with the
+    /// percentage and the XP gained; a challenge whose basis count is one is done or not.
+    /// </summary>
+    private void DrawChallengeLines()
+    {
+        StatisticData[] basis = StatisticsManager.Instance.BasisStatistics[GameState.state];
+        StatisticData[] newTry = StatisticsManager.Instance.GetNewTryStatistics(GameState.state);
+        for (int i = 0; i < challengeLines.Length; i++)
+        {
+            challengeLines[i].gameObject.SetActive(i < basis.Length);
+        }
+        for (int i = 0; i < challengeLines.Length && i < basis.Length; i++)
+        {
+            if (basis[i].Count == 1)
+            {
+                challengeLines[i].drawState(basis[i].Name, newTry[i].Count == 1);
+                Debug.Log("[VictoryManager] " + basis[i].Name + ": " + (newTry[i].Count == 1 ? "done." : "not done."), this);
+            }
+            else
+            {
+                int percentage = newTry[i].Count * 100 / basis[i].Count;
+                int xp = StatisticData.TotalGainedXpOnNewTry(basis[i], newTry[i]);
+                challengeLines[i].drawPercentage(basis[i].Name, newTry[i].Count, basis[i].Count, percentage, xp);
+                Debug.Log("[VictoryManager] " + basis[i].Name + ": " + newTry[i].Count + "/" + basis[i].Count + ", " + percentage + "%, " + xp + " xp.", this);
+            }
+        }
     }
 
     /// <summary>
