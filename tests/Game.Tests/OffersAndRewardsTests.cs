@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -32,10 +33,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StorageMovesAnItemToThePackAndBack()
+        public void StorageShowsThePlayersLevelAndMovesAnItemToThePackAndBack()
         {
             Backpack storage = GameObject.Find("PlayerStorage").GetComponent<Backpack>();
             Tap("StorageButton");
+            Assert.Equal("1", Find<UILabel>("PlayerLevel").text);
             Assert.False(Shown("CarryArea"));
 
             UICamera.Tap(Slot("Storage", 0));
@@ -92,6 +94,20 @@ namespace Game.Tests
             Assert.True(Part<Transform>("Day2", "Today").gameObject.activeSelf);
             Tap("CollectButton");
             Assert.Equal(new[] { "Rice ball x3" }, Packed());
+        }
+
+        [Fact]
+        public void TimedRewardWarningShowsWhileTodaysRewardWaits()
+        {
+            OpenDailyRewards();
+            Assert.True(Shown("TimedRewardWarning"));
+            Tap("CollectButton");
+            Assert.False(Shown("TimedRewardWarning"));
+
+            SceneManager.LoadScene("Level_A_AkoCastle");
+            Engine.RunFrames(2);
+            HudManager.Instance.SetTimedRewardButtonActive(true);
+            Assert.False(Shown("TimedRewardWarning"));
         }
 
         [Fact]

@@ -208,6 +208,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StartButtonMakesThePuzzleSolvedHappenLiveAndTheStartWithItsSaveReplaysIt()
+        {
+            Program.Run("Level_A_AkoCastle", new StringReader("tap StartButton\nwait 3\nhold StartButton 1.2\n"));
+            Assert.True(Find<Animator>("Chest").GetBool("Open"));
+            Assert.Equal(Find<Transform>("BridgePlace").position, Find<Transform>("PuzzleBridge").position);
+            Assert.Equal("The nightmare is over.", Find<ChattyNpc>("Monk").Lines[0].text);
+
+            LoadWith();
+            Assert.True(Find<Animator>("Chest").GetBool("Open"));
+        }
+
+        [Fact]
         public void DojoSaveChangesThePlayersFlaggedTechniqueOnly()
         {
             LoadWith("DojoTrainingFinished");

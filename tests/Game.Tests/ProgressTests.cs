@@ -46,9 +46,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WalkingOutCompletesTheLevelWithTheVictoryWindowSavesAndContinuesToTheWorldMap()
+        public void WalkingOutCompletesTheLevelWithTheVictoryWindowAndItsLinesSavesAndContinuesToTheWorldMap()
         {
             LoadCastle();
+            StatisticsManager.Instance.TriggerStatistic(StatisticsManager.StatisticTriggerType.CollectItems);
             GameObject.Find("Player").transform.position = GameObject.Find("LevelEndComposer").transform.position;
             Engine.RunFrames(2);
 
@@ -57,6 +58,10 @@ namespace Game.Tests
             Assert.Equal("GUI_star_new", window.Find("VictoryStar1").GetComponent<UISprite>().spriteName);
             Assert.False(window.Find("VictoryStar2").gameObject.activeSelf);
             Assert.True(window.Find("VictoryStar3").gameObject.activeSelf);
+            Assert.Equal(("DefeatEnemies", true), (window.Find("VictoryLine1/State/Title").GetComponent<UILabel>().text, window.Find("VictoryLine1/State/Done").gameObject.activeSelf));
+            Transform count = window.Find("VictoryLine2/Count");
+            Assert.Equal(("CollectItems", "1/3", "10 xp", 0.33f), (count.Find("Title").GetComponent<UILabel>().text, count.Find("Values").GetComponent<UILabel>().text,
+                count.Find("Xp").GetComponent<UILabel>().text, count.Find("Bar").GetComponent<UIProgressBar>().value));
             Assert.Equal(1, Point(GameState.STATE.Level_A_AkoCastle).Replay);
             Assert.Equal(2, Point(GameState.STATE.Level_A_AkoCastle).Stars);
             Assert.Equal(MapPointDomain.MapPointState.Open, Point(GameState.STATE.Ako_Dojo).MapPointStatePropertie);

@@ -1,5 +1,6 @@
 using System.Linq;
 using Host;
+using SmartObjects;
 using Store;
 using Ui;
 using UnityEngine;
@@ -141,11 +142,29 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SmithOpensTheUpgradeWindow()
+        public void SmithsUpgradeWindowShowsHisNextLevelWhoseYesPaysItOnlyWhenThePlayerHasAllItAsks()
         {
             Tap("SmithButton");
-            Assert.Equal(1f, Find<UIShopUpgradeWindow>("UIShopUpgradeWindow").Panel.alpha);
-            Tap("CloseUpgrade");
+            Assert.Equal(("1", "500", "2", "1", "Smith scroll"), (Find<UILabel>("UpgradeLevel").text, Find<UILabel>("UpgradeMon").text,
+                Find<UILabel>("UpgradeKoku").text, Find<UILabel>("UpgradeScroll").text, Find<UILabel>("UpgradeScrollName").text));
+            Assert.Equal("GUI_item_Iron Suneate", Find<UISprite>("UpgradeItem6").spriteName);
+            Assert.True(Shown("UpgradeMonCheck") && !Shown("UpgradeKokuCheck") && !Shown("UpgradeScrollCheck"));
+            Tap("UpgradeYes");
+            Assert.Equal(1250, player.GetMon());
+
+            GameObject chest = GameObject.Find("Chest");
+            chest.GetComponent<LootHolder>().Unlock();
+            player.transform.position = chest.transform.position;
+            Engine.RunFrames(2);
+            Tap("CloseUpgrade", "SmithButton", "UpgradeYes");
+            Assert.Equal(750, player.GetMon());
+            Assert.Equal(1, player.Backpack.GetQuestItemById("C_Koku").ItemData.Quantity);
+            Assert.Equal(("2", "1000"), (Find<UILabel>("UpgradeLevel").text, Find<UILabel>("UpgradeMon").text));
+            Assert.False(Find<UIButton>("UpgradeYes").enabled);
+
+            player.AddMon(250);
+            Tap("CloseUpgrade", "SmithButton", "UpgradeYes");
+            Assert.Null(player.Backpack.GetQuestItemById("C_Smith_Scroll"));
             Assert.False(Shown("UIShopUpgradeWindow"));
         }
     }
