@@ -18,11 +18,11 @@ namespace Host
         /// The shrine beside the start: a composer the player walks into (the cinematic bars, the monk's
         /// line over his head, the player's answer in the dialogue box, the timed reward button, the
         /// prayer at the shrine, the offering left there, the chest unlocked and its loot (charms, and the
-        /// koku and scrolls the smith asks), the stone rolled away), and the monk, who talks when the player interacts with him. Then the handlers of
-        /// the three saved events: the gate opened (the player stands at the gate, a servant leads the
-        /// way), the puzzle solved (the chest unlocked, the puzzle's bridge slides in, the monk's new
-        /// words), the dojo training finished (the player's technique and health, the exit combat button,
-        /// the gate's composer plays).
+        /// koku and scrolls the smith asks), the stone rolled away), and the monk, who talks when the
+        /// player interacts with him. Then the handlers of the three saved events: the gate opened (the
+        /// player stands at the gate, a servant leads the way), the puzzle solved (the chest unlocked,
+        /// the puzzle's bridge slides in, the monk's new words), the dojo training finished (the
+        /// player's technique and health, the exit combat button, the gate's composer plays).
         /// </summary>
         private static void BuildPresentation()
         {

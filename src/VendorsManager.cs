@@ -10,7 +10,7 @@ public class VendorsManager : MonoBehaviour
 {
     /// <summary>
     /// What a vendor's level asks of the player, as the upgrade window shows it: mon (Price), koku
-    /// and a number of upgrade items, with the vendor's title and words.
+    /// and a number of upgrade items, with the vendor's title and words and the level's items.
     /// </summary>
     [System.Serializable]
     public class VendorLevelData
