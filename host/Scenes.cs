@@ -418,8 +418,8 @@ namespace Host
         }
 
         /// <summary>
-        /// What a fight needs: the game, combat and camera managers, the player with a sword and a stack
-        /// of ready items in its equipment, an enemy, the touch controls wired to the player, a composer
+        /// What a fight needs: the game, combat, camera and particle managers, the player with two swords and a
+        /// stack of ready items in its equipment, an enemy worth a level, the touch controls wired to the player, a composer
         /// the player walks into, and the HUD.
         /// </summary>
         private static void BuildFight()
@@ -427,12 +427,16 @@ namespace Host
             Add<GameManager>(Make("GameManager"));
             Add<CombatAnimationController>(Make("CombatAnimationController"));
             Add<TouchMoveListener>(Make("TouchMoveListener"));
+            // The level-up effect, a blank placeholder: art is not shipped.
+            Add<ParticlesController>(Make("ParticlesController"), "particles", new[] { Data(typeof(ParticlesController), "ParticleData",
+                "type", ParticlesController.ParticleType.LEVELUP, "prefab", Engine.CreatePrefab("LevelUpFX"), "lifetime", 1.5f) });
             GameObject player = MakeCharacter("Player", "Player", new Vector3(0f, 0f, -6f));
             Add<PlayerComponent>(player, "mon", 1250, "headPivot", Make("PlayerHead", new Vector3(0f, 1.8f, 0f), player.transform).transform);
             player.AddComponent<Backpack>();
             MeleeWeapon katana = MakeSword("Katana", player.transform, 12f, 40f);
+            MeleeWeapon wakizashi = MakeSword("Wakizashi", player.transform, 8f, 30f);
             Item riceBalls = MakeReadyItem("RiceBalls", player.transform, "I_RiceBall", "GUI_item_riceball", 2);
-            Add<EquipmentManager>(player, "startingItems", new[] { katana.GetComponent<Item>(), null, null, riceBalls });
+            Add<EquipmentManager>(player, "startingItems", new[] { katana.GetComponent<Item>(), wakizashi.GetComponent<Item>(), null, riceBalls });
             var playerController = Add<PlayerController>(player, "specialAttacksAndKiPowersHolder", Make("KiPowersHolder", Vector3.zero, player.transform).transform);
             player.AddComponent<SmartObjects.SmartObjectsInteractor>();
             GameObject gameCamera = Make("MainCamera", new Vector3(0f, 2f, -12f));
@@ -442,7 +446,7 @@ namespace Host
             var stickListener = Add<OneJoystickMoveListener>(Make("OneJoystickMoveListener"));
 
             GameObject ronin = MakeCharacter("Ronin", "Enemy", new Vector3(0f, 0f, -4.5f));
-            Add<EnemyComponent>(ronin, "monReward", 25, "experienceReward", 40, "headPivot", Make("RoninHead", new Vector3(0f, 1.8f, 0f), ronin.transform).transform);
+            Add<EnemyComponent>(ronin, "monReward", 25, "experienceReward", 100, "headPivot", Make("RoninHead", new Vector3(0f, 1.8f, 0f), ronin.transform).transform);
             Add<AbstractCharacterController>(ronin);
             MakeSword("RoninSword", ronin.transform, 8f, 40f);
 

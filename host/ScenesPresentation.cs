@@ -18,7 +18,7 @@ namespace Host
         /// The shrine beside the start: a composer the player walks into (the cinematic bars, the monk's
         /// line over his head, the player's answer in the dialogue box, the timed reward button, the
         /// prayer at the shrine, the offering left there, the chest unlocked and its loot (charms, and the
-        /// koku and scrolls the smith asks), the stone rolled away), and the monk, who talks when the
+        /// koku and scrolls the smith asks) counted toward CollectItems, the stone rolled away), and the monk, who talks when the
         /// player interacts with him. Then the handlers of the three saved events: the gate opened (the
         /// player stands at the gate, a servant leads the way), the puzzle solved (the chest unlocked,
         /// the puzzle's bridge slides in, the monk's new words), the dojo training finished (the
@@ -67,6 +67,7 @@ namespace Host
                 Step<SmartObjectInteractGameAction>("PrayStep", "smartObjectsInteractor", player.GetComponent<SmartObjectsInteractor>(), "targetSmartObject", shrineObject),
                 Step<RemoveQuestItemGameAction>("OfferingStep", "questItemId", "Q_Incense", "targetBackpack", player.GetComponent<Backpack>()),
                 Step<LootholderGameAction>("UnlockChestStep", "lootHolderTarget", lootHolder),
+                Step<TriggerStatisticsGameAction>("CollectItemsStep", "statisticToTrigger", StatisticsManager.StatisticTriggerType.CollectItems),
                 Step<ObjectDisplacerGameAction>("RollStoneStep", "objectDisplacer", stoneDisplacer));
 
             GameObject gateEvents = Make("GateOpenedEvents");

@@ -372,6 +372,7 @@ public class HudManager : MonoBehaviour
 
     void OnPlayerCombatModeChange(bool combatOn)
     {
+        RefreshCombatHud();
         if(combatOn)
         {
             SetActivePlayerSheetButton(false);

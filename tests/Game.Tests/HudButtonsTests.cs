@@ -39,7 +39,7 @@ namespace Game.Tests
             Assert.Equal("1", Find<UILabel>("SheetLevel").text);
             Assert.Equal("1,250", Find<UILabel>("SheetMon").text);
             Assert.Equal("100", Find<UILabel>("SheetKi").text);
-            Assert.Equal("Katana\nRiceBalls", Find<UILabel>("SheetEquipment").text);
+            Assert.Equal("Katana\nWakizashi\nRiceBalls", Find<UILabel>("SheetEquipment").text);
 
             Tap("PlayerBustButton");
             Assert.False(Shown("UIPlayerSheetWindow"));

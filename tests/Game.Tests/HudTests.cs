@@ -76,6 +76,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void KillingTheRoninRaisesThePlayersLevelWithTheEffectAndNoticeForAWhile()
+        {
+            LoadLevel();
+            ronin.Healthable.SetHealth(5f);
+            Tap("AttackButton");
+            Engine.RunSeconds(0.8f);
+            Assert.Equal(2, player.GetLevel());
+            Assert.Equal("2", Find<UILabel>("LevelLabel").text);
+            Assert.Same(player.transform, Find<Transform>("LevelUpFX(Clone)").parent);
+
+            Engine.RunSeconds(1.5f);
+            Assert.False(Shown("LevelUp") || Shown("LevelUpFX(Clone)"));
+        }
+
+        [Fact]
+        public void ChangeWeaponButtonShowsInCombatAndEachTapSwapsTheWeaponInUse()
+        {
+            LoadLevel();
+            Assert.False(Shown("ChangeWeaponButton"));
+            Tap("AttackButton", "ChangeWeaponButton");
+            Engine.RunSeconds(0.8f);
+            Assert.True(Shown("WakizashiGraphic") && !Shown("KatanaGraphic"));
+            Assert.Equal((40f, true), (Find<Item>("Katana").AttritionData.CurrentDurability, Find<Item>("Wakizashi").AttritionData.CurrentDurability < 30f));
+
+            Tap("ChangeWeaponButton");
+            Assert.True(Shown("KatanaGraphic") && !Shown("WakizashiGraphic"));
+        }
+
+        [Fact]
         public void HitsShowTheDamageOverTheEnemyAndCountStrikesUntilThePlayerStops()
         {
             LoadLevel();

@@ -88,7 +88,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OfferingLeavesTheBackpackAfterThePrayerAndTheUnlockedChestsCharmsGoIntoIt()
+        public void OfferingLeavesTheBackpackAfterThePrayerAndTheUnlockedChestsCharmsGoIntoItAndCountForCollectItems()
         {
             WalkIntoShrine();
             Backpack backpack = player.GetComponent<Backpack>();
@@ -101,6 +101,7 @@ namespace Game.Tests
             Assert.Equal(2, backpack.GetQuestItemById("C_Charm_Ressurect").ItemData.Quantity);
             Assert.True(Find<Animator>("Chest").GetBool("Open"));
             Assert.Equal("2", Find<UILabel>("CharmLabel").text);
+            Assert.Equal(1, StatisticsManager.Instance.GetNewTryStatistics(GameState.STATE.Level_A_AkoCastle)[1].Count);
         }
 
         [Fact]
@@ -241,15 +242,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DojoSaveLetsTheExitCombatButtonShowInCombatAtTheHudsNextRefresh()
+        public void DojoSaveShowsTheExitCombatButtonAsTheFightStartsAndItsTapEndsTheFightAndHidesIt()
         {
-            const string input = "wait 1\nclick AttackButton\nclick FixedReadyItem0\nclick ExitCombatButton\n";
+            const string input = "wait 1\nclick AttackButton\nclick ExitCombatButton\n";
             Program.Run("Level_A_AkoCastle", new StringReader(input));
             Assert.True(PlayerComponent.Instance.InCombatMode);
 
             File.WriteAllText(Path.Combine(dataPath, "state.json"), "{\"ActiveEvents\":[\"DojoTrainingFinished\"]}");
             Program.Run("Level_A_AkoCastle", new StringReader(input));
             Assert.False(PlayerComponent.Instance.InCombatMode);
+            Assert.False(Shown("ExitCombatButton"));
         }
 
         [Fact]
