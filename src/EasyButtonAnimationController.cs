@@ -76,6 +76,7 @@ public class EasyButtonAnimationController : MonoBehaviour
         {
             offsets[i] = spinButtons[i].anchorOffet;
             originalOffsets[i] = offsets[i];
+            tempOldOffsets[i] = offsets[i];
         }
         if (originalOffsets.Length > 0)
         {
@@ -143,6 +144,7 @@ public class EasyButtonAnimationController : MonoBehaviour
             {
                 tempOldOffsets[i] = offsets[i];
             }
+            UpdateOffsetsList();
             hidden = true;
         }
     }

@@ -34,10 +34,10 @@ public class HUDFPS_Bushido : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        timeleft -= Time.deltaTime;
-        // Sums per-frame FPS scaled by timeScale; at timeScale 0 every frame adds 0, so the
-        // readout shows 0.
-        accum += Time.timeScale / Time.deltaTime;
+        timeleft -= Time.unscaledDeltaTime;
+        // Sums per-frame FPS from the unscaled frame time, so a slowed or paused game (timeScale
+        // 0) still reads the frames it draws.
+        accum += 1.0f / Time.unscaledDeltaTime;
         ++frames;
 
         if (timeleft <= 0.0)

@@ -60,6 +60,7 @@ public class HudManager : MonoBehaviour
 
     private EquipmentManager equipment;
     private GameObject levelUpFX;
+    private Coroutine levelUpCoroutine;
     private PlayerComponent playerComponent;
     private CharacterComponent bossComponent;
     private bool onDuelMode;
@@ -981,10 +982,13 @@ public class HudManager : MonoBehaviour
         }
         
         uiHudWindow.ShowLevelUpNotification(level);
-        // StopCoroutine given a fresh IEnumerator matches no running routine, so back-to-back
-        // level-ups each run their own close timer, and the earliest one hides the notice.
-        StopCoroutine(CloseLevelUpNotification());
-        StartCoroutine(CloseLevelUpNotification());
+        // The close timer of an earlier level-up is stopped, so the notice stays its full time
+        // after the last one.
+        if (levelUpCoroutine != null)
+        {
+            StopCoroutine(levelUpCoroutine);
+        }
+        levelUpCoroutine = StartCoroutine(CloseLevelUpNotification());
     }
 
     /// <summary>

@@ -38,6 +38,13 @@ public class Map_Pinch : MonoBehaviour
         maxScale = new Vector2(currentScale.x + 400, currentScale.y + 400);
     }
 
+    void OnDestroy()
+    {
+        EasyTouch.On_PinchIn -= onPinchIn;
+        EasyTouch.On_PinchOut -= onPinchOut;
+        EasyTouch.On_PinchEnd -= onPinchEnd;
+    }
+
     void onPinchIn(Gesture gesture)
     {
         if (uiStretch)

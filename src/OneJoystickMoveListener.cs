@@ -121,9 +121,9 @@ public class OneJoystickMoveListener : MonoBehaviour
                 // the target may be the last heading, which is why StopMovement follows.
                 playerController.AutoMove(playerController.transform.position + moveDirection);
                 
-                // Checked after clamping; exact zero happens only when the stick reports zero, as
-                // after OnLeftJoystickMoveEnd.
-                if (moveAxis.x == 0 && moveAxis.y == 0) {
+                // Checked after clamping against the same dead zone as MovementDirection, so a stick
+                // let go or barely held stops the player instead of keeping the last heading.
+                if (moveAxis.sqrMagnitude <= curDeadZone) {
                     playerController.StopMovement();
                 }
                 #region Camera move

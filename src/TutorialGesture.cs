@@ -125,9 +125,10 @@ public abstract class TutorialGesture : MonoBehaviour
 
                 ScaleList[i].currentTime = 0.0f;
                 if (ScaleList[i].onFinishDelegate != null) onFinish = ScaleList[i].onFinishDelegate;
-                // Removing at i shifts the next entry into slot i, and the loop then steps past
-                // it, so that entry skips one frame of progress.
+                // Removing at i shifts the next entry into slot i, so the loop steps back to
+                // reach it this frame.
                 ScaleList.Remove(ScaleList[i]);
+                i--;
                 
                 if (onFinish != null)onFinish();
             }
@@ -208,6 +209,7 @@ public abstract class TutorialGesture : MonoBehaviour
                 // As with scaling, the entry is removed before its callback runs so the callback
                 // can queue a new fade.
                 FadeList.Remove(FadeList[i]);
+                i--;
 
                 if (onFinish != null) onFinish();
             }
@@ -281,6 +283,7 @@ public abstract class TutorialGesture : MonoBehaviour
                 Action onfinish = null;
                 if (MoveList[i].onFinishDelegate != null) onfinish = MoveList[i].onFinishDelegate;
                 MoveList.Remove(MoveList[i]);
+                i--;
 
                 if (onfinish != null) onfinish();
             }
@@ -360,6 +363,7 @@ public abstract class TutorialGesture : MonoBehaviour
                 Action onfinish = null;
                 if (MoveToTransformList[i].onFinishDelegate != null) onfinish = MoveToTransformList[i].onFinishDelegate;
                 MoveToTransformList.Remove(MoveToTransformList[i]);
+                i--;
 
                 if (onfinish != null) onfinish();
             }

@@ -35,6 +35,7 @@ public class UIHudFloatingText : MonoBehaviour
 
 	private float speedX;
 	private float speedY;
+	private float startSpeedY;
 	private float brake;
 	private bool start = false;
 
@@ -78,9 +79,9 @@ public class UIHudFloatingText : MonoBehaviour
 			transform.position = worldPosition + relativePos + new Vector3(0,1,0) * speedY * Time.deltaTime + new Vector3 (1, 0, 0) * speedX * Time.deltaTime; 
 			relativePos += new Vector3(0,1,0) * speedY * Time.deltaTime + new Vector3 (1, 0, 0) * speedX * Time.deltaTime;
 
-			// speedY falls linearly and goes negative once totalTime exceeds maxSpeedY / brake, so
-			// the text rises then sinks.
-			speedY = maxSpeedY - brake * totalTime;
+			// speedY falls linearly from its start speed and goes negative once totalTime exceeds
+			// startSpeedY / brake, so the text rises then sinks.
+			speedY = startSpeedY - brake * totalTime;
 
 			totalTime += Time.deltaTime;
 
@@ -160,6 +161,7 @@ public class UIHudFloatingText : MonoBehaviour
 		// With brake at twice the initial speed, vertical speed reaches zero after half a second;
 		// e.g. speedY 4 gives brake 8.
 		brake = speedY * 2f;
+		startSpeedY = speedY;
 		start = true;
 		fadeState = FadeState.FADE_IN;
 	}

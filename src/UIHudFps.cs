@@ -39,10 +39,10 @@ public class UIHudFps : MonoBehaviour
 	
 	void Update()
 	{
-		timeleft -= Time.deltaTime;
-		// Dividing timeScale by deltaTime gives this frame's rate, so a partial frame still counts
-		// proportionally; a zero deltaTime would give infinity.
-		accum += Time.timeScale/Time.deltaTime;
+		timeleft -= Time.unscaledDeltaTime;
+		// One over the unscaled frame time gives this frame's rate, so a partial frame still counts
+		// proportionally, and a paused game (timeScale 0) still counts its frames.
+		accum += 1.0f/Time.unscaledDeltaTime;
 		++frames;
 		
 		if (timeleft <= 0.0)

@@ -90,6 +90,7 @@ public class UIHudSimpleDialogueComponent : MonoBehaviour
         canSkip = canSkipParam;
         currentDialogueIndex = 0;
         currentDialogueTimer = 0f;
+        dialoguesCompleted = false;
         // Assumes at least one line; an empty or null array throws here.
         currentDialogueDuration = dialogues[currentDialogueIndex].time;
         simpleDialogueBackground.enabled = true;

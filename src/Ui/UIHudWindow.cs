@@ -413,7 +413,7 @@ namespace Ui
             buttonPlayerSheetCollider.gameObject.SetActive(true);
             kipowersSlidableButton.gameObject.SetActive(true);
             readyItemsSlidableButton.gameObject.SetActive(true);
-            fixedReadyItemsButton.gameObject.SetActive(false);
+            fixedReadyItemsButton.gameObject.SetActive(true);
         }
 
         public void SetActivePlayerSheetButton(bool active)

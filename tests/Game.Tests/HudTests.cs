@@ -272,6 +272,9 @@ namespace Game.Tests
             Assert.True(bubble.DialoguesCompleted);
             Assert.Equal("", Find<UILabel>("BubbleText").text);
             Assert.False(Find<UISprite>("Bubble").enabled);
+
+            bubble.ConfigureSimpleDialogue(new[] { Line(ronin, "Halt!", 1f, 0) }, true);
+            Assert.False(bubble.DialoguesCompleted);
         }
 
         [Fact]
@@ -303,13 +306,13 @@ namespace Game.Tests
             Engine.RunSeconds(0.5f);
             Assert.Equal(new Vector3(0f, 320f, 0f), GameObject.Find("TopBar").transform.localPosition);
             Assert.Equal(new Vector3(0f, -320f, 0f), GameObject.Find("BottomBar").transform.localPosition);
-            Assert.False(Shown("HudPauseButton") || Shown("PlayerBustButton") || Shown("KiPowers"));
+            Assert.False(Shown("HudPauseButton") || Shown("PlayerBustButton") || Shown("KiPowers") || Shown("FixedReadyItems"));
 
             HudManager.Instance.CloseCinematicBars();
             Engine.RunSeconds(0.5f);
             Assert.Equal(new Vector3(0f, 400f, 0f), GameObject.Find("TopBar").transform.localPosition);
             Assert.Equal(new Vector3(0f, -400f, 0f), GameObject.Find("BottomBar").transform.localPosition);
-            Assert.True(Shown("HudPauseButton") && Shown("PlayerBustButton") && Shown("KiPowers"));
+            Assert.True(Shown("HudPauseButton") && Shown("PlayerBustButton") && Shown("KiPowers") && Shown("FixedReadyItems"));
         }
     }
 }

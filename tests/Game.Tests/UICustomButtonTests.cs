@@ -41,8 +41,11 @@ namespace Game.Tests
             Press(1.5f);
             Assert.Equal(new[] { 0, 1, 1 }, new[] { clicks, holds, releases });
 
+            Press(1.5f);
+            Assert.Equal(new[] { 0, 2, 2 }, new[] { clicks, holds, releases });
+
             Press(0.1f);
-            Assert.Equal(new[] { 1, 1, 2 }, new[] { clicks, holds, releases });
+            Assert.Equal(new[] { 1, 2, 3 }, new[] { clicks, holds, releases });
         }
     }
 }

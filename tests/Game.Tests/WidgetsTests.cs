@@ -51,6 +51,10 @@ namespace Game.Tests
             Assert.Equal((1100, 700), (widget.width, widget.height));
             EasyTouch.RaisePinchOut(new Gesture(1e6f));
             Assert.Equal((1400, 1000), (widget.width, widget.height));
+            Object.Destroy(widget.gameObject);
+            Engine.RunFrame();
+            EasyTouch.RaisePinchIn(new Gesture(5000f));
+            Assert.Equal((1400, 1000), (widget.width, widget.height));
         }
 
         [Fact]
@@ -69,6 +73,11 @@ namespace Game.Tests
             hud.text = bushido.text = "";
             Time.timeScale = 0.25f;
             Engine.RunSeconds(4.1f);
+            Assert.All(new[] { hud, bushido }, l => Assert.Equal("50.00 FPS", l.text));
+            // Paused, the frames go on and the readout with them.
+            hud.text = bushido.text = "";
+            Time.timeScale = 0f;
+            Engine.RunSeconds(1.1f);
             Assert.All(new[] { hud, bushido }, l => Assert.Equal("50.00 FPS", l.text));
         }
 
@@ -207,6 +216,8 @@ namespace Game.Tests
             Engine.RunFrame();
             Near(new Vector3(4f, 6f, 0f), knocked.anchorOffet);
             controller.hideButtons();
+            Engine.RunSeconds(3f);
+            Near(new Vector3(40f, 185f, 0f), knocked.anchorOffet);
             controller.showButtons();
             Engine.RunSeconds(3f);
             Near(new Vector3(40f, 60f, 0f), knocked.anchorOffet);
