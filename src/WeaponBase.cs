@@ -90,7 +90,7 @@ public abstract class WeaponBase : MonoBehaviour
         HideGraphicObject();
 
         int? slotIndex = this.Item.SlotIndex;
-            if ( slotIndex.HasValue )
+            if ( slotIndex.HasValue && this.Item.Owner.GetComponent<Character>() != null )
             {
         switch (slotIndex.Value)
         {
@@ -183,7 +183,7 @@ public abstract class WeaponBase : MonoBehaviour
 
             item.AttritionData.CurrentDurability -= damage;
 
-            if (item.AttritionData.CurrentDurability <= 0)
+            if (!item.AttritionData.IsBroken && item.AttritionData.CurrentDurability <= 0)
             {
                 item.AttritionData.IsBroken = true;
                 if (item.OnBroken != null)
@@ -196,10 +196,8 @@ public abstract class WeaponBase : MonoBehaviour
             // with durability 100, break point 0.2 and 10 left, the ratio is 1 - 10/20 = 0.5, so a
             // 50% chance.
             float remainingDurabilityRatio = item.AttritionData.CurrentDurability / item.AttritionData.Durability;
-            if (remainingDurabilityRatio <= item.AttritionData.BreakPoint)
+            if (!item.AttritionData.IsBroken && remainingDurabilityRatio <= item.AttritionData.BreakPoint)
             {
-                // If the weapon is already at 0 this ratio is 1, so it breaks again and OnBroken
-                // can be raised a second time.
                 float breakPointRatio = 1.0f - item.AttritionData.CurrentDurability / (item.AttritionData.BreakPoint * item.AttritionData.Durability);
                 float random = UnityEngine.Random.value;
                 if (random <= breakPointRatio)

@@ -88,7 +88,22 @@ namespace Game.Tests
             sword.DealDurabilityDamage(2);
             Assert.Equal(1, weakened);
             Assert.True(sword.IsBroken());
-            Assert.True(broken >= 1);
+            Assert.Equal(1, broken);
+
+            sword.DealDurabilityDamage(1);
+            Assert.Equal(1, broken);
+        }
+
+        [Fact]
+        public void WeaponOnARackWithoutCharacterUnequips()
+        {
+            GameObject rack = Scenes.Make("Rack");
+            MeleeWeapon sword = MakeSword(rack.transform);
+            var equipment = Scenes.Add<EquipmentManager>(rack, "startingItems", new[] { sword.GetComponent<Item>() });
+            Load();
+
+            equipment.Unequip(sword.Item);
+            Assert.Null(equipment.Slots[0]);
         }
 
         [Fact]
