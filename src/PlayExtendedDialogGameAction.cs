@@ -36,8 +36,6 @@ public class PlayExtendedDialogGameAction : MonoBehaviour
     private void Awake()
     {
         gameAction = GetComponent<GameAction>();
-        // timeCounter is never reset on activation, so reactivating this component reuses the
-        // elapsed time and can end at once.
         timeCounter = 0;
     }
 
@@ -48,6 +46,7 @@ public class PlayExtendedDialogGameAction : MonoBehaviour
 
     private void ObjectOnActivated(GameAction obj)
     {
+        timeCounter = 0;
         StartCoroutine(CoroutinePlaySimpleDialog());
     }
 

@@ -30,6 +30,7 @@ public class PlaySimpleDialogGameAction : MonoBehaviour
 
     private void ObjectOnActivated(GameAction obj)
     {
+        timeCounter = 0;
         StartCoroutine(CoroutinePlaySimpleDialog());
     }
 
@@ -44,8 +45,7 @@ public class PlaySimpleDialogGameAction : MonoBehaviour
         };
 
         UIHudSimpleDialogueComponent uiSimpleDialog = HudManager.Instance.PlaySimpleDialog(dialogLines, canSkip);
-        // Stops at the timeout or when the dialogue reports completion; like the extended version,
-        // timeCounter is never reset between activations.
+        // Stops at the timeout or when the dialogue reports completion.
         while ((timeCounter < time) && !uiSimpleDialog.DialoguesCompleted)
         {
             timeCounter += Time.deltaTime;

@@ -71,6 +71,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MonksLineAndPlayersAnswerPlayForTheirTimeAgainAfterTimingOut()
+        {
+            WalkIntoShrine();
+            Engine.RunSeconds(4.5f);
+            Assert.False(Shown("ExtendedDialogue"));
+            GameAction line = Find<GameAction>("MonkLineStep");
+            GameAction answer = Find<GameAction>("PlayerAnswerStep");
+
+            line.Activate();
+            answer.Activate();
+            Engine.RunSeconds(0.5f);
+            Assert.True(line.IsActivated() && answer.IsActivated());
+            Assert.Equal("Leave your offering, samurai.", Find<UILabel>("BubbleText").text);
+            Assert.Equal("For my lord, I pray.", Find<UILabel>("ExtendedDialogueText").text);
+        }
+
+        [Fact]
         public void PlayerWalksToTheShrineAndPraysAndLeavingThePrayerRaisesItsEnd()
         {
             WalkIntoShrine();
