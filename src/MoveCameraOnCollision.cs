@@ -48,7 +48,7 @@ public class MoveCameraOnCollision : MonoBehaviour
 
     /// <summary>
     /// Runs every physics step while the player stays inside; animation mode is re-enabled each
-    /// step, and released only once within 0.1 squared distance.
+    /// step, and released once within 0.1 squared distance or when the player leaves.
     /// </summary>
     private void OnTriggerStay(Collider col)
     {
@@ -63,6 +63,14 @@ public class MoveCameraOnCollision : MonoBehaviour
             {
                 CameraController.Instance.SetPlayingAnimationModeTo(false);
             }
+        }
+    }
+
+    private void OnTriggerExit(Collider col)
+    {
+        if (col.tag == "Player")
+        {
+            CameraController.Instance.SetPlayingAnimationModeTo(false);
         }
     }
 }

@@ -193,6 +193,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LeavingTheCameraZoneBeforeTheViewGivesTheCameraBack()
+        {
+            LoadLevel();
+            Vector3 start = player.transform.position;
+            Find<GameAction>("GateViewZone").Activate();
+
+            player.transform.position = At("GateViewZone");
+            Engine.RunFrames(3);
+            Assert.Equal(true, Engine.GetField(CameraController.Instance, "isPlayingAnimationMode"));
+            player.transform.position = start;
+            Engine.RunFrames(3);
+            Assert.Equal(false, Engine.GetField(CameraController.Instance, "isPlayingAnimationMode"));
+        }
+
+        [Fact]
         public void SlowMotionEasesToItsScaleAndBackToTheScaleItFound()
         {
             LoadLevel();
