@@ -56,9 +56,9 @@ public class CameraSample : MonoBehaviour {
 		transform.position 	= target.transform.position;
 		transform.rotation 	= target.transform.rotation;
 
-		// Moves back by distance along the local X axis and up by height, before aiming at the
+		// Moves back by distance along the local Z axis and up by height, before aiming at the
 		// target.
-		transform.Translate (-this.distance, this.height, 0);
+		transform.Translate (0, this.height, -this.distance);
 		transform.LookAt (target);
 	}
 

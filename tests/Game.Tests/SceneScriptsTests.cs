@@ -70,7 +70,7 @@ namespace Game.Tests
             Scenes.Add<CameraSample>(cameraObject, "target", target.transform, "fixedTargetReference", target.transform, "distance", 5f, "height", 2f);
             Load();
 
-            Assert.True(cameraObject.transform.position == new Vector3(-4f, 2f, 1f));
+            Assert.True(cameraObject.transform.position == new Vector3(1f, 2f, -4f));
             Assert.True(Vector3.Angle(cameraObject.transform.forward, target.transform.position - cameraObject.transform.position) < 0.1f);
         }
 
