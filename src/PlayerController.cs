@@ -226,6 +226,8 @@ public sealed class PlayerController : AbstractCharacterController
             enemyNearTemp = GameObject.FindGameObjectsWithTag("Enemy");
 
             currentPosition = transform.position;
+            enemyDistance = Mathf.Infinity;
+            closestEnemy = null;
 
             foreach (GameObject enemyTest in enemyNearTemp)
             {

@@ -167,8 +167,8 @@ public class PuzzleNightmareController : MonoBehaviour
             foreach (Rock rock in rocks) {
                 Gizmos.color = Color.red;
                 // Draws each reachable step position on both sides of finalTransform; a
-                // movementDisplacement of zero or less would make this loop never end.
-                for (int x = 0; (rock.movementDisplacement * x) <= rock.maxDisplacement; x++) {
+                // movementDisplacement of zero or less draws none.
+                for (int x = 0; rock.movementDisplacement > 0 && (rock.movementDisplacement * x) <= rock.maxDisplacement; x++) {
                     Vector3 displacement = Vector3.zero;
 
                     if (rock.inverseMovement) {
@@ -207,7 +207,7 @@ public class PuzzleNightmareController : MonoBehaviour
                     }
                 }
 
-                for (int x = 0; (rock.movementDisplacement * x) <= rock.maxDisplacement; x++) {
+                for (int x = 0; rock.movementDisplacement > 0 && (rock.movementDisplacement * x) <= rock.maxDisplacement; x++) {
                     Vector3 displacement = Vector3.zero;
 
                     if (rock.inverseMovement) {
