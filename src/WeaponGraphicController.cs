@@ -55,6 +55,7 @@ public class WeaponGraphicController : MonoBehaviour
         {
             trail.gameObject.SetActive(true);
             trailFadeOut = false;
+            trailFadeCurrentTime = 0.0f;
             trail.startColor = trailColor;
         }
     }

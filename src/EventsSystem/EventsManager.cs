@@ -66,6 +66,11 @@ namespace EventsSystem
 		/// </summary>
 		void Start()
 		{
+			if(instance != this)
+			{
+				return;
+			}
+
 			foreach (KeyValuePair<EventIdEnum, EventData> item in events)
 			{
 				if(item.Value.isActive){

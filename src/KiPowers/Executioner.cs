@@ -46,6 +46,7 @@ namespace KiPowers
             // Stays alive 2 more seconds, so the effect coroutine can finish when the duration is
             // short.
             yield return new WaitForSeconds(2.0f);
+            Destroy(brokenEffect.gameObject);
             Destroy(gameObject);
         }
 
