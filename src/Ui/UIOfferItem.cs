@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 namespace Ui
@@ -60,15 +61,15 @@ namespace Ui
         private UISprite takeALookButton;
 
         /// <summary>
-        /// These scale raw item stats into the numbers shown on the card. UIOfferShowcaseItem
-        /// declares the same values, except that its PROTECTION_MULTIPLIER is 100.
+        /// These scale raw item stats into the numbers shown on the card, as UIOfferShowcaseItem
+        /// does.
         /// </summary>
         private const int RANGER_MULTIPLIER = 4;
         private const int DAMEGE_MULTIPLIER = 5;
         private const int SPEED_MULTIPLIER = 5;
         private const int DEFENSE_MULTIPLIER = 5;
         private const int CRITICAL_MULTIPLIER = 3;
-        private const int PROTECTION_MULTIPLIER = 10;
+        private const int PROTECTION_MULTIPLIER = 100;
         private const int PROTECTION_SUBSTRACTION = 1;
         private const float ENCUMBRANCE_DIVIDER = 0.05f;
         private const int ENCUMBRANCE_SUBSTRACTION = 1;
@@ -125,8 +126,8 @@ namespace Ui
                         weaponDefenseLabel.text = defense.ToString();
                         weaponCriticalLabel.text = critical.ToString();
 
-                        // Without attrition the durability label is not touched, so it keeps the
-                        // value of the item the card showed before.
+                        // The durability label shows only for items with attrition.
+                        weaponDurabilityLabel.gameObject.SetActive(item.ItemData.HasAttrition);
                         if (item.ItemData.HasAttrition)
                         {
                             weaponDurabilityLabel.text = item.AttritionData.Durability.ToString();
@@ -134,34 +135,40 @@ namespace Ui
                         break;
                     case ItemData.TypeEnum.Armor:
                     case ItemData.TypeEnum.Helm:
-                        // Only helms and armour with the "Armor" effect update the stats. Any
-                        // other helm or armour leaves all three containers as they were.
+                        // Only helms and armour with the "Armor" effect show the stats. Any
+                        // other helm or armour hides all three containers.
                         if (item.ItemData.HasEffect && item.EffectData.EffectId == "Armor")
                         {
                             helmAndArmorContainer.SetActive(true);
                             weaponContainer.SetActive(false);
                             generalContainer.SetActive(false);
 
-                            // The args are strings, and float.Parse throws on non-numeric text,
-                            // which ends the coroutine before the unload. Arg0 "1.25" gives (1.25
-                            // - 1) * 10 = 2.5, rounded up to 3.
+                            // The args are strings with dot decimals, whatever the device's culture,
+                            // and float.Parse throws on non-numeric text, which ends the coroutine
+                            // before the unload. Arg0 "1.25" gives (1.25 - 1) * 100 = 25.
                             float protection = Mathf.CeilToInt(
-                                (float.Parse(item.EffectData.Arg0) - PROTECTION_SUBSTRACTION) * PROTECTION_MULTIPLIER);
+                                (float.Parse(item.EffectData.Arg0, CultureInfo.InvariantCulture) - PROTECTION_SUBSTRACTION) * PROTECTION_MULTIPLIER);
                             // Dividing by the negative constant turns values below 1 into positive
                             // numbers: Arg1 "0.9" gives about 2. The result is not rounded.
                             float encumbrance =
-                                (float.Parse(item.EffectData.Arg1) - ENCUMBRANCE_SUBSTRACTION) /
+                                (float.Parse(item.EffectData.Arg1, CultureInfo.InvariantCulture) - ENCUMBRANCE_SUBSTRACTION) /
                                 -ENCUMBRANCE_DIVIDER;
                             // Arg2 "5" gives 2.5, rounded down to 2.
-                            float deflection = Mathf.FloorToInt(float.Parse(item.EffectData.Arg2) / DEFLECTION_DIVISOR);
+                            float deflection = Mathf.FloorToInt(float.Parse(item.EffectData.Arg2, CultureInfo.InvariantCulture) / DEFLECTION_DIVISOR);
 
                             helmAndArmorProtectionLabel.text = protection.ToString();
                             helmAndArmorEncumbranceLabel.text = encumbrance.ToString();
                             helmAndArmorDeflectionLabel.text = deflection.ToString();
                             helmAndArmorDurabilityLabel.text = item.AttritionData.Durability.ToString();
                         }
+                        else
+                        {
+                            weaponContainer.SetActive(false);
+                            helmAndArmorContainer.SetActive(false);
+                            generalContainer.SetActive(false);
+                        }
                         break;
-                    // Items without an effect leave the containers untouched.
+                    // Items without an effect hide all three containers.
                     default:
                         //Se o item possuir algum efeito especial que não seja o ARMOR_BONUS ou outro dos já verificados.
                         if (item.ItemData.HasEffect)
@@ -171,6 +178,12 @@ namespace Ui
                             helmAndArmorContainer.SetActive(false);
 
                             generalEffectDescriptionLabel.text = item.EffectData.EffectDescription;
+                        }
+                        else
+                        {
+                            weaponContainer.SetActive(false);
+                            helmAndArmorContainer.SetActive(false);
+                            generalContainer.SetActive(false);
                         }
                         break;
                 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 using Ui;
 using System.Collections.Generic;
 
@@ -59,7 +60,7 @@ namespace Ui
         private UILabel generalEffectDescriptionLabel;
 
         /// <summary>
-        /// Same scaling as UIOfferItem, except PROTECTION_MULTIPLIER, which is 100 here.
+        /// Same scaling as UIOfferItem.
         /// </summary>
         private const int RANGER_MULTIPLIER = 4;
         private const int DAMEGE_MULTIPLIER = 5;
@@ -126,7 +127,8 @@ namespace Ui
                         weaponDefenseLabel.text = defense.ToString();
                         weaponCriticalLabel.text = critical.ToString();
 
-                        // Without attrition the durability label keeps the previous item's value.
+                        // The durability label shows only for items with attrition.
+                        weaponDurabilityLabel.gameObject.SetActive(item.ItemData.HasAttrition);
                         if (item.ItemData.HasAttrition)
                         {
                             weaponDurabilityLabel.text = item.AttritionData.Durability.ToString();
@@ -134,29 +136,35 @@ namespace Ui
                         break;
                     case ItemData.TypeEnum.Armor:
                     case ItemData.TypeEnum.Helm:
-                        // A helm or armour without the "Armor" effect leaves all containers as
-                        // they were.
+                        // A helm or armour without the "Armor" effect hides all containers.
                         if (item.ItemData.HasEffect && item.EffectData.EffectId == "Armor")
                         {
                             helmAndArmorContainer.SetActive(true);
                             weaponContainer.SetActive(false);
                             generalContainer.SetActive(false);
 
-                            // Arg0 "1.25" gives 0.25 * 100 = 25. float.Parse throws on non-numeric
-                            // text, which ends the coroutine before the unload.
+                            // Arg0 "1.25" gives 0.25 * 100 = 25. The args use dot decimals, whatever
+                            // the device's culture. float.Parse throws on non-numeric text, which
+                            // ends the coroutine before the unload.
                             float protection = Mathf.CeilToInt(
-                                (float.Parse(item.EffectData.Arg0) - PROTECTION_SUBSTRACTION) * PROTECTION_MULTIPLIER);
+                                (float.Parse(item.EffectData.Arg0, CultureInfo.InvariantCulture) - PROTECTION_SUBSTRACTION) * PROTECTION_MULTIPLIER);
                             // Arg1 "0.9" gives about 2. The value is not rounded.
                             float encumbrance = 
-                                (float.Parse(item.EffectData.Arg1) - ENCUMBRANCE_SUBSTRACTION ) / 
+                                (float.Parse(item.EffectData.Arg1, CultureInfo.InvariantCulture) - ENCUMBRANCE_SUBSTRACTION ) / 
                                 -ENCUMBRANCE_DIVIDER;
                             // Arg2 "5" gives 2.5, rounded down to 2.
-                            float deflection = Mathf.FloorToInt(float.Parse(item.EffectData.Arg2) / DEFLECTION_DIVISOR);
+                            float deflection = Mathf.FloorToInt(float.Parse(item.EffectData.Arg2, CultureInfo.InvariantCulture) / DEFLECTION_DIVISOR);
 
                             helmAndArmorProtectionLabel.text = protection.ToString();
                             helmAndArmorEncumbranceLabel.text = encumbrance.ToString();
                             helmAndArmorDeflectionLabel.text = deflection.ToString();
                             helmAndArmorDurabilityLabel.text = item.AttritionData.Durability.ToString();
+                        }
+                        else
+                        {
+                            weaponContainer.SetActive(false);
+                            helmAndArmorContainer.SetActive(false);
+                            generalContainer.SetActive(false);
                         }
                         break;
 

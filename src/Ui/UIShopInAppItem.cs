@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 namespace Ui
@@ -61,7 +62,7 @@ namespace Ui
         private const int DEFENSE_MULTIPLIER = 5;
         private const int CRITICAL_MULTIPLIER = 3;
 
-        private const int PROTECTION_MULTIPLIER = 10;
+        private const int PROTECTION_MULTIPLIER = 100;
         private const int PROTECTION_SUBSTRACTION = 1;
         private const float ENCUMBRANCE_DIVIDER = 0.05f;
         private const int ENCUMBRANCE_SUBSTRACTION = 1;
@@ -85,9 +86,8 @@ namespace Ui
         }
 
         /// <summary>
-        /// Containers are only switched when a layout applies; an armor or helm without an "Armor"
-        /// effect, or a general item with no effect, keeps the previous slot's containers and
-        /// labels.
+        /// An armor or helm without an "Armor" effect, or a general item with no effect, hides all
+        /// three stats containers.
         /// </summary>
         private IEnumerator CoroutineUpdateSlot(Item item, string price)
         {
@@ -128,7 +128,8 @@ namespace Ui
                         weaponDefenseLabel.text = defense.ToString();
                         weaponCriticalLabel.text = crit.ToString();
 
-                        // Without attrition the durability label keeps its previous text.
+                        // The durability label shows only for items with attrition.
+                        weaponDurabilityLabel.gameObject.SetActive(item.ItemData.HasAttrition);
                         if (item.ItemData.HasAttrition)
                         {
                             weaponDurabilityLabel.text = item.AttritionData.Durability.ToString();
@@ -144,18 +145,25 @@ namespace Ui
                             weaponContainer.SetActive(false);
                             generalContainer.SetActive(false);
 
-                            // Protection arg 1.25 gives (1.25 - 1) * 10 = 2.5, rounded up to 3.
-                            var protection = Mathf.CeilToInt((float.Parse(item.EffectData.Arg0) - PROTECTION_SUBSTRACTION) * PROTECTION_MULTIPLIER);
+                            // The args use dot decimals, whatever the device's culture. Protection
+                            // arg 1.25 gives (1.25 - 1) * 100 = 25.
+                            var protection = Mathf.CeilToInt((float.Parse(item.EffectData.Arg0, CultureInfo.InvariantCulture) - PROTECTION_SUBSTRACTION) * PROTECTION_MULTIPLIER);
                             // Dividing by negative 0.05 flips the sign: arg 0.9 gives (0.9 - 1) /
                             // -0.05 = 2. The float is shown as is, so fractions can appear.
-                            var encumbrance = (float.Parse(item.EffectData.Arg1) - ENCUMBRANCE_SUBSTRACTION) / -ENCUMBRANCE_DIVIDER;
+                            var encumbrance = (float.Parse(item.EffectData.Arg1, CultureInfo.InvariantCulture) - ENCUMBRANCE_SUBSTRACTION) / -ENCUMBRANCE_DIVIDER;
                             // Deflection arg 7 gives 3.5, floored to 3.
-                            var deflection = Mathf.FloorToInt(float.Parse(item.EffectData.Arg2) / DEFLECTION_DIVISOR);
+                            var deflection = Mathf.FloorToInt(float.Parse(item.EffectData.Arg2, CultureInfo.InvariantCulture) / DEFLECTION_DIVISOR);
 
                             helmAndArmorProtectionLabel.text = protection.ToString();
                             helmAndArmorEncumbranceLabel.text = encumbrance.ToString();
                             helmAndArmorDeflectionLabel.text = deflection.ToString();
                             helmAndArmorDurabilityLabel.text = item.AttritionData.Durability.ToString();
+                        }
+                        else
+                        {
+                            weaponContainer.SetActive(false);
+                            helmAndArmorContainer.SetActive(false);
+                            generalContainer.SetActive(false);
                         }
                         break;
                     }
@@ -168,6 +176,12 @@ namespace Ui
                             helmAndArmorContainer.SetActive(false);
 
                             generalEffectDescriptionLabel.text = item.EffectData.EffectDescription;
+                        }
+                        else
+                        {
+                            weaponContainer.SetActive(false);
+                            helmAndArmorContainer.SetActive(false);
+                            generalContainer.SetActive(false);
                         }
                         break;
                     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 using Ui;
 
 /*!
@@ -152,10 +153,10 @@ namespace Ui
                         weaponCriticalLabel.text = weaponCritical.ToString();
 
                         //label de durabilidade
+                        // It shows only for items with attrition.
+                        weaponDurabilityLabel.gameObject.SetActive(item.ItemData.HasAttrition);
                         if (item.ItemData.HasAttrition)
                         {
-                            // Without attrition this label is not written, so it keeps the text
-                            // from the previously shown item.
                             weaponDurabilityLabel.text = item.AttritionData.Durability.ToString(); 
                         }
 
@@ -164,8 +165,8 @@ namespace Ui
 
                     //menus de armaduras
                     case ItemData.TypeEnum.Armor:
-                    // Helms and armor share one panel. When the effect is not "Armor", no
-                    // container is toggled and the previous ones stay as they were.
+                    // Helms and armor share one panel. When the effect is not "Armor", all
+                    // containers are hidden.
                     case ItemData.TypeEnum.Helm:
                         //todos menos esse serem invisivel
                         if (item.ItemData.HasEffect && item.EffectData.EffectId == "Armor")
@@ -176,17 +177,23 @@ namespace Ui
                             generalContainer.SetActive(false);
 
                             //calculos pra passar os dados do ItemInstance nos valores para serem exibidos nos labels
-                            float protection = Mathf.CeilToInt((float.Parse(item.EffectData.Arg0) - 1) * 100);
+                            float protection = Mathf.CeilToInt((float.Parse(item.EffectData.Arg0, CultureInfo.InvariantCulture) - 1) * 100);
                             // For example, Arg1 "0.9" gives (-0.1) / -0.05 = 2. This is not
                             // rounded, so float error can show extra digits.
-                            float encumbrance = (float.Parse(item.EffectData.Arg1) - 1) / -0.05f;
+                            float encumbrance = (float.Parse(item.EffectData.Arg1, CultureInfo.InvariantCulture) - 1) / -0.05f;
                             // For example, Arg2 "7" gives floor(3.5) = 3.
-                            float deflection = Mathf.FloorToInt(float.Parse(item.EffectData.Arg2) / 2);
+                            float deflection = Mathf.FloorToInt(float.Parse(item.EffectData.Arg2, CultureInfo.InvariantCulture) / 2);
 
                             helmAndArmorProtectionLabel.text = protection.ToString();
                             helmAndArmorEncumbranceLabel.text = encumbrance.ToString();
                             helmAndArmorDeflectionLabel.text = deflection.ToString();
                             helmAndArmorDurabilityLabel.text = item.AttritionData.Durability.ToString(); 
+                        }
+                        else
+                        {
+                            weaponContainer.SetActive(false);
+                            helmAndArmorContainer.SetActive(false);
+                            generalContainer.SetActive(false);
                         }
                         break;
                     //menu item

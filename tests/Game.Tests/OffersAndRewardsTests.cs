@@ -1,5 +1,9 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
+using Host;
+using Ui;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -24,6 +28,65 @@ namespace Game.Tests
             Tap("OfferCard");
             Assert.Contains("[StoreBilling] purchase of com.example.game.ronin_offer not paid", Engine.Logs);
             Assert.Empty(Packed());
+        }
+
+        [Fact]
+        public void OfferCardShowsOnlyThePanelsAndDurabilityOfItsItem()
+        {
+            Tap("OfferPopupButton");
+            var card = Find<UIOfferItem>("OfferCard");
+            Item plain = Scenes.Make("Plain").AddComponent<Item>();
+            card.UpdateSlot(Find<Item>("Katana"), "");
+            Engine.RunFrame();
+            Transform durability = Part<Transform>("OfferCard", "Weapon/Durability");
+            Assert.True(durability.gameObject.activeSelf);
+
+            card.UpdateSlot(plain, "");
+            Engine.RunFrame();
+            Assert.False(durability.gameObject.activeSelf);
+
+            Engine.SetField(plain.ItemData, "type", ItemData.TypeEnum.Helm);
+            card.UpdateSlot(plain, "");
+            Engine.RunFrame();
+            Assert.False(Part<Transform>("OfferCard", "Weapon").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ArmourStatsReadTheirDotDecimalsUnderACommaDecimalCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Tap("IAPVendorButton", "InAppBundleItem1", "ShopSlot1");
+                Assert.Equal("25", Part<UILabel>("InAppItem", "HelmAndArmor/Protection").text);
+                Assert.Equal("25", Part<UILabel>("Showcase", "HelmAndArmor/Protection").text);
+                Item kabuto = ((UIShopWindow.InAppBundleData)Engine.GetField(Find<UIShopWindow>("UIShopWindow"), "inAppBundle")).items[1];
+
+                Tap("CloseShop", "OfferPopupButton");
+                var card = Find<UIOfferItem>("OfferCard");
+                UILabel protection = Part<UILabel>("OfferCard", "HelmAndArmor/Protection");
+                card.UpdateSlot(kabuto, "");
+                Engine.RunFrame();
+                Assert.Equal("25", protection.text);
+
+                // The offer's showcase card on the same parts.
+                var showcase = card.gameObject.AddComponent<UIOfferShowcaseItem>();
+                foreach (FieldInfo field in typeof(UIOfferShowcaseItem).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                {
+                    FieldInfo part = typeof(UIOfferItem).GetField(field.Name, BindingFlags.Instance | BindingFlags.NonPublic);
+                    if (part != null && part.FieldType == field.FieldType) field.SetValue(showcase, part.GetValue(card));
+                }
+                Engine.SetField(showcase, "frameSprite", card.gameObject.AddComponent<UISprite>());
+                protection.text = "";
+                showcase.UpdateSlot(kabuto, 2000);
+                Engine.RunFrame();
+                Assert.Equal("25", protection.text);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         /// <summary>The item slot of the given list (Pack or Storage), by its place in the list.</summary>

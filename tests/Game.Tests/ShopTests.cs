@@ -121,6 +121,8 @@ namespace Game.Tests
         {
             Tap("IAPVendorButton");
             Assert.Equal("Samurai Bundle", Part<UILabel>("InAppItem", "Name").text);
+            Tap("InAppBundleItem1");
+            Assert.Equal("25", Part<UILabel>("InAppItem", "HelmAndArmor/Protection").text);
             Tap("InAppBundleItem0");
             Assert.Equal("Golden katana", Part<UILabel>("InAppItem", "Name").text);
             Assert.Equal("$4.99", Find<UILabel>("InAppPrice").text);
