@@ -65,10 +65,12 @@ public class BushidoObbDownloader : MonoBehaviour
 
     private void Download ()
     {
-        // The flag keeps a second tap from starting a parallel fetch while one runs.
+        // The flag keeps a second tap from starting a parallel fetch while one runs. A fresh
+        // enumerator is used each time, because a finished one cannot be restarted.
         if (!isDownloading)
         {
             StopCoroutine(coroutineDownload);
+            coroutineDownload = CoroutineDownload();
             StartCoroutine(coroutineDownload);
         }
     }
@@ -84,18 +86,27 @@ public class BushidoObbDownloader : MonoBehaviour
 
         // Waiting while the file is downloaded...
         string mainPath;
-        // Polls twice per second with no upper bound, until the downloader reports a main OBB
-        // path.
+        // Polls twice per second until the downloader reports a main OBB path or a failed fetch,
+        // which asks again whether to download.
         do
         {
             yield return new WaitForSeconds(0.5f);
             mainPath = m_obbDownloader.GetMainOBBPath();
-        } while (mainPath == null);
+        } while (mainPath == null && !m_obbDownloader.FetchFailed);
+
+        if (mainPath == null)
+        {
+            uiPreObbDownloader.CloseSubpanelPopupMessage ();
+            uiPreObbDownloader.ShowSubpanelWantToDownload ();
+            isDownloading = false;
+            yield break;
+        }
 
         // Still need to wait for caching...
         string uri = "file://" + mainPath;
         // Version 0 with a file uri loads the OBB through Unity's cache. Only an error-free load
-        // completes the flow. On error the popup closes and no scene is loaded.
+        // completes the flow. On error the popup closes and the window asks again whether to
+        // download.
         WWW www = WWW.LoadFromCacheOrDownload(uri, 0);
         yield return www;
 
@@ -103,6 +114,11 @@ public class BushidoObbDownloader : MonoBehaviour
         {
             ObbDownloadCompleted ();
         }
+        else
+        {
+            uiPreObbDownloader.ShowSubpanelWantToDownload ();
+        }
+        www.Dispose ();
 
         uiPreObbDownloader.CloseSubpanelPopupMessage ();
         isDownloading = false;

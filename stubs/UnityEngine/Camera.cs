@@ -64,7 +64,7 @@ namespace UnityEngine
     }
 
     /// <summary>Loads a local file given as a file:// address; there is no network, so any other address fails.</summary>
-    public class WWW : YieldInstruction
+    public class WWW : YieldInstruction, System.IDisposable
     {
         public string error { get; private set; }
         public bool isDone { get { return true; } }
@@ -77,5 +77,8 @@ namespace UnityEngine
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+
+        /// <summary>Nothing is held here to release.</summary>
+        public void Dispose() { }
     }
 }

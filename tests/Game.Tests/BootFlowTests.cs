@@ -69,17 +69,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void YesWithStorageGrantedDownloadsButTheRefusedLicenceBringsNoFile()
+        public void YesWithStorageGrantedDownloadsButTheRefusedLicenceFailsAndYesTriesAgain()
         {
             UniAndroidPermission.GrantOnRequest = true;
             Boot();
             Engine.RunSeconds(1.1f);
 
             Tap("Yes");
-            Engine.RunSeconds(3f);
+            Assert.Equal("Downloading...", Find<UILabel>("PopupMessageLabel").text);
+            Engine.RunSeconds(0.6f);
+            Assert.True(Shown("WantToDownload") && !Shown("PopupMessage"));
 
+            Tap("Yes");
+            Assert.Equal("Downloading...", Find<UILabel>("PopupMessageLabel").text);
             Assert.False(Engine.QuitRequested);
-            Assert.Equal("Downloading...", GameObject.Find("PopupMessageLabel").GetComponent<UILabel>().text);
             Assert.Equal("Boot", SceneManager.GetActiveScene().name);
         }
 

@@ -14,6 +14,9 @@ public interface IGooglePlayObbDownloader
 
     /// <summary>Starts fetching the expansion file; only a licensed copy may download it.</summary>
     void FetchOBB();
+
+    /// <summary>True once the last fetch failed (as when the licence is refused): no file comes from it.</summary>
+    bool FetchFailed { get; }
 }
 
 public static class GooglePlayObbDownloadManager
@@ -36,6 +39,8 @@ public static class GooglePlayObbDownloadManager
     {
         public string PublicKey { get; set; }
 
+        public bool FetchFailed { get; private set; }
+
         public string GetMainOBBPath()
         {
             string folder = ExpansionFolder;
@@ -50,7 +55,10 @@ public static class GooglePlayObbDownloadManager
         {
             // The store must confirm the licence before anything is downloaded; without it no file arrives.
             if (!new LicenseChecker(PublicKey).Check())
+            {
                 Debug.Log("[ObbDownloader] not licensed: nothing downloaded to " + ExpansionFolder);
+                FetchFailed = true;
+            }
         }
     }
 }
