@@ -128,13 +128,11 @@ public abstract class ShopAbstractController : MonoBehaviour
 
     /// <summary>
     /// Passes the current hidden flag as the visibility to apply, so a hidden panel is shown and a
-    /// shown one hidden; switchVisible already stores the flag, and the line after it inverts it
-    /// once more.
+    /// shown one hidden; switchVisible stores the new flag.
     /// </summary>
     public void switchCurrentVisible()
     {
         switchVisible(isHide);
-        isHide = !isHide;
     }
 
     public void switchVisible(bool stateVisible)
@@ -159,6 +157,6 @@ public abstract class ShopAbstractController : MonoBehaviour
                 InputManager.Instance.TurnVirtualJoysticksOn(true);
             }
         }
-        isHide = stateVisible;
+        isHide = !stateVisible;
     }
 }

@@ -98,7 +98,7 @@ public class UIDailyRewardsDay : MonoBehaviour
 
             spriteFrame.spriteName = "GUI_Frame_Default";
             spriteItemIlustration.atlas = spriteContainerAtlas;
-            spriteItemIlustration.spriteName = "GUI_Item_None";
+            spriteItemIlustration.spriteName = "GUI_inventory_none";
             labelItemQuantity.gameObject.SetActive(false);
         }
     }

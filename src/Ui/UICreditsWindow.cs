@@ -18,10 +18,12 @@ namespace Ui
         private float scrollSpeed;
 
         bool updateOn;
+        Vector3 contentStartPosition;
 
         private void Awake()
         {
             scrollEndPosition += Panel.transform.position;
+            contentStartPosition = containerContent.transform.position;
         }
 
         public override void Initialize()
@@ -36,6 +38,10 @@ namespace Ui
             Activate();
             Panel.alpha = 1;
             EnableInteraction();           
+            if (containerContent.transform.position == scrollEndPosition)
+            {
+                containerContent.transform.position = contentStartPosition;
+            }
             updateOn = true;
         }
 

@@ -383,6 +383,10 @@ namespace Ui
                     onSkipAllDelay      = true;
                 }
             }
+            else
+            {
+                onSkipAllDelay = false;
+            }
 
 
             if(isLoadCutscene && updateGameStatusDuringLoad)
@@ -390,7 +394,8 @@ namespace Ui
                 float newProgress = LoadingSceneManager.Instance.GetLoadingProgress();
 
                 //Si hasta ahora estaba cargando y se detiene la carga significa que la carga llego al 100%
-                if (LoadingSceneManager.Instance.IsLoading() && lastProgress == newProgress)
+                //A load holds at 0.9 until its scene may activate, so only a stop there means the load is done.
+                if (LoadingSceneManager.Instance.IsLoading() && lastProgress == newProgress && newProgress >= 0.9f)
                 {
                     SetGameStatus(GameStatusLabels.GAME_READY);
                     updateGameStatusDuringLoad = false;

@@ -90,6 +90,11 @@ namespace Ui
         private List<System.Action> backButtonCallbackList;
 
         /// <summary>
+        /// The NGUI camera Start gave EasyTouch, which OnDestroy takes back.
+        /// </summary>
+        private Camera touchCamera;
+
+        /// <summary>
         /// Money Format Const
         /// </summary>
         public const string MONEY_FORMAT = "#,###0";
@@ -143,8 +148,9 @@ namespace Ui
         {
 			if (EasyTouch.instance != null) {
 				// Adds the first NGUI camera so EasyTouch can see NGUI input; OnDestroy removes
-				// index 0 again, which assumes that camera still sits at that index.
-				EasyTouch.instance.nGUICameras.Add(UICamera.list[0].GetComponent<Camera>());
+				// that camera again.
+				touchCamera = UICamera.list[0].GetComponent<Camera>();
+				EasyTouch.instance.nGUICameras.Add(touchCamera);
 			}
 
             if (startFadeOutOnStart)
@@ -160,7 +166,7 @@ namespace Ui
         void OnDestroy()
 		{
 			if (EasyTouch.instance != null) {
-				EasyTouch.instance.nGUICameras.RemoveAt (0);
+				EasyTouch.instance.nGUICameras.Remove (touchCamera);
 			}
 
 			if (instance == this) {

@@ -63,7 +63,7 @@ namespace Ui
             {
                 var spriteAtlas = NguiUtils.FindAtlasThatContainsSprite("GUI_inventory_none", UIManager.Instance.ItemAtlas);
                 sprite.atlas = spriteAtlas;
-                sprite.spriteName = "GUI_Item_None";
+                sprite.spriteName = "GUI_inventory_none";
 
                 quantityLabel.gameObject.SetActive(false);
             }

@@ -197,12 +197,12 @@ namespace Game.Tests
         private int ended;
 
         /// <summary>Starts a cutscene on the Menu's window, shown as UIManager shows it; gives the nightmare text label.</summary>
-        private UILabel Cutscene(CutsceneManager.CutsceneEnum id, bool skipFromStart)
+        private UILabel Cutscene(CutsceneManager.CutsceneEnum id, bool skipFromStart, bool isLoadCutscene = false)
         {
             Menu();
             cutscene = Show<UICutsceneWindow>(UIEnumIdentifier.UICutsceneWindow);
             cutscene.OnCutsceneEnd += () => ended++;
-            cutscene.StartCutscene(id, skipFromStart, false);
+            cutscene.StartCutscene(id, skipFromStart, isLoadCutscene);
             return cutscene.transform.Find("GeneralCutscene/GeneralText").GetComponent<UILabel>();
         }
 
@@ -245,6 +245,16 @@ namespace Game.Tests
             Assert.Equal("The castle sleeps.", text.text);
             Assert.False(Shown("GeneralCutscene") || Shown("AsanoCutscene"));
             Assert.Equal(new[] { "12 12) On Start of Cutscene.", "13 13_1) Cutscene Skipped" }, Steps());
+        }
+
+        [Fact]
+        public void LoadCutsceneShowsLoadingWhileTheLoadRuns()
+        {
+            Cutscene(CutsceneManager.CutsceneEnum.Intro, false, true);
+            LoadingSceneManager.Instance.LoadScene("Menu");
+            Engine.RunFrames(2);
+            Assert.Equal("Now Loading...", cutscene.transform.Find("LoadingScreen/Status/GameStatus").GetComponent<UILabel>().text);
+            Assert.False(cutscene.transform.Find("SkipButton").GetComponent<Collider>().enabled);
         }
 
         [Fact]
