@@ -283,57 +283,57 @@ namespace Ui
 
         public void StartFade(bool fadeIn, float duration, float delayTime, EventDelegate.Callback callbackOnFinished, Color fadeColor)
         {
-            TweenAlpha tweenToReturn;
+            TweenAlpha fadeTween;
 
             if (fadeIn)
             {
-                tweenToReturn = fadeInImageTweenAlpha;
+                fadeTween = fadeInImageTweenAlpha;
                 // Only one fade overlay is active at a time; the other one is hidden.
                 fadeOutImageTweenAlpha.gameObject.SetActive(false);
             }
             else
             {
-                tweenToReturn = fadeOutImageTweenAlpha;
+                fadeTween = fadeOutImageTweenAlpha;
                 fadeInImageTweenAlpha.gameObject.SetActive(false);
             }
 
-            tweenToReturn.gameObject.SetActive(true);
-            tweenToReturn.enabled = true;
-            tweenToReturn.duration = duration;
-            tweenToReturn.delay = delayTime;
+            fadeTween.gameObject.SetActive(true);
+            fadeTween.enabled = true;
+            fadeTween.duration = duration;
+            fadeTween.delay = delayTime;
 
-            UISprite fadeSprite = tweenToReturn.GetComponent<UISprite>();
+            UISprite fadeSprite = fadeTween.GetComponent<UISprite>();
             // Setting the color also overwrites alpha, so the current alpha is saved and put back.
             var cachedAlpha = fadeSprite.alpha;
             fadeSprite.color = fadeColor;
             fadeSprite.alpha = cachedAlpha;
 
             // SetOnFinished replaces any earlier callback; a null callback clears it.
-            tweenToReturn.SetOnFinished(callbackOnFinished);
+            fadeTween.SetOnFinished(callbackOnFinished);
             // Restarts from the start value, and delayTime seconds pass before it begins.
-            tweenToReturn.ResetToBeginning();
-            tweenToReturn.PlayForward();
+            fadeTween.ResetToBeginning();
+            fadeTween.PlayForward();
         }
 
         /// <summary>
         /// Null callbacks are ignored. Registering the same delegate twice adds it twice.
         /// </summary>
-        public void RegisterOnBackButtonCallback(System.Action test = null)
+        public void RegisterOnBackButtonCallback(System.Action callback = null)
         {
-            if (test != null)
+            if (callback != null)
             {
-                backButtonCallbackList.Add(test);
+                backButtonCallbackList.Add(callback);
             }
         }
 
         /// <summary>
         /// Removes only the first matching entry.
         /// </summary>
-        public void UnregisterOnBackButtonCallback(System.Action test = null)
+        public void UnregisterOnBackButtonCallback(System.Action callback = null)
         {
-            if (test != null && backButtonCallbackList.Contains(test))
+            if (callback != null && backButtonCallbackList.Contains(callback))
             {
-                backButtonCallbackList.Remove(test);
+                backButtonCallbackList.Remove(callback);
             }
         }
 
