@@ -863,16 +863,16 @@ public class HudManager : MonoBehaviour
     public void ParryIconClicked(GameObject theOwner)
     {
         if(theOwner != null) {
-            // Assumes the owner carries a CharacterComponent; cmp is used without a null check.
-            CharacterComponent cmp = theOwner.GetComponent<CharacterComponent>();
+            // Assumes the owner carries a CharacterComponent; ownerCharacter is used without a null check.
+            CharacterComponent ownerCharacter = theOwner.GetComponent<CharacterComponent>();
             CharacterComponent player = PlayerController.Instance.getPlayerComponent();
 
-            if (!player.HasLockTargetOf(cmp) && !cmp.IsDead())
+            if (!player.HasLockTargetOf(ownerCharacter) && !ownerCharacter.IsDead())
             {
-                player.SetLockTarget(cmp);
+                player.SetLockTarget(ownerCharacter);
             }
 
-            player.SetParryTo(cmp, cmp.CanReceivePerfectParry());
+            player.SetParryTo(ownerCharacter, ownerCharacter.CanReceivePerfectParry());
         } else {
             Debug.LogError("[HudManager] theOwner given is null!", this);
         }
