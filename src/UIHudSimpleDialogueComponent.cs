@@ -130,8 +130,7 @@ public class UIHudSimpleDialogueComponent : MonoBehaviour
 
     public bool IsAtLastDialogueLine()
     {
-        bool isAtLast = dialogues != null && currentDialogueIndex == dialogues.Length - 1;
-        return isAtLast;
+        return dialogues != null && currentDialogueIndex == dialogues.Length - 1;
     }
 
     public void OnTapToSkipToNextDialogue()

@@ -560,13 +560,11 @@ namespace Ui
 
         bool IsLastText()
         {
-            bool result = (currentFrameTextIndex == currentFrame.texts.Length - 1) ? true : false;
-            return result;
+            return (currentFrameTextIndex == currentFrame.texts.Length - 1) ? true : false;
         }
         bool IsLastFrame()
         {
-            bool result = (currentFrameIndex == currentCutscene.frames.Length - 1) ? true : false;
-            return result;
+            return (currentFrameIndex == currentCutscene.frames.Length - 1) ? true : false;
         }
 
         [Serializable]
