@@ -348,7 +348,7 @@ public sealed class PlayerController : AbstractCharacterController
             // check if player has a weapon equiped
             if ( characterComponent.HasCurrentMeleeWeapon() )
             {
-                MeleeWeapon meleeWeapon = characterComponent.GetCurrentMeleeWeapon() as MeleeWeapon;
+                MeleeWeapon meleeWeapon = characterComponent.GetCurrentMeleeWeapon();
 
                 // check if the weapon it's not broken
                 if( !meleeWeapon.IsBroken() )

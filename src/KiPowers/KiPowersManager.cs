@@ -87,7 +87,7 @@ namespace KiPowers
 		/// </summary>
 		public GameObject InstantiateKiPower (KiPowerBase.IdEnum id, int level, GameObject owner)
 		{
-			GameObject instance = Instantiate (kiPowersDictionary [id].gameObject) as GameObject;
+			GameObject instance = Instantiate (kiPowersDictionary [id].gameObject);
 
 			instance.GetComponent<KiPowerBase> ().Setup (level);
 			instance.GetComponent<KiPowerBase> ().AttachOwner (owner);

@@ -41,7 +41,7 @@ namespace KiPowers
 
 		private void CharacterAttackParryChanceOver ()
 		{
-			MeleeWeapon meleeWeapon = ownerCharacter.GetCurrentMeleeWeapon () as MeleeWeapon;
+			MeleeWeapon meleeWeapon = ownerCharacter.GetCurrentMeleeWeapon ();
 
 			if (meleeWeapon != null) {
 
