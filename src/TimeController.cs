@@ -50,14 +50,13 @@ public class TimeController{
 
     public DateTime componentToDateTime(TimeComponent component)
     {
-        DateTime datetime = new DateTime(
+        return new DateTime(
             component.years,
             component.months,
             component.days,
             component.hours,
             component.minutes,
             component.seconds);
-        return datetime;
     }
 
     public TimeComponent timeSpan(TimeComponent time1, TimeComponent time2)
