@@ -602,9 +602,9 @@ public class AbstractCharacterController : MonoBehaviour
     }
 
     /// <summary>
-    /// The engine's part of the attack animation: the attack state plays at the attack speed, the
-    /// target is shown the parry icon during the wind-up, and at the hit frame the current melee
-    /// weapon checks its range, as the clip's animation event would.
+    /// The attack animation: the attack state plays at the attack speed, the target is shown the
+    /// parry icon during the wind-up, and at the hit frame the current melee weapon checks its
+    /// range.
     /// </summary>
     private IEnumerator AttackCoroutine()
     {

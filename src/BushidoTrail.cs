@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The trail a weapon leaves as it swings. Its colour at the start of the trail fades it in and out;
-/// nothing is drawn without the engine's renderer, so it holds that colour.
+/// The trail a weapon leaves as it swings. Its colour at the start of the trail fades it in and out.
 /// </summary>
 public class BushidoTrail : MonoBehaviour
 {
