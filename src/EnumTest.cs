@@ -10,19 +10,19 @@ public class EnumTest : MonoBehaviour {
 		tchau
 	}
  
-	public void StartEnum2(TESTE_ENUM test, string piiiiiika)
+	public void StartEnum2(TESTE_ENUM test, string text)
 	{
-		Debug.Log (piiiiiika);
+		Debug.Log (text);
 	}
 
 
-	public void StartEnum(TESTE_ENUM test, float piiiiiika)
+	public void StartEnum(TESTE_ENUM test, float value)
 	{
-		Debug.Log (piiiiiika);
+		Debug.Log (value);
 	}
-	public void StartEnum3(TESTE_ENUM test, float piiiiiika2)
+	public void StartEnum3(TESTE_ENUM test, float value)
 	{
-		Debug.Log (piiiiiika2);
+		Debug.Log (value);
 	}
 
 	public void Updarer()
