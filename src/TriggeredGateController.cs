@@ -42,13 +42,13 @@ public class TriggeredGateController : MonoBehaviour
     /// </summary>
     public void UnlockGate()
     {
-        bool ret = true;
+        bool allConditionsMet = true;
 
         for (int i = 0; i < pressurePlates.Length; i++)
         {
             if (!pressurePlates[i].IsActivate)
             {
-                ret = false;
+                allConditionsMet = false;
             }
         }
 
@@ -56,11 +56,11 @@ public class TriggeredGateController : MonoBehaviour
         {
             if (!enemies[i].IsDead())
             {
-                ret = false;
+                allConditionsMet = false;
             }
         }
 
-        if (ret)
+        if (allConditionsMet)
         {
             StartCoroutine(OpenGate());
         }
