@@ -31,13 +31,13 @@ public class TutorialBoardController: MonoBehaviour
 		this.text.text  = text;
 	}
 
-	public void setShow(bool t)
+	public void setShow(bool show)
 	{
-		sprite.enabled = t;
-		title.enabled  = t;
-		text.enabled   = t;
+		sprite.enabled = show;
+		title.enabled  = show;
+		text.enabled   = show;
 
-		showing = t;
+		showing = show;
 	}
 
 	public bool isFinish()
