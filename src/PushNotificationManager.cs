@@ -59,8 +59,7 @@ public class PushNotificationManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The device's part. There is no notification service here, so the notification is only
-    /// logged with the time it is due.
+    /// The device's part: the notification is logged with the time it is due.
     /// </summary>
     private void ScheduleLocalNotification(int id, DateTime fireTime, string title, string message)
     {
