@@ -19,9 +19,9 @@ public class TriggerArrowCheckpointGameAction : MonoBehaviour {
 	
 	private	void OnDestroy()
 	{
-		// The Object cast uses Unity's overloaded null check, so an already destroyed GameAction
+		// The comparison uses Unity's overloaded null check, so an already destroyed GameAction
 		// is skipped.
-		if ((Object) this.gameAction != (Object) null)
+		if (this.gameAction != null)
 		{
 			this.gameAction.OnActivate -= new System.Action<GameAction>(this.ObjectOnActivated);
 		}
