@@ -47,10 +47,10 @@ public class PlayExtendedDialogGameAction : MonoBehaviour
     private void ObjectOnActivated(GameAction obj)
     {
         timeCounter = 0;
-        StartCoroutine(CoroutinePlaySimpleDialog());
+        StartCoroutine(CoroutinePlayExtendedDialog());
     }
 
-    private IEnumerator CoroutinePlaySimpleDialog()
+    private IEnumerator CoroutinePlayExtendedDialog()
     {
         HudManager.DialogLineStruct[] dialogLines = new HudManager.DialogLineStruct[1];
         dialogLines[0] = new HudManager.DialogLineStruct
